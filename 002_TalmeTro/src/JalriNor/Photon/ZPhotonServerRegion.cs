@@ -1,0 +1,17 @@
+using JalriNor.Global;
+
+
+namespace JalriNor.Photon
+{
+	/// <summary>
+	/// Photon server regions.
+	/// </summary>
+	public enum ZPhotonServerRegion
+	{
+		Us,
+		EuWest,
+		EuEast,
+		Asia,
+		Japan
+	}
+}

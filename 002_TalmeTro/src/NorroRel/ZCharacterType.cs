@@ -1,0 +1,13 @@
+namespace NorroRel
+{
+	/// <summary>
+	/// Same order as the first four values of SyviLiaMenuCharacterType.
+	/// </summary>
+	public enum ZCharacterType
+	{
+		Wolf,
+		Grim,
+		Vampire,
+		Bigfoot
+	}
+}

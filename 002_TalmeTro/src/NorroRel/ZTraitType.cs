@@ -1,0 +1,13 @@
+namespace NorroRel
+{
+	/// <summary>
+	/// Hp is 0 here, while in SyviLiaMenuTraitType Hp is 1.
+	/// </summary>
+	public enum ZTraitType
+	{
+		Hp,
+		Strength,
+		Speed,
+		Rage
+	}
+}

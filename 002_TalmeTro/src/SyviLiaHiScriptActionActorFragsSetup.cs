@@ -1,0 +1,27 @@
+using JalriNor.Skeleton;
+
+/// <summary>
+///   Пример взаимодействия с action'ом для вывода именно фрагов
+/// </summary>
+internal class SyviLiaHiScriptActionActorFragsSetup : SyviLiaActionSimple
+{
+  public int actorSlotIndex;
+  public bool shoudlDiplayFrags = true;
+  public bool shouldResetFrags = true;
+
+  /// <summary>
+  /// Hides or shows a slot's frag view and can zero its frags.
+  /// </summary>
+  protected override void DoBegin()
+  {
+    SyviLiaHudPlayerController.sharedInstance.SetViewVisible(actorSlotIndex, shoudlDiplayFrags);
+    if (shouldResetFrags)
+    {
+      var player = SyviLiaGpController.Find().GetModule<SyviLiaGpModuleStaff>().GetPlayer(actorSlotIndex);
+      // Changing by minus the current count sets frags to zero, for example 7 plus -7.
+      player.ChangeFragsBy(-player.frags);
+    }
+
+    End();
+  }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+internal class SyviLiaHiScriptActionArrowHide : SyviLiaActionSimple
+{
+  /// <summary>
+  ///   Индекс стрелки
+  /// </summary>
+  public int arrowIndex;
+
+  protected override void DoBegin()
+  {
+    // An arrow with this index must exist, since it is destroyed without a check.
+    var arrow = SyviLiaFtueArrow.FindArrowByIndex(arrowIndex);
+    Object.Destroy(arrow.gameObject);
+
+    End();
+  }
+}

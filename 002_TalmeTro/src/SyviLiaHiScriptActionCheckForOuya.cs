@@ -1,0 +1,13 @@
+using JalriNor.Skeleton;
+
+/// <summary>
+/// Takes one branch on an Ouya device and the other everywhere else.
+/// </summary>
+internal class SyviLiaHiScriptActionCheckForOuya : SyviLiaActionSplitter
+{
+  protected override bool CheckCondition()
+  {
+    var isOuya = ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsOuya();
+    return isOuya;
+  }
+}

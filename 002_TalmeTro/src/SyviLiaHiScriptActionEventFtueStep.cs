@@ -1,0 +1,19 @@
+using JalriNor.Skeleton;
+
+/// <summary>
+///   Сообщает о том, что шаг ФТУЕ был пройден
+/// </summary>
+public class SyviLiaHiScriptActionEventFtueStep : SyviLiaActionSimple
+{
+  /// <summary>
+  ///   Имя шага для отладки
+  /// </summary>
+  public string stepName;
+
+  protected override void DoBegin()
+  {
+    // stepName is passed on as the event argument.
+    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFtueStepPassed(stepName);
+    End();
+  }
+}

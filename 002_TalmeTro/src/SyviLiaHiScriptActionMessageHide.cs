@@ -1,0 +1,22 @@
+using UnityEngine;
+using JalriNor.Unity3d;
+using Object = UnityEngine.Object;
+using JalriNor.Skeleton;
+
+/// <summary>
+///   Скрывает сообщение
+/// </summary>
+internal class SyviLiaHiScriptActionMessageHide : SyviLiaActionSimple
+{
+  public string messageId;
+
+  protected override void DoBegin()
+  {
+    // Finds the message by the same id used when it was shown.
+    var item = SyviLiaHiScriptItem.FindItemById(messageId);
+    var alertView = item.GetComponent<SyviLiaAlertView>();
+    alertView.HideAndDestroy();
+
+    End();
+  }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using TalmeTro;
+using JalriNor.Skeleton;
+
+internal class SyviLiaHiScriptActionSetupControlType : SyviLiaActionSimple
+{
+  [SerializeField]
+  private bool _shouldUseButtons;
+
+  protected override void DoBegin()
+  {
+    var appVars = ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance;
+    // Does nothing when the control type already matches.
+    if (appVars.isButtonsControls != _shouldUseButtons)
+    {
+      var locManager = ZScriptEgoist<SyviLiaLocalizationManager>.sharedInstance;
+      appVars.isButtonsControls = _shouldUseButtons;
+      // The localization variant is added only when switching to buttons; switching back leaves it
+      // in place.
+      if (_shouldUseButtons)
+        locManager.core.AddVariant(ZLocVariantKey.controlButtons);
+    }
+
+    End();
+  }
+}

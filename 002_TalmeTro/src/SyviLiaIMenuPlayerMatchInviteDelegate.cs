@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the chosen player record together with the seat it was chosen for.
+/// </summary>
+internal interface SyviLiaIMenuPlayerMatchInviteDelegate
+{
+ void HandleFriendInviteSend(SyviLiaMenuDataPlayer dataFriend, SyviLiaMenuPlayerType playerType);
+}

@@ -1,0 +1,10 @@
+namespace TalmeTro
+{
+ /// <summary>
+ /// Keys for notifications.
+ /// </summary>
+ public static class ZNotificationKeys
+ {
+  public const string dailyReward = "daily_reward";
+ }
+}

@@ -1,0 +1,5 @@
+public enum ZGDfiAchType
+{
+	Soft,
+	Hard
+}

@@ -1,0 +1,10 @@
+public enum ZGDfiBundleChainNum
+{
+	Starter,
+	NewSkill,
+	LowEnergy,
+	Looser,
+	Pro,
+	DoubleCoin,
+    FullGame,
+}

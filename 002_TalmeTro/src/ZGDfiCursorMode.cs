@@ -1,0 +1,12 @@
+// ------------------------------------------------------------------------------
+//
+// Description:	file contains enumeration cursor modes
+//
+// ------------------------------------------------------------------------------
+
+internal enum ZGDfiCursorMode
+{
+	Idle,
+	Single,
+	Multiply
+}

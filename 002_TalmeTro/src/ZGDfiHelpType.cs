@@ -1,0 +1,9 @@
+using UnityEngine;
+
+internal enum ZGDfiHelpType
+{
+	None,
+	Movement,
+	Attack,
+	Defence
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIAlertViewDelegate
+{
+	bool CouldHandleClick(ZGDfiAlertView alertView, int btnIndex);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIBundlePurchaseDelegate
+{
+	void HandlePurchase(bool isPurchased);
+}

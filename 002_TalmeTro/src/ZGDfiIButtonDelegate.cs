@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ZGDfiIButtonDelegate<TEnum>
+{
+	void OnClick(TEnum buttonType, object buttonTag);
+	void OnPress(TEnum buttonType, bool isPressed);
+}

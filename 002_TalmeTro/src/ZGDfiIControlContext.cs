@@ -1,0 +1,7 @@
+using UnityEngine;
+using JalriNor.Skeleton;
+
+internal interface ZGDfiIControlContext : ZILockable
+{
+	ZGDfiControlContext.ContextType type { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIDevMenuPanelRoomSelectDelegate
+{
+	void HandleRoomSelect(ZGDfiDevMenuPanelRoomSelect.RoomEntry roomEntry);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ZGDfiIEffectAdapter
+{
+	void Activate(GameObject target);
+	void Deactivate(GameObject target);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface ZGDfiIEffectMode
+{
+	void Play();
+	void TryStop();
+	void Update();
+}

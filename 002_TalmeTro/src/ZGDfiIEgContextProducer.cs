@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ZGDfiIEgContextProducer
+{
+	// METHODS
+	ZGDfiEgContext ComputeEgContext();
+}

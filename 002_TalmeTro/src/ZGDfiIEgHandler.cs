@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal interface ZGDfiIEgHandler
+{
+	// METHODS
+	bool TryHandleEndGame(ZGDfiEgCondition egCondition);
+}

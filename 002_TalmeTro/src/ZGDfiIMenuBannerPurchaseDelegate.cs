@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuBannerPurchaseDelegate
+{
+	void HandleBannerClick(ZGDfiMenuBannerType bannerType);
+}

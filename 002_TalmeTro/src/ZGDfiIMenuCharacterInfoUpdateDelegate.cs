@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuCharacterInfoUpdateDelegate
+{
+	void HandleDataUpdate(ZGDfiMenuCharacterType characterType);
+}

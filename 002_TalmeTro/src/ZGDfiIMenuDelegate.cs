@@ -1,0 +1,7 @@
+using UnityEngine;
+using JalriNor.Model;
+
+internal interface ZGDfiIMenuDelegate
+{
+	bool TryHandleScreenWayClick(ZDirWay dirWay, object context = null);
+}

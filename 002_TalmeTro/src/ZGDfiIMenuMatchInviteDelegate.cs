@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuMatchInviteDelegate
+{
+	void HandleFriendInviteSend(ZGDfiMenuDataPlayer dataPlayer, ZGDfiMenuPlayerType playerType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelAchViewDelegate
+{
+	void HandleGetReward(string id);
+}

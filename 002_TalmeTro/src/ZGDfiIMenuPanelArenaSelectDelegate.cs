@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelArenaSelectDelegate
+{
+	void HandleArenaSelect(ZGDfiMenuArenaType arenaType);
+}

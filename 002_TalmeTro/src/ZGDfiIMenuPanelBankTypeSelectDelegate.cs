@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelBankTypeSelectDelegate
+{
+	void HandleBankManageTypeSelect(ZGDfiMenuBankManageType bankManageType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelBoostSelectDelegate
+{
+	void HandleBoostSelect(ZGDfiMenuDataStorageBoost.DataBoost dataBoost);
+}

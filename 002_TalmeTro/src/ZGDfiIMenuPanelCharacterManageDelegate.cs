@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ZGDfiIMenuPanelCharacterManageDelegate
+{
+	void HandleCharacterPurchase(ZGDfiMenuCharacterType characterType);
+	void HandleCharacterSelect(ZGDfiMenuCharacterType characterType);
+}

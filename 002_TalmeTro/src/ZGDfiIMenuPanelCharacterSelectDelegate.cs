@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelCharacterSelectDelegate
+{
+	void HandleCharacterSelect(ZGDfiMenuCharacterType characterType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelCoinPackPurchaseDelegate
+{
+	void HandlePackPurchase(ZGDfiMenuCoinPackType coinPackType);
+}

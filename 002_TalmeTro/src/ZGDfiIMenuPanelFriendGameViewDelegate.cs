@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelFriendGameViewDelegate
+{
+	void HandleFriendRemove(string friendName);
+}

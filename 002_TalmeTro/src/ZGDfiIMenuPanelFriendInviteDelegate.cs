@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelFriendInviteDelegate
+{
+	void HandleFriendInvite(ZGDfiMenuJobGetFriends.DataFriend dataFriend);
+}

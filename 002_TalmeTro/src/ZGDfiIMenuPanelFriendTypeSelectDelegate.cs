@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelFriendTypeSelectDelegate
+{
+	void HandleFriendManageTypeSelect(ZGDfiMenuFriendManageType friendManageType);
+}

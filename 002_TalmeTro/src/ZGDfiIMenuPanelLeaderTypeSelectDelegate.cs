@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelLeaderTypeSelectDelegate
+{
+	void HandleLeaderTypeSelect(ZGDfiMenuLeaderType leaderType);
+}

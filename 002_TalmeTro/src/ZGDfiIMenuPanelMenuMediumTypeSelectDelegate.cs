@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelMenuMediumTypeSelectDelegate
+{
+	void HandleMenuMediumTypeSelect(ZGDfiMenuMediumType mediumType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelOpponentSelectDelegate
+{
+	void HandleOpponentSelect(ZGDfiMenuOpponentType opponentType);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelPlayerSelectDelegate
+{
+	void HandlePlayerSelect(ZGDfiMenuPlayerType playerType, ZGDfiMenuCharacterType characterType);
+	void HandleCellDataUpdate(ZGDfiMenuPlayerType playerType, ZGDfiMenuCharacterType characterType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelPremiumPackPurchaseDelegate
+{
+	void HandlePackPurchase(ZGDfiMenuPremiumPackType coinPackType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelResultInviteDelegate
+{
+	void HandleInvite(int resultIndex, string playerName);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using JalriNor.Photon;
+
+internal interface ZGDfiIMenuPanelServerSelectDelegate
+{
+	void HandleServerSelect(ZPhotonServerRegion serverRegion);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelSettingsTypeSelectDelegate
+{
+	void HandleSettingsTypeSelect(ZGDfiMenuSettingsType settingsType);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelSkillPurchaseDelegate
+{
+	void HandleSkillPurchase(ZGDfiMenuDataStorageSkill.ZGDfiDataSkill skill);
+}

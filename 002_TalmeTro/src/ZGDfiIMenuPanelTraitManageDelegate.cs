@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelTraitManageDelegate
+{
+	void HandleTraitReset();
+}

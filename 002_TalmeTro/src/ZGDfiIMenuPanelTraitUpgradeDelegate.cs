@@ -1,0 +1,6 @@
+using UnityEngine;
+
+internal interface ZGDfiIMenuPanelTraitUpgradeDelegate
+{
+	void HandleTraitUpgrade(ZGDfiMenuTraitType traitType);
+}

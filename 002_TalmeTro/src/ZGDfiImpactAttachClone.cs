@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Attaches a fresh clone of the inner impact to each visited object that has an impact aspect, so
+/// every target gets its own state.
+/// </summary>
+public class ZGDfiImpactAttachClone : ZGDfiImpactBridgeSimpleState {
+	protected override void DoVisit(GameObject other) {
+		ZGDfiImpactState ownImpact = (ZGDfiImpactState)innerImpact.SmartClone();
+		ZGDfiActorAspectImpact otherImpact = other.GetComponent<ZGDfiActorAspectImpact>();
+		if (otherImpact != null) {
+			ownImpact.Attach(otherImpact);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+internal class ZGDfiMenuClippingTextBtn : ZGDfiButtonT<ZGDfiMenuClippingTextBtn.BtnType> {
+	public enum BtnType {
+		Up = 0,
+		Down = 1,
+	}
+}

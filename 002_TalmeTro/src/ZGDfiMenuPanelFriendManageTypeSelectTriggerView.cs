@@ -1,0 +1,10 @@
+using TalmeTro;
+
+internal class ZGDfiMenuPanelFriendManageTypeSelectTriggerView : ZGDfiTriggerViewT<ZGDfiMenuFriendManageType>
+{
+	protected override void DoStart()
+	{
+		// The label is set once at start from the trigger type's localization id.
+		label.SetLocalizedText(triggerType.ToStringId().String());
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Button on a trait row; BtnType picks whether it shows trait info or spends a point.
+/// </summary>
+class ZGDfiMenuPanelTraitUpgradeCellBtn
+	: ZGDfiButtonT<ZGDfiMenuPanelTraitUpgradeCellBtn.BtnType>
+{
+	public enum BtnType
+	{
+		Info,
+		Improve,
+	}
+}

@@ -1,0 +1,40 @@
+using FF;
+using FF.Attributes;
+using FF.Utility;
+using UnityEngine;
+using TalmeTro;
+using JalriNor.CoreLibrary;
+using JalriNor.Events;
+using JalriNor.Global;
+using JalriNor.Skeleton;
+
+// A menu player select type type.
+internal enum ZGDfiMenuPlayerStageType
+{
+    BoostSelect,
+    ArenaSelect,
+    None,
+}
+
+/// <summary>
+/// Extensions for menu player select type type.
+/// </summary>
+internal static class ZGDfiMenuPlayerScreenTypeAux
+{
+    /// <summary>
+    /// The labels are crossed: ArenaSelect maps to "picking boost" and BoostSelect to "choosing
+    /// arena".
+    /// </summary>
+    private static readonly JalriNor.Collections.ZBiDictionary<ZGDfiMenuPlayerStageType, string> _typeToName =
+    new JalriNor.Collections.ZBiDictionary<ZGDfiMenuPlayerStageType, string>
+    {
+        { ZGDfiMenuPlayerStageType.ArenaSelect, "picking boost" },
+        { ZGDfiMenuPlayerStageType.BoostSelect, "choosing arena" },
+        { ZGDfiMenuPlayerStageType.None, "none" }
+    };
+	
+    public static string ToName(ZGDfiMenuPlayerStageType characterStageType)
+    {
+        return _typeToName[characterStageType];
+    }
+}

@@ -1,0 +1,9 @@
+class ZGDfiMenuScreenSetupTrainingLocalBtn
+: ZGDfiButtonT<ZGDfiMenuScreenSetupTrainingLocalBtn.BtnType>
+{
+	public enum BtnType
+	{
+		Back,
+		Next
+	}
+}

@@ -1,0 +1,10 @@
+class ZGDfiMenuScreenUpgradeBtn
+: ZGDfiButtonT<ZGDfiMenuScreenUpgradeBtn.BtnType>
+{
+	public enum BtnType
+	{
+		Back,
+		Next,
+		None
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+internal class ZGDfiScreenBtnInvite : ZGDfiButtonT<ZGDfiScreenBtnInvite.BtnType>
+{
+	public enum BtnType : int
+	{
+		Friend = 0,
+	};
+}
