@@ -83,6 +83,10 @@ def main():
                    .replace("stubs/Stubs.csproj", ROOT + "/stubs/Stubs.csproj")
     else:
         target, art, base = CSPROJ, "/tmp/leftout-art", text
+    stubs = os.environ.get("LEFTOUT_STUBS")  # another copy of stubs/ while it is being written
+    final = base
+    if stubs:
+        base = re.sub(r'Include="[^"]*stubs/Stubs.csproj"', 'Include="%s"' % stubs, base)
     while True:
         body = generated(excluded)
         if scratch:
@@ -96,6 +100,7 @@ def main():
             break
         print("leaving out %d more" % len(errors), flush=True)
         excluded.update(errors)
+    open(target, "w").write(put(final, BEGIN, END, body))
     if scratch:
         for f in sorted(excluded):
             print(f, "|", excluded[f])

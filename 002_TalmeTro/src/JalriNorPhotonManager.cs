@@ -47,7 +47,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 
     protected override void DoPostLoad()
     {
-        ZPhotonServerRegion serverRegion = ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.lastServer;
+        ZPhotonServerRegion serverRegion = ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.lastServer;
         string masterServer = ZPhotoneServerRegionAux.ToUrl(serverRegion);
         string appId = TalmeTro.ZConst.photonAppId;
         string appVersion = TalmeTro.ZConst.photonAppVersion;
@@ -89,7 +89,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 
     public void ServerResetup(ZPhotonServerRegion serverRegion)
     {
-        ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.lastServer = serverRegion;
+        ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.lastServer = serverRegion;
 
         _photonConfig.masterServer = ZPhotoneServerRegionAux.ToUrl(serverRegion);
         OnConfigUpdate();

@@ -95,7 +95,7 @@ public class RenlaVanConditionBonusExists : RenlaVanCondition
 {
     protected override bool DoCheck(RenlaVanContext outContext)
     {
-        var bonuses = outContext.GetValue<IEnumerable<SyviLiaBonusUnit>>(RenlaVanContext.Key.bonuses);
+        var bonuses = outContext.GetValue<IEnumerable<ZGDfiBonusUnit>>(RenlaVanContext.Key.bonuses);
         var result = bonuses.Count() > 0;
 
         return result;
@@ -105,7 +105,7 @@ public class RenlaVanConditionBonusExists : RenlaVanCondition
 public class RenlaVanConditionBonusOfTypeExists : RenlaVanCondition
 {
     [SerializeField]
-    private SyviLiaBonusUnit.Type _bonusType;
+    private ZGDfiBonusUnit.Type _bonusType;
 
     /// <summary>
     /// Writes the filtered bonuses back to the context, so later checks see only bonuses of this
@@ -113,7 +113,7 @@ public class RenlaVanConditionBonusOfTypeExists : RenlaVanCondition
     /// </summary>
     protected override bool DoCheck(RenlaVanContext outContext)
     {
-        var bonuses = outContext.GetValue<IEnumerable<SyviLiaBonusUnit>>(RenlaVanContext.Key.bonuses);
+        var bonuses = outContext.GetValue<IEnumerable<ZGDfiBonusUnit>>(RenlaVanContext.Key.bonuses);
         // The query is lazy; Count and each later read run the filter again over the source.
         var checkedBonuses = bonuses.Where(xIt => xIt.type == _bonusType);
 
@@ -428,9 +428,9 @@ internal class RenlaVanConditionEnrage : RenlaVanCondition
 internal class RenlaVanConditionHitGiven : RenlaVanConditionEnemyFilter
 {
     [SerializeField]
-    private SyviLiaImpactHit.Type _hitType;
+    private ZGDfiImpactHit.Type _hitType;
 
-    private SyviLiaActor _lastHittedActor;
+    private ZGDfiActor _lastHittedActor;
 
     /// <summary>
     /// Subscribes on Initialize and unsubscribes on destroy; the dispatcher may already be gone at
@@ -438,14 +438,14 @@ internal class RenlaVanConditionHitGiven : RenlaVanConditionEnemyFilter
     /// </summary>
     protected override void DoInitialize()
     {
-        ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventActorTakeHit += OnActorTakeHit;
+        ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventActorTakeHit += OnActorTakeHit;
     }
 
     protected override void DoDestroy()
     {
-        if (ZScriptEgoist<SyviLiaEventDispatcher>.hasInstance)
+        if (ZScriptEgoist<ZGDfiEventDispatcher>.hasInstance)
         {
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventActorTakeHit -= OnActorTakeHit;
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventActorTakeHit -= OnActorTakeHit;
         }
     }
 
@@ -463,7 +463,7 @@ internal class RenlaVanConditionHitGiven : RenlaVanConditionEnemyFilter
         return result;
     }
 
-    private void OnActorTakeHit(SyviLiaActor actor, SyviLiaImpactHit hit)
+    private void OnActorTakeHit(ZGDfiActor actor, ZGDfiImpactHit hit)
     {
         if (hit.ownerActor == cursor.actor && hit.type == _hitType)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Interpolates a custom action over a fixed duration of time.
 /// </summary>
-public abstract class SyviLiaActionInterval : SyviLiaActionSimple {
+public abstract class SyviLiaActionInterval : ZGDfiActionSimple {
   /// <summary>
   /// If true, the parent action will terminate when the interval expires.
   /// </summary>

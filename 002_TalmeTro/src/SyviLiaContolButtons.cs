@@ -9,46 +9,46 @@ using JalriNor.Model;
 /// Wires the on-screen buttons under containerButtons to motion producers for the motion block at
 /// motionBlockIndex.
 /// </summary>
-class SyviLiaContolButtons : SyviLiaControl {
+class SyviLiaContolButtons : ZGDfiControl {
 	public int motionBlockIndex						= 0;
 	public GameObject containerButtons				= null;
 	
-	private IList<SyviLiaControl.IControlItem> _items				= new List<SyviLiaControl.IControlItem>();
+	private IList<ZGDfiControl.IControlItem> _items				= new List<ZGDfiControl.IControlItem>();
 	private IList<ZIAttachable> _attachableItems		= new List<ZIAttachable>();
 
 	protected override void DoAwake () {
-		SyviLiaHudConductor.Find().AddModule(containerButtons);
+		ZGDfiHudConductor.Find().AddModule(containerButtons);
 	}
 
 	protected override void DoStart() {
-		SyviLiaMotionPool motionPool				= ZScriptController<SyviLiaGpController>.Find().GetModule<SyviLiaGpModuleControl>().motionPool;
+		ZGDfiMotionPool motionPool				= ZScriptController<ZGDfiGpController>.Find().GetModule<ZGDfiGpModuleControl>().motionPool;
 
 		// 버튼 매핑 정보
-		SyviLiaMotionBlock playerMotionBlock		= motionPool.GetMotionBlock(motionBlockIndex);
+		ZGDfiMotionBlock playerMotionBlock		= motionPool.GetMotionBlock(motionBlockIndex);
 		// The key is the producer definition and the value is the button type that drives it. One
 		// button can feed several producers: the MoveLeft button gives both a press move and a
 		// double-tap DashLeft, and the JumpUp button gives a short-press JumpUp and a long-press
 		// JumpDown.
-		Dictionary<SyviLiaMotionProducer.Def, SyviLiaMotion.Type> buttonMappingDict		= new Dictionary<SyviLiaMotionProducer.Def, SyviLiaMotion.Type>() {
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnUp, motionPool, SyviLiaMotion.Type.ToggleIgm), SyviLiaMotion.Type.ToggleIgm },
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.Press, playerMotionBlock, SyviLiaMotion.Type.MoveLeft), SyviLiaMotion.Type.MoveLeft },                   
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.Press, playerMotionBlock, SyviLiaMotion.Type.MoveRight), SyviLiaMotion.Type.MoveRight },                 
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnDownDouble, playerMotionBlock, SyviLiaMotion.Type.DashLeft), SyviLiaMotion.Type.MoveLeft },                   
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnDownDouble, playerMotionBlock, SyviLiaMotion.Type.DashRight), SyviLiaMotion.Type.MoveRight },                 
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.Press, playerMotionBlock, SyviLiaMotion.Type.Attack), SyviLiaMotion.Type.Attack },                     				
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.Press, playerMotionBlock, SyviLiaMotion.Type.Shield), SyviLiaMotion.Type.Shield },                       			
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnPressShort, playerMotionBlock, SyviLiaMotion.Type.JumpUp), SyviLiaMotion.Type.JumpUp },                       					
-			{ new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnPressLong, playerMotionBlock, SyviLiaMotion.Type.JumpDown), SyviLiaMotion.Type.JumpUp }                     					
+		Dictionary<ZGDfiMotionProducer.Def, ZGDfiMotion.Type> buttonMappingDict		= new Dictionary<ZGDfiMotionProducer.Def, ZGDfiMotion.Type>() {
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnUp, motionPool, ZGDfiMotion.Type.ToggleIgm), ZGDfiMotion.Type.ToggleIgm },
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.Press, playerMotionBlock, ZGDfiMotion.Type.MoveLeft), ZGDfiMotion.Type.MoveLeft },                   
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.Press, playerMotionBlock, ZGDfiMotion.Type.MoveRight), ZGDfiMotion.Type.MoveRight },                 
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnDownDouble, playerMotionBlock, ZGDfiMotion.Type.DashLeft), ZGDfiMotion.Type.MoveLeft },                   
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnDownDouble, playerMotionBlock, ZGDfiMotion.Type.DashRight), ZGDfiMotion.Type.MoveRight },                 
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.Press, playerMotionBlock, ZGDfiMotion.Type.Attack), ZGDfiMotion.Type.Attack },                     				
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.Press, playerMotionBlock, ZGDfiMotion.Type.Shield), ZGDfiMotion.Type.Shield },                       			
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnPressShort, playerMotionBlock, ZGDfiMotion.Type.JumpUp), ZGDfiMotion.Type.JumpUp },                       					
+			{ new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnPressLong, playerMotionBlock, ZGDfiMotion.Type.JumpDown), ZGDfiMotion.Type.JumpUp }                     					
 		};
-		SyviLiaControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<SyviLiaControlButton>();
-		foreach (SyviLiaControlButton b in buttonComponents) {
-			SyviLiaMotion.Type motionType	= b.buttonType;
+		ZGDfiControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<ZGDfiControlButton>();
+		foreach (ZGDfiControlButton b in buttonComponents) {
+			ZGDfiMotion.Type motionType	= b.buttonType;
 			// Finds every definition whose value matches this button's type, so one button can
 			// yield several items.
 			var motionDefs	= buttonMappingDict.Where((xIt)=>{return xIt.Value == motionType;}).Select((xIt)=>{return xIt.Key;});
 			if (motionDefs.Count() > 0) {
-				foreach (SyviLiaMotionProducer.Def def in motionDefs) {
-					SyviLiaControlButtonItem item	= new SyviLiaControlButtonItem(b, def);
+				foreach (ZGDfiMotionProducer.Def def in motionDefs) {
+					ZGDfiControlButtonItem item	= new ZGDfiControlButtonItem(b, def);
 					_items.Add(item);
 				}
 			}
@@ -84,9 +84,9 @@ class SyviLiaContolButtons : SyviLiaControl {
 	/// <summary>
 	/// Searches the children again on each call and returns null if no button of that type exists.
 	/// </summary>
-	public SyviLiaControlButton GetButton(SyviLiaMotion.Type btnType) {
-		SyviLiaControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<SyviLiaControlButton>();
-		SyviLiaControlButton button			= buttonComponents.Where((xIt)=>{return xIt.buttonType == btnType;}).FirstOrDefault();
+	public ZGDfiControlButton GetButton(ZGDfiMotion.Type btnType) {
+		ZGDfiControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<ZGDfiControlButton>();
+		ZGDfiControlButton button			= buttonComponents.Where((xIt)=>{return xIt.buttonType == btnType;}).FirstOrDefault();
 		return button;
 	}
 }

@@ -4,18 +4,18 @@ using System.Collections.Generic;
 using JalriNor.Skeleton;
 using JalriNor.Model;
 
-class SyviLiaControlGamepad : SyviLiaControl {
+class SyviLiaControlGamepad : ZGDfiControl {
 	#region Gamepad Mapping	
 	/// <summary>
 	/// Feeds one gamepad button's state into a motion producer for a single player.
 	/// </summary>
-	private class GamepadMappingButtons : JalriNor.Skeleton.ZILockable, SyviLiaControl.IControlItem {
+	private class GamepadMappingButtons : JalriNor.Skeleton.ZILockable, ZGDfiControl.IControlItem {
 		private int	_keyCode;
 		private int _playerId;
-		private SyviLiaMotionProducer _motionProducer;
+		private ZGDfiMotionProducer _motionProducer;
 		private ZLocker _locker		= new ZLockerSemaphore();
 		
-		public GamepadMappingButtons(int keyCode, SyviLiaMotionProducer motionProducer) {
+		public GamepadMappingButtons(int keyCode, ZGDfiMotionProducer motionProducer) {
 			_keyCode			= keyCode;
 			_motionProducer	= motionProducer;
 			_playerId			= motionProducer.playerId;
@@ -44,10 +44,10 @@ class SyviLiaControlGamepad : SyviLiaControl {
 		
 		public void Update() {
 			// While locked, the producer is not updated at all.
-			if (!isLocked) _motionProducer.Update(ZScriptEgoist<SyviLiaGamepadManager>.sharedInstance.GetButtonState(_playerId, _keyCode));
+			if (!isLocked) _motionProducer.Update(ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.GetButtonState(_playerId, _keyCode));
 		}
 		
-		public bool IsProducibleMotion(SyviLiaMotion.Type motionType) {
+		public bool IsProducibleMotion(ZGDfiMotion.Type motionType) {
 			return _motionProducer.motionType == motionType;
 		}
 		
@@ -61,14 +61,14 @@ class SyviLiaControlGamepad : SyviLiaControl {
 	/// Turns an axis into a press-like signal by testing whether it points in _direction for this
 	/// player.
 	/// </summary>
-	private class GamepadMappingAxis : JalriNor.Skeleton.ZILockable, SyviLiaControl.IControlItem {
+	private class GamepadMappingAxis : JalriNor.Skeleton.ZILockable, ZGDfiControl.IControlItem {
 		private int	_axisCode;
 		public int _playerId;
-		private SyviLiaMotionProducer _motionProducer;
+		private ZGDfiMotionProducer _motionProducer;
 		private ZDirQuad	_direction;
 		private ZLocker _locker		= new ZLockerSemaphore();
 
-		public GamepadMappingAxis(int axisCode, SyviLiaMotionProducer motionProducer, ZDirQuad direction) {
+		public GamepadMappingAxis(int axisCode, ZGDfiMotionProducer motionProducer, ZDirQuad direction) {
 			_axisCode			= axisCode;
 			_motionProducer	= motionProducer;
 			_playerId			= motionProducer.playerId;
@@ -93,10 +93,10 @@ class SyviLiaControlGamepad : SyviLiaControl {
 		}
 		
 		public void Update() {
-			if (!isLocked) _motionProducer.Update(ZScriptEgoist<SyviLiaGamepadManager>.sharedInstance.IsSameDirection(_axisCode, _direction, _playerId));
+			if (!isLocked) _motionProducer.Update(ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.IsSameDirection(_axisCode, _direction, _playerId));
 		}
 		
-		public bool IsProducibleMotion(SyviLiaMotion.Type motionType) {
+		public bool IsProducibleMotion(ZGDfiMotion.Type motionType) {
 			return _motionProducer.motionType == motionType;
 		}
 		
@@ -117,8 +117,8 @@ class SyviLiaControlGamepad : SyviLiaControl {
 	protected override void DoStart() {
 		InitControls();
 		SetupContexts(false);
-		ZScriptEgoist<SyviLiaGamepadManager>.sharedInstance.eventGamepadAdd		+= OnGamepadAdd;
-		ZScriptEgoist<SyviLiaGamepadManager>.sharedInstance.eventGamepadRemove	+= OnGamepadRemove;
+		ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.eventGamepadAdd		+= OnGamepadAdd;
+		ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.eventGamepadRemove	+= OnGamepadRemove;
 	}
 
 	void Update () {
@@ -151,17 +151,17 @@ class SyviLiaControlGamepad : SyviLiaControl {
 	/// <summary>
 	/// Each call adds one producer and one item. Mapping the same pad twice duplicates its items.
 	/// </summary>
-	private void MapGamepadAxis(SyviLiaMotion.Type motionType, int controlCode, SyviLiaMotionProducer.ProducerType producerType, ZDirQuad direction, int playerId, SyviLiaIMotionContainer motionContainer)
+	private void MapGamepadAxis(ZGDfiMotion.Type motionType, int controlCode, ZGDfiMotionProducer.ProducerType producerType, ZDirQuad direction, int playerId, SyviLiaIMotionContainer motionContainer)
 	{
-		SyviLiaMotionProducer producer	= SyviLiaMotionProducer.Create(producerType, motionContainer, motionType);
+		ZGDfiMotionProducer producer	= ZGDfiMotionProducer.Create(producerType, motionContainer, motionType);
 		producer.playerId	= playerId;
 		IControlItem item	= new GamepadMappingAxis(controlCode, producer, direction);
 		_controlItems.Add(item);
 	}
 
-	private void MapGamepadButton(SyviLiaMotion.Type motionType, int controlCode, SyviLiaMotionProducer.ProducerType producerType, int playerId, SyviLiaIMotionContainer motionContainer)
+	private void MapGamepadButton(ZGDfiMotion.Type motionType, int controlCode, ZGDfiMotionProducer.ProducerType producerType, int playerId, SyviLiaIMotionContainer motionContainer)
 	{
-		SyviLiaMotionProducer producer	= SyviLiaMotionProducer.Create(producerType, motionContainer, motionType);
+		ZGDfiMotionProducer producer	= ZGDfiMotionProducer.Create(producerType, motionContainer, motionType);
 		producer.playerId	= playerId;
 		IControlItem item	= new GamepadMappingButtons(controlCode, producer);
 		_controlItems.Add(item);
@@ -174,7 +174,7 @@ class SyviLiaControlGamepad : SyviLiaControl {
 	private void InitControls()
 	{
 		_playerCounter	= 0;
-		int[] gamepadsIndeces	= ZScriptEgoist<SyviLiaGamepadManager>.sharedInstance.playersIndeces;
+		int[] gamepadsIndeces	= ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.playersIndeces;
 		for (int i = 0; i < gamepadsIndeces.Length; i++) {
 			MapControls(gamepadsIndeces[i]);
 		}
@@ -186,49 +186,49 @@ class SyviLiaControlGamepad : SyviLiaControl {
 		// UnMapControls still decrements on removal.
 		if (_playerCounter > 3) return;
 		// With no game controller present, nothing is mapped and the counter does not rise.
-		if (!ZScriptController<SyviLiaGpController>.isExist) return;
-		SyviLiaMotionPool motionPool				= ZScriptController<SyviLiaGpController>.TryFind().GetModule<SyviLiaGpModuleControl>().motionPool;
-		SyviLiaMotionBlock motionBlock			= motionPool.GetMotionBlock(playerIndex);
+		if (!ZScriptController<ZGDfiGpController>.isExist) return;
+		ZGDfiMotionPool motionPool				= ZScriptController<ZGDfiGpController>.TryFind().GetModule<ZGDfiGpModuleControl>().motionPool;
+		ZGDfiMotionBlock motionBlock			= motionPool.GetMotionBlock(playerIndex);
 		
 		// A, B버튼으로 공격
-		MapGamepadButton(SyviLiaMotion.Type.Attack, 1, SyviLiaMotionProducer.ProducerType.Press, playerIndex, motionBlock);
-		MapGamepadButton(SyviLiaMotion.Type.Attack, 2, SyviLiaMotionProducer.ProducerType.Press, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.Attack, 1, ZGDfiMotionProducer.ProducerType.Press, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.Attack, 2, ZGDfiMotionProducer.ProducerType.Press, playerIndex, motionBlock);
 		
 		// 십자키 위로, 숫자 3 으로 Up
-		MapGamepadButton(SyviLiaMotion.Type.JumpUp, 0, SyviLiaMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
-		MapGamepadButton(SyviLiaMotion.Type.JumpUp, 3, SyviLiaMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.JumpUp, 0, ZGDfiMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.JumpUp, 3, ZGDfiMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
 
 		// 십자키 아래로 Down
-		MapGamepadButton(SyviLiaMotion.Type.JumpDown, 12, SyviLiaMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.JumpDown, 12, ZGDfiMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
 
 		// LB, RB로 Dash
-		MapGamepadButton(SyviLiaMotion.Type.DashLeft, 4, SyviLiaMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
-		MapGamepadButton(SyviLiaMotion.Type.DashRight, 5, SyviLiaMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.DashLeft, 4, ZGDfiMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.DashRight, 5, ZGDfiMotionProducer.ProducerType.ClickOnDown, playerIndex, motionBlock);
 		
 		// 십자키 좌우, 좌우 스틱으로 이동
-		MapGamepadButton(SyviLiaMotion.Type.MoveLeft, 13, SyviLiaMotionProducer.ProducerType.Press, playerIndex, motionBlock);
-		MapGamepadButton(SyviLiaMotion.Type.MoveRight, 14, SyviLiaMotionProducer.ProducerType.Press, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.MoveLeft, 13, ZGDfiMotionProducer.ProducerType.Press, playerIndex, motionBlock);
+		MapGamepadButton(ZGDfiMotion.Type.MoveRight, 14, ZGDfiMotionProducer.ProducerType.Press, playerIndex, motionBlock);
 		
 		// The ToggleIgm button is left unmapped on Ouya devices only.
-		if (ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsOuya()) {
+		if (ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsOuya()) {
 		}
 		else {
 			// ToggleIgm targets the shared motion pool, not the player's block.
-			MapGamepadButton(SyviLiaMotion.Type.ToggleIgm, 10, SyviLiaMotionProducer.ProducerType.ClickOnDown, playerIndex, motionPool);
+			MapGamepadButton(ZGDfiMotion.Type.ToggleIgm, 10, ZGDfiMotionProducer.ProducerType.ClickOnDown, playerIndex, motionPool);
 		}
 		
 		// Axis codes 0 and 6 both steer horizontal movement, each in both directions.
-		MapGamepadAxis(SyviLiaMotion.Type.MoveLeft, 0, SyviLiaMotionProducer.ProducerType.Press, ZDirQuad.Left, playerIndex, motionBlock);
-		MapGamepadAxis(SyviLiaMotion.Type.MoveLeft, 6, SyviLiaMotionProducer.ProducerType.Press, ZDirQuad.Left, playerIndex, motionBlock);
-		MapGamepadAxis(SyviLiaMotion.Type.MoveRight, 0, SyviLiaMotionProducer.ProducerType.Press, ZDirQuad.Right, playerIndex, motionBlock);
-		MapGamepadAxis(SyviLiaMotion.Type.MoveRight, 6, SyviLiaMotionProducer.ProducerType.Press, ZDirQuad.Right, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.MoveLeft, 0, ZGDfiMotionProducer.ProducerType.Press, ZDirQuad.Left, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.MoveLeft, 6, ZGDfiMotionProducer.ProducerType.Press, ZDirQuad.Left, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.MoveRight, 0, ZGDfiMotionProducer.ProducerType.Press, ZDirQuad.Right, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.MoveRight, 6, ZGDfiMotionProducer.ProducerType.Press, ZDirQuad.Right, playerIndex, motionBlock);
 
 		// LT, RT로 Shield
-		MapGamepadAxis(SyviLiaMotion.Type.Shield, 4, SyviLiaMotionProducer.ProducerType.Press, ZDirQuad.Down, playerIndex, motionBlock);
-		MapGamepadAxis(SyviLiaMotion.Type.Shield, 5, SyviLiaMotionProducer.ProducerType.Press, ZDirQuad.Down, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.Shield, 4, ZGDfiMotionProducer.ProducerType.Press, ZDirQuad.Down, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.Shield, 5, ZGDfiMotionProducer.ProducerType.Press, ZDirQuad.Down, playerIndex, motionBlock);
 
-		MapGamepadAxis(SyviLiaMotion.Type.JumpDown, 1, SyviLiaMotionProducer.ProducerType.ClickOnDown, JalriNor.Model.ZDirQuad.Down, playerIndex, motionBlock);
-		MapGamepadAxis(SyviLiaMotion.Type.JumpDown, 7, SyviLiaMotionProducer.ProducerType.ClickOnDown, JalriNor.Model.ZDirQuad.Down, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.JumpDown, 1, ZGDfiMotionProducer.ProducerType.ClickOnDown, JalriNor.Model.ZDirQuad.Down, playerIndex, motionBlock);
+		MapGamepadAxis(ZGDfiMotion.Type.JumpDown, 7, ZGDfiMotionProducer.ProducerType.ClickOnDown, JalriNor.Model.ZDirQuad.Down, playerIndex, motionBlock);
 		_playerCounter	= _playerCounter + 1;
 	}
 	

@@ -10,7 +10,7 @@ using JalriNor.Skeleton;
 /// Touch scheme: the left half of the screen moves and shields, and the right half attacks, dashes
 /// and jumps.
 /// </summary>
-class SyviLiaControlGesture : SyviLiaControl {
+class SyviLiaControlGesture : ZGDfiControl {
 	public int motionBlockIndex						= 0;
 	public GameObject containerButtons				= null;
 	
@@ -21,9 +21,9 @@ class SyviLiaControlGesture : SyviLiaControl {
 		public Rect areaRect;
 		public ZDirQuad dirQuad;
 		public bool isFast;
-		public SyviLiaMotionProducer.Def	producerDef;
+		public ZGDfiMotionProducer.Def	producerDef;
 		
-		public SwipeDef(Rect areaRect, ZDirQuad dirQuad, bool isFast, SyviLiaMotionProducer.Def producerDef) {
+		public SwipeDef(Rect areaRect, ZDirQuad dirQuad, bool isFast, ZGDfiMotionProducer.Def producerDef) {
 			this.areaRect		= areaRect;
 			this.dirQuad		= dirQuad;
 			this.isFast			= isFast;
@@ -32,30 +32,30 @@ class SyviLiaControlGesture : SyviLiaControl {
 	}
 	
 	protected override void DoAwake () {
-		SyviLiaHudConductor.Find().AddModule(containerButtons);
+		ZGDfiHudConductor.Find().AddModule(containerButtons);
 	}
 
 	protected override void DoStart() {
-		SyviLiaMotionPool motionPool				= ZScriptController<SyviLiaGpController>.Find().GetModule<SyviLiaGpModuleControl>().motionPool;
+		ZGDfiMotionPool motionPool				= ZScriptController<ZGDfiGpController>.Find().GetModule<ZGDfiGpModuleControl>().motionPool;
 				
-		SyviLiaMotionBlock cockpitMotionBlock		= motionPool.GetMotionBlock(motionBlockIndex);	
+		ZGDfiMotionBlock cockpitMotionBlock		= motionPool.GetMotionBlock(motionBlockIndex);	
 
 		// Both rects span the full screen height. Left covers x in [0, w/2) and right covers [w/2,
 		// w). At 1920 px wide, the split falls at 960.
 		Rect bottomLeftRect						= new Rect(0f, 0f, Screen.width/2f, Screen.height);
 		Rect bottomRightRect					= new Rect(Screen.width/2f, 0f, Screen.width/2f, Screen.height);
 		
-		SyviLiaControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<SyviLiaControlButton>();
+		ZGDfiControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<ZGDfiControlButton>();
 		// ToggleIgm is the only on-screen button kept. Buttons of every other type are hidden
 		// below.
-		List<SyviLiaMotionProducer.Def> motionTypeList		= new List<SyviLiaMotionProducer.Def>() {
-			new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnUp, motionPool, SyviLiaMotion.Type.ToggleIgm)
+		List<ZGDfiMotionProducer.Def> motionTypeList		= new List<ZGDfiMotionProducer.Def>() {
+			new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnUp, motionPool, ZGDfiMotion.Type.ToggleIgm)
 		};		
-		foreach (SyviLiaControlButton b in buttonComponents) {
-			SyviLiaMotion.Type motionType	= b.buttonType;
+		foreach (ZGDfiControlButton b in buttonComponents) {
+			ZGDfiMotion.Type motionType	= b.buttonType;
 			if (motionTypeList.Exists((x)=>{return x.motionType == motionType;})) {
-				SyviLiaMotionProducer.Def motionDef	= motionTypeList.Find((x)=>{return x.motionType == motionType;});
-				SyviLiaControlButtonItem item				= new SyviLiaControlButtonItem(b, motionDef);
+				ZGDfiMotionProducer.Def motionDef	= motionTypeList.Find((x)=>{return x.motionType == motionType;});
+				ZGDfiControlButtonItem item				= new ZGDfiControlButtonItem(b, motionDef);
 				_items.Add(item);
 			}
 			else {
@@ -65,8 +65,8 @@ class SyviLiaControlGesture : SyviLiaControl {
 		
 		// 0 degrees drives MoveRight and 180 degrees drives MoveLeft.
 		List<SyviLiaControlSliderItem.DirectionDef> directionDefs	= new List<SyviLiaControlSliderItem.DirectionDef>() {
-			new SyviLiaControlSliderItem.DirectionDef(0.0f, new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.Press, cockpitMotionBlock, SyviLiaMotion.Type.MoveRight)),
-			new SyviLiaControlSliderItem.DirectionDef(180.0f, new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.Press, cockpitMotionBlock, SyviLiaMotion.Type.MoveLeft))
+			new SyviLiaControlSliderItem.DirectionDef(0.0f, new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.Press, cockpitMotionBlock, ZGDfiMotion.Type.MoveRight)),
+			new SyviLiaControlSliderItem.DirectionDef(180.0f, new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.Press, cockpitMotionBlock, ZGDfiMotion.Type.MoveLeft))
 		};
 		SyviLiaControlSliderItem bottomLeftSliderItem			= new SyviLiaControlSliderItem(bottomLeftRect, directionDefs);
 		bottomLeftSliderItem.Attach();
@@ -76,7 +76,7 @@ class SyviLiaControlGesture : SyviLiaControl {
 		// Keeps the right-side press recognizer so the shield gesture can be made its rival below.
 		ZIGestureRecognizer bottomRightPressRecognizer		= null;
 		
-		SyviLiaMotionProducer	bottomRightPressProducer		= new SyviLiaMotionProducerPress(cockpitMotionBlock, SyviLiaMotion.Type.Attack);
+		ZGDfiMotionProducer	bottomRightPressProducer		= new SyviLiaMotionProducerPress(cockpitMotionBlock, ZGDfiMotion.Type.Attack);
 		SyviLiaControlGesturePressItem bottomRightPressItem	= new SyviLiaControlGesturePressItem(bottomRightRect, bottomRightPressProducer);
 		bottomRightPressRecognizer							= bottomRightPressItem.gestureRecognizer;
 		bottomRightPressItem.Attach();
@@ -86,24 +86,24 @@ class SyviLiaControlGesture : SyviLiaControl {
 		// Horizontal swipes must be fast and dash. Vertical swipes have no speed requirement and
 		// jump.
 		List<SwipeDef> bottomRightSwipe		= new List<SwipeDef>() {
-			new SwipeDef(bottomRightRect, ZDirQuad.Left, true, new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, SyviLiaMotion.Type.DashLeft)),
-			new SwipeDef(bottomRightRect, ZDirQuad.Right, true, new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, SyviLiaMotion.Type.DashRight)),
-			new SwipeDef(bottomRightRect, ZDirQuad.Up, false, new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, SyviLiaMotion.Type.JumpUp)),
-			new SwipeDef(bottomRightRect, ZDirQuad.Down, false, new SyviLiaMotionProducer.Def(SyviLiaMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, SyviLiaMotion.Type.JumpDown))
+			new SwipeDef(bottomRightRect, ZDirQuad.Left, true, new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, ZGDfiMotion.Type.DashLeft)),
+			new SwipeDef(bottomRightRect, ZDirQuad.Right, true, new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, ZGDfiMotion.Type.DashRight)),
+			new SwipeDef(bottomRightRect, ZDirQuad.Up, false, new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, ZGDfiMotion.Type.JumpUp)),
+			new SwipeDef(bottomRightRect, ZDirQuad.Down, false, new ZGDfiMotionProducer.Def(ZGDfiMotionProducer.ProducerType.ClickOnDown, cockpitMotionBlock, ZGDfiMotion.Type.JumpDown))
 		};
 
 		foreach (SwipeDef def in bottomRightSwipe) {
-			SyviLiaMotionProducer producer	= SyviLiaMotionProducer.Create(def.producerDef);
+			ZGDfiMotionProducer producer	= ZGDfiMotionProducer.Create(def.producerDef);
 			SyviLiaControlGestureSwipeItem swipeItem	= new SyviLiaControlGestureSwipeItem(def.areaRect, def.dirQuad, def.isFast, producer);
 			swipeItem.Attach();
 			_items.Add(swipeItem);
 			_attachableItems.Add(swipeItem);
 		}
 		
-		SyviLiaMotionProducer bottomLeftPressProducer			= new SyviLiaMotionProducerPress(cockpitMotionBlock, SyviLiaMotion.Type.Shield);
+		ZGDfiMotionProducer bottomLeftPressProducer			= new SyviLiaMotionProducerPress(cockpitMotionBlock, ZGDfiMotion.Type.Shield);
 		// Shield covers both screen halves and takes the right-side attack press as a rival. It is
 		// added last, after that recognizer exists.
-		SyviLiaControlGestureDualPressItem  bottomLeftPressItem	= new SyviLiaControlGestureDualPressItem(bottomLeftRect, bottomRightRect, bottomLeftPressProducer);
+		ZGDfiControlGestureDualPressItem  bottomLeftPressItem	= new ZGDfiControlGestureDualPressItem(bottomLeftRect, bottomRightRect, bottomLeftPressProducer);
 		bottomLeftPressItem.gestureRecognizer.AddRivalRecognizer(bottomRightPressRecognizer);
 		bottomLeftPressItem.Attach();
 		_items.Add(bottomLeftPressItem);
@@ -132,9 +132,9 @@ class SyviLiaControlGesture : SyviLiaControl {
 		return _items;
 	}
 
-	public SyviLiaControlButton GetButton(SyviLiaMotion.Type btnType) {
-		SyviLiaControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<SyviLiaControlButton>();
-		SyviLiaControlButton button			= buttonComponents.Where((xIt)=>{return xIt.buttonType == btnType;}).FirstOrDefault();
+	public ZGDfiControlButton GetButton(ZGDfiMotion.Type btnType) {
+		ZGDfiControlButton[] buttonComponents	= containerButtons.GetComponentsInChildren<ZGDfiControlButton>();
+		ZGDfiControlButton button			= buttonComponents.Where((xIt)=>{return xIt.buttonType == btnType;}).FirstOrDefault();
 		return button;
 	}
 }

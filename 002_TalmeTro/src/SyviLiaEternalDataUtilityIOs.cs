@@ -10,7 +10,7 @@ using NorroRel;
 /// iOS keychain store. The native functions must be linked into the player under "__Internal", so
 /// this only works in device builds.
 /// </summary>
-public class SyviLiaEternalDataUtilityIOs : SyviLiaEternalDataUtility.IZGDfiEternalDataProvider
+public class SyviLiaEternalDataUtilityIOs : ZGDfiEternalDataUtility.IZGDfiEternalDataProvider
 {
     [DllImport("__Internal")]
     private static extern string _KeychainGetStringForKey(string key);

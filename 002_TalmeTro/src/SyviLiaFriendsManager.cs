@@ -13,14 +13,14 @@ using TalmeTro.Friends;
 /// trigger cancels the previous one.
 /// </summary>
 public class SyviLiaFriendsManager : ZScriptGlob<SyviLiaFriendsManager>
-{   private SyviLiaMenuJobGetFriendCount _jobGetFriendCount;
+{   private ZGDfiMenuJobGetFriendCount _jobGetFriendCount;
 
 	public SyviLiaFriendsManager() : base() { }
 
 	protected override void DoPostLoad()
-	{	ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFriendRequestStatusChange += OnFriendRequestStatusChange;
-		ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFriendListRetrieve += OnFriendListRetrieve;
-		ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventProfileChanged += OnProfileChanged;
+	{	ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFriendRequestStatusChange += OnFriendRequestStatusChange;
+		ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFriendListRetrieve += OnFriendListRetrieve;
+		ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfileChanged += OnProfileChanged;
 	}
 
 	/// <summary>
@@ -35,14 +35,14 @@ public class SyviLiaFriendsManager : ZScriptGlob<SyviLiaFriendsManager>
 	/// </summary>
 	private void OnFriendListRetrieve(int friendCount)
 	{ if (friendCount != -1)
-		ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFriendCountChange(friendCount); 
+		ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFriendCountChange(friendCount); 
 	}
 
 	/// <summary>
 	/// Guests and logged-out players get no friend count query.
 	/// </summary>
 	private void OnProfileChanged(TalmeTro.ZProfile profile)
-	{ if (ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.isLogIn && !ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.isGuest)
+	{ if (ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isLogIn && !ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest)
 		StartGetFriendCount();
 	}
 
@@ -68,17 +68,17 @@ public class SyviLiaFriendsManager : ZScriptGlob<SyviLiaFriendsManager>
 	private IEnumerator CoGetFriendCount()
 	{ 
 		// Login state is read when the coroutine runs, not when the query was requested.
-		bool isGuest = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.isGuest;
-		string playerId = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.playerId;
+		bool isGuest = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest;
+		string playerId = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId;
 	
-		_jobGetFriendCount = new SyviLiaMenuJobGetFriendCount(isGuest, playerId);
+		_jobGetFriendCount = new ZGDfiMenuJobGetFriendCount(isGuest, playerId);
 		_jobGetFriendCount.Begin();
 	
 		while (!_jobGetFriendCount.isFetched)  yield return null;
 		// On failure no event is raised and the last announced count stays.
 		if (_jobGetFriendCount.isSuccessful)
 		{	int friendCount = _jobGetFriendCount.ans.friendCount;
-			ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFriendCountChange(friendCount);
+			ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFriendCountChange(friendCount);
 		}
 	}
 

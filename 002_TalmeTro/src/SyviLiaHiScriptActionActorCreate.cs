@@ -7,7 +7,7 @@ using TalmeTro;
 /// Builds a local player and fighter for a slot in free-for-all mode, places it and joins it to
 /// play.
 /// </summary>
-internal class SyviLiaHiScriptActionActorCreate : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionActorCreate : ZGDfiActionSimple
 {
   public Vector2 position = Vector2.zero;
   public NorroRel.ZCharacterType characterType;
@@ -19,24 +19,24 @@ internal class SyviLiaHiScriptActionActorCreate : SyviLiaActionSimple
 
   protected override void DoBegin()
   {
-    var gpController = SyviLiaGpController.Find();
-    var player = SyviLiaBuilderLevel.sharedInstance.BuildPlayerBase(slotIndex, characterType);
+    var gpController = ZGDfiGpController.Find();
+    var player = ZGDfiBuilderLevel.sharedInstance.BuildPlayerBase(slotIndex, characterType);
     // The player is set up before its fighter is built, since the fighter is built from that
     // player.
-    SyviLiaBuilderLevel.sharedInstance.SetupPlayerLocal(player, NorroRel.ZGpModeType.Ffa);
+    ZGDfiBuilderLevel.sharedInstance.SetupPlayerLocal(player, NorroRel.ZGpModeType.Ffa);
 
-    SyviLiaActor actor = null;
+    ZGDfiActor actor = null;
     if (!isDebug)
-      actor = SyviLiaBuilderLevel.sharedInstance.BuildActorBase(characterType, player);
-    else actor = SyviLiaBuilderLevel.sharedInstance.BuildActorBase(actorPrefab, characterType, player);
-    SyviLiaBuilderLevel.sharedInstance.SetupActorLocal(actor, slotIndex);
+      actor = ZGDfiBuilderLevel.sharedInstance.BuildActorBase(characterType, player);
+    else actor = ZGDfiBuilderLevel.sharedInstance.BuildActorBase(actorPrefab, characterType, player);
+    ZGDfiBuilderLevel.sharedInstance.SetupActorLocal(actor, slotIndex);
 
     actor.transform.position = position;
     actor.GetStat("RespawnDuration").baseValue = respawnDuration;
     // Connects the player only after position and respawn time are set.
-    gpController.GetModule<SyviLiaGpModuleStaff>().ConnectPlayer(player);
+    gpController.GetModule<ZGDfiGpModuleStaff>().ConnectPlayer(player);
     if (cameraFocus)
-      gpController.GetModule<SyviLiaGpModuleCamera>().gpCamera.SwitchToFollowTarget(actor.transform);
+      gpController.GetModule<ZGDfiGpModuleCamera>().gpCamera.SwitchToFollowTarget(actor.transform);
 
     End();
   }

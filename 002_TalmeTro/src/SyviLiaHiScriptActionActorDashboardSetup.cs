@@ -3,14 +3,14 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Chooses which parts of a slot's dashboard are displayed.
 /// </summary>
-internal class SyviLiaHiScriptActionActorDashboardSetup : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionActorDashboardSetup : ZGDfiActionSimple
 {
   public int actorSlotIndex;
-  public SyviLiaHudActorDashbord.DisplayMask displayMask;
+  public ZGDfiHudActorDashbord.DisplayMask displayMask;
 
   protected override void DoBegin()
   {
-    var dashboard = SyviLiaHudIndicatorController.sharedInstance.GetDashboard(actorSlotIndex);
+    var dashboard = ZGDfiHudIndicatorController.sharedInstance.GetDashboard(actorSlotIndex);
     dashboard.displayMask = displayMask;
 
     End();

@@ -3,14 +3,14 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Removes a slot's fighter from the scene and disconnects its player.
 /// </summary>
-internal class SyviLiaHiScriptActionActorDestroy : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionActorDestroy : ZGDfiActionSimple
 {
   public int slotIndex;
 
   protected override void DoBegin()
   {
-    var gpController = SyviLiaGpController.Find();
-    var staffModule = gpController.GetModule<SyviLiaGpModuleStaff>();
+    var gpController = ZGDfiGpController.Find();
+    var staffModule = gpController.GetModule<ZGDfiGpModuleStaff>();
 
     var player = staffModule.GetPlayer(slotIndex);
 

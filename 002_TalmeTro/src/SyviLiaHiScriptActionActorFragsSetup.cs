@@ -3,7 +3,7 @@ using JalriNor.Skeleton;
 /// <summary>
 ///   Пример взаимодействия с action'ом для вывода именно фрагов
 /// </summary>
-internal class SyviLiaHiScriptActionActorFragsSetup : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionActorFragsSetup : ZGDfiActionSimple
 {
   public int actorSlotIndex;
   public bool shoudlDiplayFrags = true;
@@ -14,10 +14,10 @@ internal class SyviLiaHiScriptActionActorFragsSetup : SyviLiaActionSimple
   /// </summary>
   protected override void DoBegin()
   {
-    SyviLiaHudPlayerController.sharedInstance.SetViewVisible(actorSlotIndex, shoudlDiplayFrags);
+    ZGDfiHudPlayerController.sharedInstance.SetViewVisible(actorSlotIndex, shoudlDiplayFrags);
     if (shouldResetFrags)
     {
-      var player = SyviLiaGpController.Find().GetModule<SyviLiaGpModuleStaff>().GetPlayer(actorSlotIndex);
+      var player = ZGDfiGpController.Find().GetModule<ZGDfiGpModuleStaff>().GetPlayer(actorSlotIndex);
       // Changing by minus the current count sets frags to zero, for example 7 plus -7.
       player.ChangeFragsBy(-player.frags);
     }

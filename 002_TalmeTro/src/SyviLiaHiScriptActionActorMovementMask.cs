@@ -4,16 +4,16 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Replaces a slot fighter's movement mask with the one set on this action.
 /// </summary>
-internal class SyviLiaHiScriptActionActorMovementMask : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionActorMovementMask : ZGDfiActionSimple
 {
   public int actorSlotIndex;
-  public SyviLiaActor.MovementMask movementMask = new SyviLiaActor.MovementMask();
+  public ZGDfiActor.MovementMask movementMask = new ZGDfiActor.MovementMask();
 
   protected override void DoBegin()
   {
     // The result of TryFind is used without a null check, so a controller must exist.
-    var gpController = SyviLiaGpController.TryFind();
-    var actor = gpController.GetModule<SyviLiaGpModuleStaff>().GetPlayer(actorSlotIndex).actor;
+    var gpController = ZGDfiGpController.TryFind();
+    var actor = gpController.GetModule<ZGDfiGpModuleStaff>().GetPlayer(actorSlotIndex).actor;
 
     actor.movementMask = movementMask;
 

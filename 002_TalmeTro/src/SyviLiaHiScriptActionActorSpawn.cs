@@ -5,7 +5,7 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Forces an existing slot fighter back through respawn, then places it.
 /// </summary>
-internal class SyviLiaHiScriptActionActorSpawn : SyviLiaAction
+internal class SyviLiaHiScriptActionActorSpawn : ZGDfiAction
 {
   public Vector2 spawnPosition = Vector2.zero;
   public int slotIndex;
@@ -14,16 +14,16 @@ internal class SyviLiaHiScriptActionActorSpawn : SyviLiaAction
 
   protected override void DoBegin()
   {
-    var gpController = SyviLiaGpController.TryFind();
-    var actor = gpController.GetModule<SyviLiaGpModuleStaff>().GetPlayer(slotIndex).actor;
+    var gpController = ZGDfiGpController.TryFind();
+    var actor = gpController.GetModule<ZGDfiGpModuleStaff>().GetPlayer(slotIndex).actor;
 
     // The forced respawn runs first; position and respawn time are set after it so it does not
     // replace them.
-    gpController.GetModule<SyviLiaGpModuleRespawn>().MoveToRespawnForced(actor);
+    gpController.GetModule<ZGDfiGpModuleRespawn>().MoveToRespawnForced(actor);
     actor.GetStat("RespawnDuration").baseValue = respawnDuration;
     actor.transform.position = spawnPosition;
     if (focusCamera)
-      gpController.GetModule<SyviLiaGpModuleCamera>().gpCamera.SwitchToFollowTarget(actor.transform);
+      gpController.GetModule<ZGDfiGpModuleCamera>().gpCamera.SwitchToFollowTarget(actor.transform);
 
     End();
   }

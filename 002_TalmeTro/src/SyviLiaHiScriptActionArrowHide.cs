@@ -1,6 +1,6 @@
 using UnityEngine;
 
-internal class SyviLiaHiScriptActionArrowHide : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionArrowHide : ZGDfiActionSimple
 {
   /// <summary>
   ///   Индекс стрелки

@@ -5,7 +5,7 @@ using JalriNor.Skeleton;
 /// <summary>
 ///   Отображает стрелку
 /// </summary>
-internal class SyviLiaHiScriptActionArrowShow : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionArrowShow : ZGDfiActionSimple
 {
   /// <summary>
   ///   Префаб стрелки
@@ -32,7 +32,7 @@ internal class SyviLiaHiScriptActionArrowShow : SyviLiaActionSimple
     // The arrow joins the script HUD before being positioned, so its position is local to that
     // parent.
     var arrow = Object.Instantiate(prefabArrow) as SyviLiaFtueArrow;
-    SyviLiaHudHiScriptController.Find().AddItem(arrow.gameObject);
+    ZGDfiHudHiScriptController.Find().AddItem(arrow.gameObject);
     arrow.index = arrowIndex;
     arrow.transform.localPosition = position;
     // Rotation is set in world space, while position is local.

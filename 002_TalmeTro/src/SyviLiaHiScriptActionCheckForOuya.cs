@@ -7,7 +7,7 @@ internal class SyviLiaHiScriptActionCheckForOuya : SyviLiaActionSplitter
 {
   protected override bool CheckCondition()
   {
-    var isOuya = ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsOuya();
+    var isOuya = ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsOuya();
     return isOuya;
   }
 }

@@ -7,7 +7,7 @@ internal class SyviLiaHiScriptActionCheckUnlockedCharacters : SyviLiaActionSplit
 {
   protected override bool CheckCondition()
   {
-    var hasUnlockedCharacters = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.curProfile.HasUnlockedCharacters();
+    var hasUnlockedCharacters = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.HasUnlockedCharacters();
     return hasUnlockedCharacters;
   }
 }

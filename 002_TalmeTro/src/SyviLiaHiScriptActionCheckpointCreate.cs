@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 ///   Создает чекпоинт FTUE
 /// </summary>
-internal class SyviLiaHiScriptActionCheckpointCreate : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionCheckpointCreate : ZGDfiActionSimple
 {
   /// <summary>
   ///   Префаб чекпоинта

@@ -4,7 +4,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 ///   Уничтоджает чекпоинт FTUE
 /// </summary>
-internal class SyviLiaHiScriptActionCheckpointDestroy : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionCheckpointDestroy : ZGDfiActionSimple
 {
   /// <summary>
   ///   Индекс чекпоинта

@@ -4,14 +4,14 @@ using TalmeTro;
 /// <summary>
 /// Creates and starts a match of the serialized type.
 /// </summary>
-internal class SyviLiaHiScriptActionCreateMatch : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionCreateMatch : ZGDfiActionSimple
 {
   [SerializeField]
-  private SyviLiaMatchMaster.MatchType _matchType;
+  private ZGDfiMatchMaster.MatchType _matchType;
 
   protected override void DoBegin()
   {
-    var matchMaster = SyviLiaMatchMaster.Create(_matchType);
+    var matchMaster = ZGDfiMatchMaster.Create(_matchType);
     matchMaster.Begin();
 
     End();

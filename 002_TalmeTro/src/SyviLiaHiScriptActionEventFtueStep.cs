@@ -3,7 +3,7 @@ using JalriNor.Skeleton;
 /// <summary>
 ///   Сообщает о том, что шаг ФТУЕ был пройден
 /// </summary>
-public class SyviLiaHiScriptActionEventFtueStep : SyviLiaActionSimple
+public class SyviLiaHiScriptActionEventFtueStep : ZGDfiActionSimple
 {
   /// <summary>
   ///   Имя шага для отладки
@@ -13,7 +13,7 @@ public class SyviLiaHiScriptActionEventFtueStep : SyviLiaActionSimple
   protected override void DoBegin()
   {
     // stepName is passed on as the event argument.
-    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFtueStepPassed(stepName);
+    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFtueStepPassed(stepName);
     End();
   }
 }

@@ -1,6 +1,6 @@
 using JalriNor.Skeleton;
 
-internal class SyviLiaHiScriptActionGamePause : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionGamePause : ZGDfiActionSimple
 {
   public ActionType action;
 
@@ -8,8 +8,8 @@ internal class SyviLiaHiScriptActionGamePause : SyviLiaActionSimple
   {
     // Any value other than Pause resumes play.
     if (action == ActionType.Pause)
-      SyviLiaGpController.Find().GetModule<SyviLiaGpModulePause>().Pause();
-    else SyviLiaGpController.Find().GetModule<SyviLiaGpModulePause>().Unpause();
+      ZGDfiGpController.Find().GetModule<ZGDfiGpModulePause>().Pause();
+    else ZGDfiGpController.Find().GetModule<ZGDfiGpModulePause>().Unpause();
     End();
   }
 

@@ -2,7 +2,7 @@ using JalriNor.Model;
 using JalriNor.Skeleton;
 using Object = UnityEngine.Object;
 
-internal class SyviLiaHiScriptActionJoystickHide : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionJoystickHide : ZGDfiActionSimple
 {
   /// <summary>
   ///   Сторона джойстика
@@ -12,7 +12,7 @@ internal class SyviLiaHiScriptActionJoystickHide : SyviLiaActionSimple
   protected override void DoBegin()
   {
     // Joysticks exist only on mobile, so elsewhere this just ends.
-    var isMobile = ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsMobile();
+    var isMobile = ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsMobile();
     if (isMobile)
     {
       var joystick = SyviLiaFtueJoystick.FindJoystickBySide(side);

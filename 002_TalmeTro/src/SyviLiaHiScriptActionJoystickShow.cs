@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 /// <summary>
 /// Adds an on-screen tutorial joystick on mobile only.
 /// </summary>
-internal class SyviLiaHiScriptActionJoystickShow : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionJoystickShow : ZGDfiActionSimple
 {
   public ZDirHoriz side;
   public SyviLiaFtueJoystick.ActionType joystickAction;
@@ -13,13 +13,13 @@ internal class SyviLiaHiScriptActionJoystickShow : SyviLiaActionSimple
 
   protected override void DoBegin()
   {
-    var isMobile = ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsMobile();
+    var isMobile = ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsMobile();
     if (isMobile)
     {
       var joystick = Object.Instantiate(prefabJoystick) as SyviLiaFtueJoystick;
       joystick.actionType = joystickAction;
       joystick.side = side;
-      SyviLiaHudHiScriptController.Find().AddItem(joystick.gameObject);
+      ZGDfiHudHiScriptController.Find().AddItem(joystick.gameObject);
     }
 
     End();

@@ -5,7 +5,7 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Ends once the requested scene job reports fetched.
 /// </summary>
-internal class SyviLiaHiScriptActionLoadFtueScene : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionLoadFtueScene : ZGDfiActionSimple
 {
   [SerializeField]
   private string _ftueScene = "scene_ftue";
@@ -14,7 +14,7 @@ internal class SyviLiaHiScriptActionLoadFtueScene : SyviLiaActionSimple
 
   protected override void DoBegin()
   {
-    _innerJob = ZScriptEgoist<SyviLiaSceneManager>.sharedInstance.RequestScene(_ftueScene);
+    _innerJob = ZScriptEgoist<ZGDfiSceneManager>.sharedInstance.RequestScene(_ftueScene);
     _innerJob.eventFetch += OnJobFetched;
     _innerJob.Begin();
   }

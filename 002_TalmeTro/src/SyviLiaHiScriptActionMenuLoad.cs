@@ -4,14 +4,14 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Ends once the requested menu screen has loaded.
 /// </summary>
-internal class SyviLiaHiScriptActionMenuLoad : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionMenuLoad : ZGDfiActionSimple
 {
-  public SyviLiaMenuScreenType screenType;
+  public ZGDfiMenuScreenType screenType;
   private ZIJob _job;
 
   protected override void DoBegin()
   {
-    _job = ZScriptEgoist<SyviLiaSceneManager>.sharedInstance.RequestMenuScreen(screenType);
+    _job = ZScriptEgoist<ZGDfiSceneManager>.sharedInstance.RequestMenuScreen(screenType);
     _job.eventFetch += OnJobFetched;
     _job.Begin();
   }

@@ -6,15 +6,15 @@ using JalriNor.Skeleton;
 /// <summary>
 ///   Скрывает сообщение
 /// </summary>
-internal class SyviLiaHiScriptActionMessageHide : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionMessageHide : ZGDfiActionSimple
 {
   public string messageId;
 
   protected override void DoBegin()
   {
     // Finds the message by the same id used when it was shown.
-    var item = SyviLiaHiScriptItem.FindItemById(messageId);
-    var alertView = item.GetComponent<SyviLiaAlertView>();
+    var item = ZGDfiHiScriptItem.FindItemById(messageId);
+    var alertView = item.GetComponent<ZGDfiAlertView>();
     alertView.HideAndDestroy();
 
     End();

@@ -8,10 +8,10 @@ using TalmeTro;
 internal class SyviLiaHiScriptActionPopupAlternative : SyviLiaActionContainer
 {
   [SerializeField]
-  private SyviLiaAction _actionYes;
+  private ZGDfiAction _actionYes;
 
   [SerializeField]
-  private SyviLiaAction _actionNo;
+  private ZGDfiAction _actionNo;
 
   public string messageId = "empty_message_id";
   public string btnIdYes = "menu_btn_yes";
@@ -20,15 +20,15 @@ internal class SyviLiaHiScriptActionPopupAlternative : SyviLiaActionContainer
   /// <summary>
   /// Holds the nested action that is running, so ending this action can stop it.
   /// </summary>
-  private SyviLiaAction _innerAction;
-  private SyviLiaAlertView _view;
+  private ZGDfiAction _innerAction;
+  private ZGDfiAlertView _view;
 
   protected override void DoBegin()
   {
     var messageStr = ZLocUtility.StringFormat(messageId, 64);
     var btnYesStr = ZLocUtility.StringFormat(btnIdYes, 64);
     var btnNoStr = ZLocUtility.StringFormat(btnIdNo, 64);
-    _view = SyviLiaAlertView.CreateAndShowHiScriptPopupAlternative(messageStr, btnYesStr, btnNoStr, OnBtnClickYes,
+    _view = ZGDfiAlertView.CreateAndShowHiScriptPopupAlternative(messageStr, btnYesStr, btnNoStr, OnBtnClickYes,
       OnBtnClickNo);
     _view.transform.localPosition = Vector3.zero;
   }
@@ -71,7 +71,7 @@ internal class SyviLiaHiScriptActionPopupAlternative : SyviLiaActionContainer
   /// <summary>
   /// This action ends when the chosen nested action ends.
   /// </summary>
-  private void OnActionEnd(SyviLiaAction action)
+  private void OnActionEnd(ZGDfiAction action)
   {
     End();
   }

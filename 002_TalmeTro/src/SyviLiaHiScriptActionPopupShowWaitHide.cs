@@ -7,7 +7,7 @@ using TalmeTro;
 ///   Дожидается нажатия на кнопку
 ///   Скрывает окно и по завершении своей работы заверщается
 /// </summary>
-internal class SyviLiaHiScriptActionPopupShowWaitHide : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionPopupShowWaitHide : ZGDfiActionSimple
 {
   public Vector3 popupPosition = Vector3.zero;
   public string messageId = "empty_message_id";
@@ -18,7 +18,7 @@ internal class SyviLiaHiScriptActionPopupShowWaitHide : SyviLiaActionSimple
   protected override void DoBegin()
   {
     var messageStr = ZLocUtility.StringFormat(messageId, 64);
-    var popup = SyviLiaAlertView.CreateAndShowHiScriptPopup(messageStr, OnBtnClick);
+    var popup = ZGDfiAlertView.CreateAndShowHiScriptPopup(messageStr, OnBtnClick);
     popup.transform.localPosition = popupPosition;
   }
 
@@ -29,7 +29,7 @@ internal class SyviLiaHiScriptActionPopupShowWaitHide : SyviLiaActionSimple
   /// <summary>
   /// Any button ends the action; its index is ignored.
   /// </summary>
-  private void OnBtnClick(SyviLiaAlertView alert, int btnIndex)
+  private void OnBtnClick(ZGDfiAlertView alert, int btnIndex)
   {
     End();
   }

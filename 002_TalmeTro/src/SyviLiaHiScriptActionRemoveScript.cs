@@ -1,7 +1,7 @@
 using UnityEngine;
 using JalriNor.Skeleton;
 
-internal class SyviLiaHiScriptActionRemoveScript : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionRemoveScript : ZGDfiActionSimple
 {
   [SerializeField]
   private string _scriptName = string.Empty;
@@ -9,6 +9,6 @@ internal class SyviLiaHiScriptActionRemoveScript : SyviLiaActionSimple
   protected override void DoBegin()
   {
     // End is never called here, so the action does not finish by itself.
-    ZScriptEgoist<SyviLiaHiScriptManager>.sharedInstance.RemoveScript(_scriptName);
+    ZScriptEgoist<ZGDfiHiScriptManager>.sharedInstance.RemoveScript(_scriptName);
   }
 }

@@ -3,17 +3,17 @@ using JalriNor.Skeleton;
 /// <summary>
 ///   Запускает прдеопределенный скрипт
 /// </summary>
-internal class SyviLiaHiScriptActionRunScript : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionRunScript : ZGDfiActionSimple
 {
   public string scriptName = string.Empty;
-  private SyviLiaHiScript _script;
+  private ZGDfiHiScript _script;
 
   /// <summary>
   /// RunScript must return a script, since its end event is used without a check.
   /// </summary>
   protected override void DoBegin()
   {
-    _script = ZScriptEgoist<SyviLiaHiScriptManager>.sharedInstance.RunScript(scriptName);
+    _script = ZScriptEgoist<ZGDfiHiScriptManager>.sharedInstance.RunScript(scriptName);
     _script.eventScriptEnd += OnScriptEnd;
   }
 
@@ -26,7 +26,7 @@ internal class SyviLiaHiScriptActionRunScript : SyviLiaActionSimple
     _script = null;
   }
 
-  private void OnScriptEnd(SyviLiaHiScript script)
+  private void OnScriptEnd(ZGDfiHiScript script)
   {
     End();
   }

@@ -2,18 +2,18 @@ using UnityEngine;
 using TalmeTro;
 using JalriNor.Skeleton;
 
-internal class SyviLiaHiScriptActionSetupControlType : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionSetupControlType : ZGDfiActionSimple
 {
   [SerializeField]
   private bool _shouldUseButtons;
 
   protected override void DoBegin()
   {
-    var appVars = ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance;
+    var appVars = ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance;
     // Does nothing when the control type already matches.
     if (appVars.isButtonsControls != _shouldUseButtons)
     {
-      var locManager = ZScriptEgoist<SyviLiaLocalizationManager>.sharedInstance;
+      var locManager = ZScriptEgoist<ZGDfiLocalizationManager>.sharedInstance;
       appVars.isButtonsControls = _shouldUseButtons;
       // The localization variant is added only when switching to buttons; switching back leaves it
       // in place.

@@ -4,21 +4,21 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Takes over the next scene request, ending when that request's empty job is fetched.
 /// </summary>
-internal class SyviLiaHiScriptActionTrapToFtue : SyviLiaActionSimple, SyviLiaISceneDelegate
+internal class SyviLiaHiScriptActionTrapToFtue : ZGDfiActionSimple, SyviLiaISceneDelegate
 {
   private ZIJob _innerJob;
 
   protected override void DoBegin()
   {
-    ZScriptEgoist<SyviLiaSceneManager>.sharedInstance.AddSceneDelegate(this);
+    ZScriptEgoist<ZGDfiSceneManager>.sharedInstance.AddSceneDelegate(this);
   }
 
   protected override void DoEnd()
   {
     // The scene manager may already be gone on shutdown, so its presence is checked before
     // removing the delegate.
-    if (ZScriptEgoist<SyviLiaSceneManager>.hasInstance)
-      ZScriptEgoist<SyviLiaSceneManager>.sharedInstance.RemoveSceneDelegate(this);
+    if (ZScriptEgoist<ZGDfiSceneManager>.hasInstance)
+      ZScriptEgoist<ZGDfiSceneManager>.sharedInstance.RemoveSceneDelegate(this);
     if (_innerJob != null)
     {
       _innerJob.eventFetch -= OnJobFetched;
@@ -34,7 +34,7 @@ internal class SyviLiaHiScriptActionTrapToFtue : SyviLiaActionSimple, SyviLiaISc
   /// <summary>
   /// Handles every request regardless of the screen type and returns a job that does nothing.
   /// </summary>
-  public ZIJob TryHandleRequestScene(SyviLiaMenuScreenType canvasType, ref bool isHandled)
+  public ZIJob TryHandleRequestScene(ZGDfiMenuScreenType canvasType, ref bool isHandled)
   {
     var job = new ZJobNothing();
     isHandled = true;

@@ -3,24 +3,24 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Waits until the slot's fighter dies from any cause.
 /// </summary>
-internal class SyviLiaHiScriptActionWaitActorDie : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionWaitActorDie : ZGDfiActionSimple
 {
   public int actorSlotIndex;
-  private SyviLiaActor _actor;
+  private ZGDfiActor _actor;
 
   protected override void DoBegin()
   {
     // The fighter is read once at start; a fighter spawned later in that slot is not watched.
-    _actor = SyviLiaGpController.Find().GetModule<SyviLiaGpModuleStaff>().GetPlayer(actorSlotIndex).actor;
-    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventActorDie += OnActorDie;
+    _actor = ZGDfiGpController.Find().GetModule<ZGDfiGpModuleStaff>().GetPlayer(actorSlotIndex).actor;
+    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventActorDie += OnActorDie;
   }
 
   protected override void DoEnd()
   {
-    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventActorDie -= OnActorDie;
+    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventActorDie -= OnActorDie;
   }
 
-  private void OnActorDie(SyviLiaActor killed, SyviLiaActor killer, bool isByDeathZone)
+  private void OnActorDie(ZGDfiActor killed, ZGDfiActor killer, bool isByDeathZone)
   {
     // Deaths of other fighters are ignored.
     if (killed == _actor)

@@ -3,23 +3,23 @@ using JalriNor.Skeleton;
 /// <summary>
 /// Waits until the slot's fighter performs an attack combo.
 /// </summary>
-internal class SyviLiaHiScriptActionWaitAttackCombo : SyviLiaActionSimple
+internal class SyviLiaHiScriptActionWaitAttackCombo : ZGDfiActionSimple
 {
   public int actorSlotIndex;
-  private SyviLiaActor _actor;
+  private ZGDfiActor _actor;
 
   protected override void DoBegin()
   {
-    _actor = SyviLiaGpController.Find().GetModule<SyviLiaGpModuleStaff>().GetPlayer(actorSlotIndex).actor;
-    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventActorAttackCombo += OnActorMovement;
+    _actor = ZGDfiGpController.Find().GetModule<ZGDfiGpModuleStaff>().GetPlayer(actorSlotIndex).actor;
+    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventActorAttackCombo += OnActorMovement;
   }
 
   protected override void DoEnd()
   {
-    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventActorAttackCombo -= OnActorMovement;
+    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventActorAttackCombo -= OnActorMovement;
   }
 
-  private void OnActorMovement(SyviLiaActor actor)
+  private void OnActorMovement(ZGDfiActor actor)
   {
     // Combos by other fighters are ignored.
     if (_actor == actor)

@@ -3,5 +3,5 @@
 /// </summary>
 internal interface SyviLiaIMenuPlayerMatchInviteDelegate
 {
- void HandleFriendInviteSend(SyviLiaMenuDataPlayer dataFriend, SyviLiaMenuPlayerType playerType);
+ void HandleFriendInviteSend(ZGDfiMenuDataPlayer dataFriend, ZGDfiMenuPlayerType playerType);
 }

@@ -1,12 +1,12 @@
 using System;
-using SyviLiaMotion_Type=SyviLiaMotion.Type;
+using SyviLiaMotion_Type=ZGDfiMotion.Type;
 
 
 /// <summary>
-/// Holds motions keyed by their SyviLiaMotion.Type.
+/// Holds motions keyed by their ZGDfiMotion.Type.
 /// </summary>
 internal interface SyviLiaIMotionContainer
 {
- void AddMotion(SyviLiaMotion motion);
- SyviLiaMotion GetMotion(SyviLiaMotion.Type type);
+ void AddMotion(ZGDfiMotion motion);
+ ZGDfiMotion GetMotion(ZGDfiMotion.Type type);
 }

@@ -7,5 +7,5 @@ using JalriNor;
 internal interface SyviLiaISceneDelegate
 {
  ZIJob TryHandleRequestScene(
-  SyviLiaMenuScreenType canvasType, ref bool isHandled);
+  ZGDfiMenuScreenType canvasType, ref bool isHandled);
 }

@@ -6,7 +6,7 @@ using FF.Utility;
 /// One grid cell. Its state sets whether it takes taps, which button child is visible and which
 /// sprite both buttons show.
 /// </summary>
-class SyviLiaMenuPanelSkillUpgradeCell : SyviLia2DTableViewCell
+class SyviLiaMenuPanelSkillUpgradeCell : ZGDfi2DTableViewCell
 {
 	const string _sptBtnSkillLocked = "spt_btn8_locked";
 	
@@ -20,7 +20,7 @@ class SyviLiaMenuPanelSkillUpgradeCell : SyviLia2DTableViewCell
 	
 	UIImageButton _uiImageBtn;                 
 	UIImageButton _uiImageBtnLocked;
-	SyviLiaLabel _lblDescription;
+	ZGDfiLabel _lblDescription;
 
 	CellState _state;
 	string _sptSkill = string.Empty;
@@ -34,7 +34,7 @@ class SyviLiaMenuPanelSkillUpgradeCell : SyviLia2DTableViewCell
 		_uiImageBtnLocked = trBtnLocked.GetComponent<UIImageButton>();
 
 		var trDescription = transform.Find("lbl_description");
-		_lblDescription = trDescription.GetComponent<SyviLiaLabel>();
+		_lblDescription = trDescription.GetComponent<ZGDfiLabel>();
 	}
 	
 	/// <summary>
@@ -48,13 +48,13 @@ class SyviLiaMenuPanelSkillUpgradeCell : SyviLia2DTableViewCell
 		SwitchToState(CellState.Disabled);
 	}
 	
-	public void SetSkillData(List<SyviLiaMenuDataStorageSkill.SyviLiaDataSkill> skills, NorroRel.ZCharacterType characterType, SyviLiaMenuDataStorageSkill.SyviLiaDataSkill skill)
+	public void SetSkillData(List<ZGDfiMenuDataStorageSkill.ZGDfiDataSkill> skills, NorroRel.ZCharacterType characterType, ZGDfiMenuDataStorageSkill.ZGDfiDataSkill skill)
 	{
 		if (skill != null)
 		{
 			_sptSkill = skill.data.GetValue<string>(TalmeTro.ZDataKey.skillSpt);
 			// Shows progress as current/max, e.g. "2/5".
-			_lblDescription.text = string.Format("{0}/{1}", SyviLiaProfileManager.sharedInstance.curProfile.GetSkillLevel(characterType, skill.id),
+			_lblDescription.text = string.Format("{0}/{1}", ZGDfiProfileManager.sharedInstance.curProfile.GetSkillLevel(characterType, skill.id),
 															 skill.data.GetValue<int>(TalmeTro.ZDataKey.skillMaxSkillLevel));
 
 			var isSkillLocked = SyviLiaMenuSkillUtility.IsSkillLocked(skills, characterType, skill);
@@ -64,7 +64,7 @@ class SyviLiaMenuPanelSkillUpgradeCell : SyviLia2DTableViewCell
 			}
 			else
 			{
-				var levelValue = SyviLiaProfileManager.sharedInstance.curProfile.GetSkillLevel(characterType, skill.id);
+				var levelValue = ZGDfiProfileManager.sharedInstance.curProfile.GetSkillLevel(characterType, skill.id);
 				// An unlocked skill at level 0 is not bought yet; any higher level counts as
 				// active.
 				if (levelValue == 0)

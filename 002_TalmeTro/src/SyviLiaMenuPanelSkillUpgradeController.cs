@@ -3,11 +3,11 @@ using UnityEngine;
 /// <summary>
 /// Moves the skill panel between a shown position and a passive one, far off screen along x.
 /// </summary>
-class SyviLiaMenuPanelSkillUpgradeController : SyviLiaMenuPanelBaseController
+class SyviLiaMenuPanelSkillUpgradeController : ZGDfiMenuPanelBaseController
 {
-	public override SyviLiaMenuPanelType panelType
+	public override ZGDfiMenuPanelType panelType
 	{
-		get { return SyviLiaMenuPanelType.Skill; }
+		get { return ZGDfiMenuPanelType.Skill; }
 	}
 	
 	protected override Vector3 anchorOffsetActive

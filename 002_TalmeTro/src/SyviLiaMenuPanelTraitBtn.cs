@@ -3,7 +3,7 @@ using FF.Utility;
 /// <summary>
 /// Button kinds on the trait panel; Unknown is the default value.
 /// </summary>
-class SyviLiaMenuPanelTraitBtn : SyviLiaButtonT<SyviLiaMenuPanelTraitBtn.BtnType>
+class SyviLiaMenuPanelTraitBtn : ZGDfiButtonT<SyviLiaMenuPanelTraitBtn.BtnType>
 {
 	public enum BtnType
 	{

@@ -31,7 +31,7 @@ class SyviLiaMenuSkillUtility
 		return new IndexPath(columnInt, rowInt);
 	}
 
-	public static int GetMinPlayerLevel(SyviLiaMenuDataStorageSkill.SyviLiaDataSkill skill)
+	public static int GetMinPlayerLevel(ZGDfiMenuDataStorageSkill.ZGDfiDataSkill skill)
 	{
 		var indexPath = GetIndexPath(skill.path);
 		// Column 3 needs player level 30, and column 0 needs nothing.
@@ -40,14 +40,14 @@ class SyviLiaMenuSkillUtility
 		return minPlayerLevel;
 	}
 	
-	public static JalriNor.Data.ZSection GetDataSkillParent(List<SyviLiaMenuDataStorageSkill.SyviLiaDataSkill> skills, SyviLiaMenuDataStorageSkill.SyviLiaDataSkill skill)
+	public static JalriNor.Data.ZSection GetDataSkillParent(List<ZGDfiMenuDataStorageSkill.ZGDfiDataSkill> skills, ZGDfiMenuDataStorageSkill.ZGDfiDataSkill skill)
 	{
 		JalriNor.Data.ZSection dataSkillParent = null;
 		
 		var parentSkillPath = skill.data.GetValue<string>(TalmeTro.ZDataKey.skillParentPath);
 		if (!string.IsNullOrEmpty(parentSkillPath))
 		{
-			SyviLiaMenuDataStorageSkill.SyviLiaDataSkill parentDataSkill = skills.Find((item) => {
+			ZGDfiMenuDataStorageSkill.ZGDfiDataSkill parentDataSkill = skills.Find((item) => {
 				return item.path == parentSkillPath;
 			});
 			
@@ -61,11 +61,11 @@ class SyviLiaMenuSkillUtility
 	/// Unlocked when the character level meets the column tier and the skill either has no parent
 	/// or its parent has at least level 1.
 	/// </summary>
-	public static bool IsSkillLocked(List<SyviLiaMenuDataStorageSkill.SyviLiaDataSkill> skills, NorroRel.ZCharacterType characterType, SyviLiaMenuDataStorageSkill.SyviLiaDataSkill skill)
+	public static bool IsSkillLocked(List<ZGDfiMenuDataStorageSkill.ZGDfiDataSkill> skills, NorroRel.ZCharacterType characterType, ZGDfiMenuDataStorageSkill.ZGDfiDataSkill skill)
 	{
 		var result = true;
 		
-		var profile = SyviLiaProfileManager.sharedInstance.curProfile;
+		var profile = ZGDfiProfileManager.sharedInstance.curProfile;
 		
 		// - level
 		var characterLevelValue = profile.GetLevel(characterType);

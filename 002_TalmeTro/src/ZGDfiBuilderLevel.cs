@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ZGDfi.HUD;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 using ZGDfi.Project.Staff;
 using NorroRel;
 using JalriNor;

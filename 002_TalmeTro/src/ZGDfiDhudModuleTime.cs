@@ -11,14 +11,14 @@ internal class ZGDfiDhudModuleTime : ZGDfiDhudModule
     {
         // The dev sync switch starts from the time manager's current state; the time test switch
         // always starts off.
-        dhudController.AddSwitch("Time/Dev sync", SetIsDevSyncEnabled, JalriNorTimeManager.sharedInstance.isDevSyncEnabled, null);
+        dhudController.AddSwitch("Time/Dev sync", SetIsDevSyncEnabled, JalriNor.Global.ZTimeManager.sharedInstance.isDevSyncEnabled, null);
         dhudController.AddSwitch("Time/Time test", SetTimeTestEnabled, false, null);
         dhudController.AddButton("Time/Show state", ShowTimeStateAlert, null);
     }
 
     private void SetIsDevSyncEnabled(bool isEnabled, object context)
     {
-        JalriNorTimeManager.sharedInstance.SetIsDevSyncEnabled(isEnabled);
+        JalriNor.Global.ZTimeManager.sharedInstance.SetIsDevSyncEnabled(isEnabled);
     }
 
     private void SetTimeTestEnabled(bool isEnabled, object context)
@@ -30,10 +30,10 @@ internal class ZGDfiDhudModuleTime : ZGDfiDhudModule
 
     private void ShowTimeStateAlert(object context)
     {
-        bool isSynced = JalriNorTimeManager.sharedInstance.isSynced;
-        bool isSyncing = JalriNorTimeManager.sharedInstance.isSyncing;
-        bool isDevSyncEnabled = JalriNorTimeManager.sharedInstance.isDevSyncEnabled;
-        DateTime tt = JalriNorTimeManager.sharedInstance.nowUtc;
+        bool isSynced = JalriNor.Global.ZTimeManager.sharedInstance.isSynced;
+        bool isSyncing = JalriNor.Global.ZTimeManager.sharedInstance.isSyncing;
+        bool isDevSyncEnabled = JalriNor.Global.ZTimeManager.sharedInstance.isDevSyncEnabled;
+        DateTime tt = JalriNor.Global.ZTimeManager.sharedInstance.nowUtc;
         DateTime ll = DateTime.UtcNow;
         string formatDate = "yyyy-MM-dd";
         // "hh" is the 12-hour clock without AM/PM, so 13:05 and 01:05 look the same.

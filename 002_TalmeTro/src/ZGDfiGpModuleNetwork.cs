@@ -7,7 +7,7 @@ using UnityEngine;
 using JalriNor;
 using JalriNor.Photon;
 using JalriNor.Skeleton;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 using Hashtable = System.Collections.Hashtable;
 
 /// <summary>

@@ -6,7 +6,7 @@ using JalriNor.Skeleton;
 using JalriNor.Model;
 using TalmeTro;
 
-using ZGDfi.Photon;
+using SyviLia.Photon;
 
 using HashROW = JalriNor.Model.Table.HashROW;
 using HashRowDictionary = System.Collections.Generic.Dictionary<int, JalriNor.Model.Table.HashROW>;

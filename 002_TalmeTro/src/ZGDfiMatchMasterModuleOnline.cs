@@ -7,7 +7,7 @@ using JalriNor.Model;
 using TalmeTro;
 
 using JalriNor.Photon;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 
 using HashROW = JalriNor.Model.Table.HashROW;
 using HashRowDictionary = System.Collections.Generic.Dictionary<int, JalriNor.Model.Table.HashROW>;

@@ -10,7 +10,7 @@ using JalriNor.Model;
 using TalmeTro;
 
 using JalriNor.Photon;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 
 //--------------------------------------------------------------------------
 internal class ZGDfiMatchMasterStageGetIntoRoom : ZGDfiMatchMasterStage

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 using NorroRel;
 using TalmeTro;
 using TalmeTro.PlayerIo;
@@ -313,7 +313,7 @@ class ZGDfiMatchMasterStageMatchMake : ZGDfiMatchMasterStage {
   }
 
   private void SetRoomStateToPartySetup() {
-    var roomProps = ZPhotonUtility.CreateData( RoomStateParamCode, ZGDfi.Photon.ZPhotonExRoomState.PartySetup );
+    var roomProps = ZPhotonUtility.CreateData( RoomStateParamCode, SyviLia.Photon.ZPhotonExRoomState.PartySetup );
     var job       = new ZPhotonJobRoomSetProperties( roomProps, true );
 
     job.Begin();
@@ -556,7 +556,7 @@ class ZGDfiMatchMasterStageMatchMake : ZGDfiMatchMasterStage {
     // starts.
     yield return null;
 
-    var jobMasterSelect = new ZGDfi.Photon.ZPhotonExJobRoomMasterSelect( context.roomClientNrs, context.localClientNr.Value );
+    var jobMasterSelect = new SyviLia.Photon.ZPhotonExJobRoomMasterSelect( context.roomClientNrs, context.localClientNr.Value );
     ResourceBeginPhotonJob( jobMasterSelect );
     while ( ! jobMasterSelect.isFetched && ! context.isCancelled ) {
       yield return null;
@@ -574,7 +574,7 @@ class ZGDfiMatchMasterStageMatchMake : ZGDfiMatchMasterStage {
   }
 
   private IEnumerator CoShowConfirmAlertNetwork( Context context ) {
-    var jobConfirmAlert = new ZGDfi.Photon.ZPhotonExJobMatchConfirmAlert( context.roomClientNrs, context.localClientNr.Value, context.roomMasterNr.Value );
+    var jobConfirmAlert = new SyviLia.Photon.ZPhotonExJobMatchConfirmAlert( context.roomClientNrs, context.localClientNr.Value, context.roomMasterNr.Value );
     yield return StartCoroutine( CoBeginAndWaitJob( jobConfirmAlert ) );
 
     if ( ! jobConfirmAlert.isSuccessful ) {

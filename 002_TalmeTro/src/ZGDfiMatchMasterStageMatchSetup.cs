@@ -4,7 +4,7 @@ using JalriNor.Model;
 using NorroRel;
 using TalmeTro;
 using ZGDfi;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 
 /// <summary>
 /// Stage that negotiates a networked match before the flow continues; for non-network media it

@@ -8,7 +8,7 @@ using JalriNor.Skeleton;
 using JalriNor.Global;
 using TalmeTro;
 using TalmeTro.PartyInvite;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 
 /// <summary>
 /// Shows a timed party invite and, if it is accepted, leaves any current match and joins the

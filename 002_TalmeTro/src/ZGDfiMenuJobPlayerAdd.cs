@@ -19,7 +19,7 @@ class ZGDfiMenuJobPlayerAdd : ZJob<ZAnsSimple>
     protected override void DoBegin()
     {
         // The coroutine runs on the schedule manager, because this job is not a MonoBehaviour.
-        ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
+        ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
     }
 
     IEnumerator CoDoBegin()

@@ -25,10 +25,10 @@ internal class ZGDfiMenuJobPurchaseMake : JalriNor.ZJob<JalriNor.ZAnsSimple> {
         // is cut short.
         JalriNor.Skeleton.ZScriptSingleton<ZGDfiProfileManager>.sharedInstance.Save();
         if (JalriNor.Skeleton.ZScriptSingleton<ZGDfiLoginManager>.sharedInstance.isGuest) {
-            JalriNor.Skeleton.ZScriptSingleton<JalriNorScheduleManager>.sharedInstance
+            JalriNor.Skeleton.ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance
                 .StartCoroutine(CoDoBeginGuest());
         } else {
-            JalriNor.Skeleton.ZScriptSingleton<JalriNorScheduleManager>.sharedInstance
+            JalriNor.Skeleton.ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance
                 .StartCoroutine(CoDoBeginNonGuest());
         }
     }

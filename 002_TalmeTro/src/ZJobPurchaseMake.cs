@@ -23,7 +23,7 @@ class ZJobPurchaseMake : ZPurchaseJobParallel<ZPurchaseAns> {
         _isConsumable = isConsumable;
     }
     protected override void DoBegin() {
-        ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoPurchase, null);
+        ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoPurchase, null);
     }
 
     protected override void DoFetch(ZPurchaseAns ans) {}
@@ -34,7 +34,7 @@ class ZJobPurchaseMake : ZPurchaseJobParallel<ZPurchaseAns> {
     /// </summary>
     protected override void DoForceFetch(ZPurchaseAnsCode ansCode, out ZPurchaseAns outAns, ref ZIJob restoringQu) {
         if (isBegun) {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoPurchase);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoPurchase);
         }
         outAns = new ZPurchaseAns(ansCode, "alert_view_message_operation_force_ended");
     }

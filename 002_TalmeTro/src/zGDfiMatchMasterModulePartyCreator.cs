@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
-using ZGDfi.Photon;
+using SyviLia.Photon;
 using NorroRel;
 using TalmeTro;
 using TalmeTro.PartyInvite;
@@ -107,7 +107,7 @@ internal class ZGDfiMatchMasterModulePartyCreator : ZGDfiMatchMasterModuleParty
 			string freeRoomName = ZPhotonUtility.GetFreeRoomName();
 			// The room is tagged as party setup in Ffa mode so joiners and room listings can tell
 			// what state it is in.
-			Hashtable roomProperties = ZPhotonExUtility.CreateRoomProperties(ZGDfi.Photon.ZPhotonExRoomState.PartySetup, ZGpModeType.Ffa, 5);
+			Hashtable roomProperties = ZPhotonExUtility.CreateRoomProperties(SyviLia.Photon.ZPhotonExRoomState.PartySetup, ZGpModeType.Ffa, 5);
 			ZPhotonJobRoomCreate jobRoomCreate = new ZPhotonJobRoomCreate(freeRoomName, 4, true, true, null, roomProperties);
 			jobRoomCreate.Begin();
 			while (!jobRoomCreate.isFetched)

@@ -41,7 +41,7 @@ namespace TalmeTro
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
         }
 
         private IEnumerator CoDoBegin()

@@ -18,7 +18,7 @@ namespace TalmeTro
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
         }
 
         private IEnumerator CoDoBegin()
@@ -33,7 +33,7 @@ namespace TalmeTro
             else
             {
                 PlayerIOClient.Client client = jobEnsureClient.ans.registeredClient;
-                string playerId = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.playerId;
+                string playerId = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId;
                 ZPlayerIoJobDbLoadOrCreate jobLoadOrCreate = new ZPlayerIoJobDbLoadOrCreate(client, "DeviceLoggined", playerId);
                 yield return BeginAndWaitJob(jobLoadOrCreate);
                 if (!jobLoadOrCreate.isSuccessful)

@@ -35,12 +35,12 @@ namespace TalmeTro
 		
 		protected override void DoBegin()
 		{
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
 		}
 
         IEnumerator CoDoBegin()
         {
-            string appId = ZScriptEgoist<SyviLiaPlayerIoManager>.sharedInstance.config.appId;
+            string appId = ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.config.appId;
             ZPlayerIoJobConnect connectJob = new ZPlayerIoJobConnect(appId, _email, _password);
             yield return BeginAndWaitJob(connectJob);
             if (!connectJob.isSuccessful)
@@ -48,7 +48,7 @@ namespace TalmeTro
                 Fetch(new ZJobLoginSignIn.Ans(null, connectJob.ans.code, connectJob.ans.error));
                 yield break;
             }
-            ZScriptEgoist<SyviLiaPlayerIoManager>.sharedInstance.registeredClient = connectJob.ans.client;
+            ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.registeredClient = connectJob.ans.client;
 
             ZPlayerIoJobClientDataRequest.RequestData requestData = new ZPlayerIoJobClientDataRequest.RequestData(connectJob.ans.client,
                                                                     "profile", typeof(string), null,
@@ -59,7 +59,7 @@ namespace TalmeTro
 
             if (jobRequestData.isSuccessful)
             {
-                string playerId = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.EmailToPlayerId(_email);
+                string playerId = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.EmailToPlayerId(_email);
                 ZPlayerIoJobDbLoadOrCreate jobLoadOrCreate = new ZPlayerIoJobDbLoadOrCreate(connectJob.ans.client, 
                     "DeviceLoggined", playerId);
                 yield return BeginAndWaitJob(jobLoadOrCreate);

@@ -34,13 +34,13 @@ namespace TalmeTro
 		
 		protected override void DoBegin()
 		{
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.StartCoroutine(CoDoBegin());
 		}
 
         IEnumerator CoDoBegin()
         {
-            string appId = ZScriptEgoist<SyviLiaPlayerIoManager>.sharedInstance.config.appId;
-            string login = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.EmailToPlayerId(_email);
+            string appId = ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.config.appId;
+            string login = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.EmailToPlayerId(_email);
             ZPlayerIoJobRegisterUser registerJob = new ZPlayerIoJobRegisterUser(appId, login, _password, _email);
             registerJob.Begin();
             while (!registerJob.isFetched)
@@ -51,7 +51,7 @@ namespace TalmeTro
                 Fetch(new ZJobLoginSignUp.Ans(null, registerJob.ans.code, registerJob.ans.error));
                 yield break;
             }
-            ZScriptEgoist<SyviLiaPlayerIoManager>.sharedInstance.registeredClient = registerJob.ans.client;
+            ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.registeredClient = registerJob.ans.client;
 
             string profile = this._profile.Serialize();
             ZPlayerIoJobClientDataRequest.RequestData requestData = new ZPlayerIoJobClientDataRequest.RequestData(registerJob.ans.client,
@@ -63,7 +63,7 @@ namespace TalmeTro
             while (!cliendData.isFetched)
                 yield return null;
 
-            string playerId = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.EmailToPlayerId(_email);
+            string playerId = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.EmailToPlayerId(_email);
             if (cliendData.isSuccessful)
             {
                 string playerName = _profile.GetValue<string>("name");

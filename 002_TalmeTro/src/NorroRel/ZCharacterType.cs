@@ -1,7 +1,7 @@
 namespace NorroRel
 {
 	/// <summary>
-	/// Same order as the first four values of SyviLiaMenuCharacterType.
+	/// Same order as the first four values of ZGDfiMenuCharacterType.
 	/// </summary>
 	public enum ZCharacterType
 	{

@@ -1,7 +1,7 @@
 namespace NorroRel
 {
 	/// <summary>
-	/// Hp is 0 here, while in SyviLiaMenuTraitType Hp is 1.
+	/// Hp is 0 here, while in ZGDfiMenuTraitType Hp is 1.
 	/// </summary>
 	public enum ZTraitType
 	{

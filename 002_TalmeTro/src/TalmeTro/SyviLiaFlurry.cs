@@ -44,15 +44,15 @@ namespace TalmeTro {
 			string flurryAppKeyAndroid = null;
 			// Order matters: the first matching store or device type wins, and a device matching
 			// none uses the general Android key.
-			if (SyviLiaDeviceManager.sharedInstance.IsAmazon())
+			if (ZGDfiDeviceManager.sharedInstance.IsAmazon())
 			{
 				flurryAppKeyAndroid = TalmeTro.ZConst.flurryAppKeyAndroidAmazon;
 			}
-			else if (SyviLiaDeviceManager.sharedInstance.IsAndroidTv())
+			else if (ZGDfiDeviceManager.sharedInstance.IsAndroidTv())
 			{
 				flurryAppKeyAndroid = TalmeTro.ZConst.flurryAppKeyAndroidTv;
 			}
-			else if (SyviLiaDeviceManager.sharedInstance.IsOuya())
+			else if (ZGDfiDeviceManager.sharedInstance.IsOuya())
 			{
 				flurryAppKeyAndroid = TalmeTro.ZConst.flurryAppKeyOuya;
 			}

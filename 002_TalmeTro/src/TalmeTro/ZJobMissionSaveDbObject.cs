@@ -23,7 +23,7 @@ namespace TalmeTro
         {
             // The section is captured when the job is built, so later profile switches do not
             // change what this job saves.
-            _missionSection = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.curProfile.missionSection;
+            _missionSection = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.missionSection;
         }
 
         protected override void DoBegin()
@@ -36,7 +36,7 @@ namespace TalmeTro
             bool isSuccess = false;
 
             // collect data
-            List<SyviLiaProfileDbData> missionDataList = new List<SyviLiaProfileDbData>();
+            List<ZGDfiProfileDbData> missionDataList = new List<ZGDfiProfileDbData>();
 
             // Each achievement is stored under its own key as a serialized section, so the
             // database field names match the achievement keys.
@@ -44,7 +44,7 @@ namespace TalmeTro
             foreach (string kIt in achesSection.allKeys)
             {
                 ZSection profileAchData = achesSection.GetValue<ZSection>(kIt);
-                SyviLiaProfileDbData data = new SyviLiaProfileDbData(kIt, profileAchData.Serialize());
+                ZGDfiProfileDbData data = new ZGDfiProfileDbData(kIt, profileAchData.Serialize());
                 missionDataList.Add(data);
             }
 
@@ -58,12 +58,12 @@ namespace TalmeTro
 
 
             // save to database
-            DatabaseObject profileMissionDbObject = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.curProfile.profileMissionDbObject;
+            DatabaseObject profileMissionDbObject = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.profileMissionDbObject;
             // If the database object was never loaded, it is fetched first; if that fetch fails,
             // nothing is saved and the job reports failure.
             if (profileMissionDbObject == null)
             {
-                ZJobMissionGetDbObject jobAchGetDbObject = new ZJobMissionGetDbObject(ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.playerId);
+                ZJobMissionGetDbObject jobAchGetDbObject = new ZJobMissionGetDbObject(ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId);
                 yield return BeginAndWaitJob(jobAchGetDbObject);
                 if (jobAchGetDbObject.isSuccessful == true)
                 {
@@ -73,7 +73,7 @@ namespace TalmeTro
 
             if (profileMissionDbObject != null)
             {
-                foreach (SyviLiaProfileDbData aIt in missionDataList)
+                foreach (ZGDfiProfileDbData aIt in missionDataList)
                 {
                     profileMissionDbObject.Set(aIt.fieldName, aIt.value);
                 }
@@ -89,12 +89,12 @@ namespace TalmeTro
         /// <summary>
         /// Adds the sub-section under profileKey when it exists; a missing key is skipped silently.
         /// </summary>
-        void TryAddCustomData(List<SyviLiaProfileDbData> profileMissionDataList, string profileKey)
+        void TryAddCustomData(List<ZGDfiProfileDbData> profileMissionDataList, string profileKey)
         {
             if (_missionSection.allKeys.Contains(profileKey))
             {
                 ZSection profileAchData = _missionSection.GetValue<ZSection>(profileKey);
-                SyviLiaProfileDbData data = new SyviLiaProfileDbData(profileKey, profileAchData.Serialize());
+                ZGDfiProfileDbData data = new ZGDfiProfileDbData(profileKey, profileAchData.Serialize());
                 profileMissionDataList.Add(data);
             }
         }

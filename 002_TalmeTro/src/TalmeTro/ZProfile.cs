@@ -47,13 +47,13 @@ namespace TalmeTro
         //======================================================================
         ZSection GetMissionSection()
         {
-            ZSection missionSection = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZSection missionSection = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 TryReadExistingProfileMission();
             // Server data is merged only when no local mission data exists. Existing local data
             // wins, and the template plus server properties are used only on first load.
             if (missionSection == null)
             {
-                missionSection = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+                missionSection = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                     LoadTemplateFile("default_profile_mission");
                 ZSection coreAchesOrigSection = missionSection.GetOrSetupSection("aches");
                 if (_profileMissionDbObject != null)
@@ -92,13 +92,13 @@ namespace TalmeTro
         //======================================================================
         ZSection GetLeagueSection()
         {
-            ZSection leagueSection = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZSection leagueSection = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 TryReadExistingProfileLeague();
             // Same rule as the mission section: local league data wins, otherwise the template is
             // filled with every server property at the top level.
             if (leagueSection == null)
             {
-                leagueSection = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+                leagueSection = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                     LoadTemplateFile("default_profile_league");
                 if (_profileLeagueDbObject != null)
                 {
@@ -138,7 +138,7 @@ namespace TalmeTro
                 // is set to a higher value.
                 if (value == 1)
                 {
-                    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventDayFirstWin();
+                    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventDayFirstWin();
                 }
             }
         }
@@ -222,17 +222,17 @@ namespace TalmeTro
             }
         }
         //----------------------------------------------------------------------
-        public SyviLiaLeagueNum leagueActiveNum
+        public ZGDfiLeagueNum leagueActiveNum
         {
             get
             {
                 // With no stored league the player reads as Bronze.
-                SyviLiaLeagueNum value = SyviLiaLeagueNum.Bronze;
+                ZGDfiLeagueNum value = ZGDfiLeagueNum.Bronze;
                 ZSection leagueActiveSection = GetOrSetupLeagueActiveSection();
                 if (leagueActiveSection.HasValue<string>("league_num"))
                 {
                     string enumId = leagueActiveSection.GetValue<string>("league_num");
-                    value = (SyviLiaLeagueNum)ZEnumUtility.FromEnumId(typeof(SyviLiaLeagueNum), enumId);
+                    value = (ZGDfiLeagueNum)ZEnumUtility.FromEnumId(typeof(ZGDfiLeagueNum), enumId);
                 }
 
                 return value;
@@ -270,17 +270,17 @@ namespace TalmeTro
             }
         }
         //----------------------------------------------------------------------
-        public SyviLiaLeagueStateNum leagueStateNum
+        public ZGDfiLeagueStateNum leagueStateNum
         {
             get
             {
                 // Missing state reads as Idle.
-                SyviLiaLeagueStateNum value = SyviLiaLeagueStateNum.Idle;
+                ZGDfiLeagueStateNum value = ZGDfiLeagueStateNum.Idle;
                 ZSection leagueActiveSection = GetOrSetupLeagueActiveSection();
                 if (leagueActiveSection.HasValue<string>("league_state"))
                 {
                     string enumId = leagueActiveSection.GetValue<string>("league_state");
-                    value = (SyviLiaLeagueStateNum)ZEnumUtility.FromEnumId(typeof(SyviLiaLeagueStateNum), enumId);
+                    value = (ZGDfiLeagueStateNum)ZEnumUtility.FromEnumId(typeof(ZGDfiLeagueStateNum), enumId);
                 }
 
                 return value;
@@ -293,16 +293,16 @@ namespace TalmeTro
             }
         }
         //----------------------------------------------------------------------
-        public SyviLiaPromotionNum prevPromotionNum
+        public ZGDfiPromotionNum prevPromotionNum
         {
             get
             {
-                SyviLiaPromotionNum value = SyviLiaPromotionNum.None;
+                ZGDfiPromotionNum value = ZGDfiPromotionNum.None;
                 ZSection promotionsSection = GetOrSetupPromotionsSection();
                 if (promotionsSection.HasValue<string>("prev_promotion_num"))
                 {
                     string enumId = promotionsSection.GetValue<string>("prev_promotion_num");
-                    value = (SyviLiaPromotionNum)ZEnumUtility.FromEnumId(typeof(SyviLiaPromotionNum), enumId);
+                    value = (ZGDfiPromotionNum)ZEnumUtility.FromEnumId(typeof(ZGDfiPromotionNum), enumId);
                 }
 
                 return value;
@@ -314,16 +314,16 @@ namespace TalmeTro
             }
         }
         //----------------------------------------------------------------------
-        public SyviLiaPromotionNum curPromotionNum
+        public ZGDfiPromotionNum curPromotionNum
         {
             get
             {
-                SyviLiaPromotionNum value = SyviLiaPromotionNum.None;
+                ZGDfiPromotionNum value = ZGDfiPromotionNum.None;
                 ZSection promotionsSection = GetOrSetupPromotionsSection();
                 if (promotionsSection.HasValue<string>("cur_promotion_num"))
                 {
                     string enumId = promotionsSection.GetValue<string>("cur_promotion_num");
-                    value = (SyviLiaPromotionNum)ZEnumUtility.FromEnumId(typeof(SyviLiaPromotionNum), enumId);
+                    value = (ZGDfiPromotionNum)ZEnumUtility.FromEnumId(typeof(ZGDfiPromotionNum), enumId);
                 }
 
                 return value;
@@ -496,9 +496,9 @@ namespace TalmeTro
             // that passed while the game was not running is not subtracted.
             if (isOuyaTrialGameActivated && !isOuyaFreeGameTimeExpired)
             {
-                int secondsCount = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+                int secondsCount = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                     curProfile.ouyaTrialTimeGameLeftSeconds;
-                ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+                ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                     curProfile.EnableOuyaTrialGameProcess(secondsCount);
             }
 
@@ -598,7 +598,7 @@ namespace TalmeTro
         {
             // The change event is raised even for a zero delta, and before the value is written.
             // Listeners reading coinCount see the old amount.
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventProfileCoinsChange(deltaCoins);
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfileCoinsChange(deltaCoins);
             if (deltaCoins != 0)
             {
                 int startCoinCount = _coreSection.GetValue<int>("coin_count");
@@ -642,7 +642,7 @@ namespace TalmeTro
         public void ChangePremium(int deltaPremium)
         {
             // As with coins, the event fires before the write, and the balance is not clamped.
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventProfilePremiumChange(deltaPremium);
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfilePremiumChange(deltaPremium);
             if (deltaPremium != 0)
             {
                 int startPremiumCount = _coreSection.GetValue<int>("premium_count");
@@ -660,7 +660,7 @@ namespace TalmeTro
             // any running accumulation process early.
             _coreSection.SetupValue(6, "energy_count");
 
-            ZProfileProcess energyAccumProcess = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZProfileProcess energyAccumProcess = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.TryGetProcess("processs_energy_accum");
             if (energyAccumProcess != null)
             {
@@ -675,14 +675,14 @@ namespace TalmeTro
             // clock at the current time.
             if (energyCount >= 6)
             {
-                ZProfileProcess energyAccumProcess = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+                ZProfileProcess energyAccumProcess = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                     curProfile.TryGetProcess("processs_energy_accum");
                 if (energyAccumProcess != null)
                 {
                     energyAccumProcess.ForceEnd();
                 }
 
-                ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+                ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                     curProfile.energyAccumStartTime = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc;
             }
         }
@@ -702,7 +702,7 @@ namespace TalmeTro
             }
 
             // Unlike coins, premium and valor, the energy event fires after the write.
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventProfileEnergyChange(deltaEnergy);
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfileEnergyChange(deltaEnergy);
         }
         #endregion Energy
 
@@ -720,7 +720,7 @@ namespace TalmeTro
         //======================================================================
         void ChangeValor(int deltaValor)
         {
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventProfileValorChange(deltaValor);
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfileValorChange(deltaValor);
             if (deltaValor != 0)
             {
                 int startValorCount = _coreSection.GetValue<int>("valor_count");
@@ -734,7 +734,7 @@ namespace TalmeTro
         //======================================================================
         public void AddXp(ZCharacterType characterType, int deltaXp)
         {
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventProfileXpAdd(characterType, deltaXp);
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfileXpAdd(characterType, deltaXp);
             if (deltaXp != 0)
             {
                 int level = GetLevel(characterType);
@@ -788,7 +788,7 @@ namespace TalmeTro
         {
             GetOrSetupCharacterSection(characterType).
                 SetupValue(newLevel, "skill_data", skillId);
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.
                 eventProfileChangeCharacterSkillLevel(characterType, skillId, newLevel);
         }
         //======================================================================
@@ -829,8 +829,8 @@ namespace TalmeTro
                 SetupValue(characterLevel, "trait_points");
 
             // Saved before the unlock event so listeners see persisted state.
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventCharacterUnlock(characterType);
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventCharacterUnlock(characterType);
         }
         //======================================================================
         public bool HasUnlockedCharacters()
@@ -866,7 +866,7 @@ namespace TalmeTro
         {
             GetOrSetupCharacterSection(characterType).
                 SetupValue(newValue, "trait_points");
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.
                 eventTraitPointsChanged(newValue);
         }
         //======================================================================
@@ -891,7 +891,7 @@ namespace TalmeTro
             ChangeTrait(characterType, traitType, val + 1);
             int traitPoints = GetTraitPoints(characterType);
             ChangeTraitPoints(characterType, traitPoints - 1);
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.
                 eventTraitUpgraded();
         }
         //======================================================================
@@ -942,7 +942,7 @@ namespace TalmeTro
             _coreSection.SetupValue(duration.ToString(), "bosting_xp", "duration");
             ScheduleBoostingProcess(endTimeUtc, duration);
 
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventDoubleXpEnable();
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventDoubleXpEnable();
         }
 
         public ZProfileProcess TryGetProcess(string key)
@@ -972,7 +972,7 @@ namespace TalmeTro
             // from the saved seconds.
             isOuyaTrialGameActivated = true;
             
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
 
         //======================================================================
@@ -985,7 +985,7 @@ namespace TalmeTro
             // before the timer fields are written.
             SetDailyMissionActiveData(0, 0, false);
             
-            ZProfileProcess dailyMissionActivatedProcess = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZProfileProcess dailyMissionActivatedProcess = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.TryGetProcess("processs_daily_mission_activated");
             DateTime nowUtc = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc;
             DateTime endTimeUtc = nowUtc.AddSeconds(secondsCount);
@@ -1004,7 +1004,7 @@ namespace TalmeTro
             dailyMissionSection.SetupValue(curCounter, "cur_counter");
             dailyMissionSection.SetupValue(isClosed, "is_closed");
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
 
         public ZSection GetOrSetupAchesSection()
@@ -1023,13 +1023,13 @@ namespace TalmeTro
             achDataSection.SetupValue(isClosed, "is_closed");
 
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
 
         public ZSection GetAchDataSection(string achId)
         {
             ZSection achDataSection = null;
-            ZSection achesSection = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZSection achesSection = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.GetOrSetupAchesSection();
             // Returns null when the achievement has no data, rather than creating an empty
             // section.
@@ -1198,13 +1198,13 @@ namespace TalmeTro
             // A missing counter reads as 0, so the first increment stores 1.
             int counterValue = GetArenaCounter(arenaCounterKey, arenaId);
             arenaCountersSection.SetupValue(counterValue + 1, arenaId);
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         public void IncCounterMatchFinishedOnline()
         {
             ++counterMatchFinishedOnline;
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
 
         public void ChangeCounterMatchLooseOnlineSeq(bool isLoose)
@@ -1219,14 +1219,14 @@ namespace TalmeTro
                 counterMatchLooseSeqOnline = 0;
             }
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         #endregion Arena counters
 
         #region Energy accumulating
         public void EnableProfileEnergyAccum(int secondsCount)
         {
-            ZProfileProcess energyAccumProcess = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZProfileProcess energyAccumProcess = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.TryGetProcess("processs_energy_accum");
 
             DateTime nowUtc = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc;
@@ -1246,18 +1246,18 @@ namespace TalmeTro
 
         #region League
         //======================================================================
-        public void SetProfileNewLeagueData(SyviLiaLeagueNum leagueNum, int secondsCount, DateTime startTime)
+        public void SetProfileNewLeagueData(ZGDfiLeagueNum leagueNum, int secondsCount, DateTime startTime)
         {
             // Starting a league sets it Active, records the number and start time, and resets
             // valor to 0 before the timer is scheduled.
-            leagueStateNum = SyviLiaLeagueStateNum.Active;
+            leagueStateNum = ZGDfiLeagueStateNum.Active;
 
             leagueActiveNum = leagueNum;
             leagueStartTime = startTime;
 
             ResetValor();
 
-            ZProfileProcess leagueActivatedProcess = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZProfileProcess leagueActivatedProcess = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.TryGetProcess("processs_league_activated");
 
             DateTime nowUtc = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc;
@@ -1270,26 +1270,26 @@ namespace TalmeTro
             _coreSection.SetupValue(duration.ToString(), "processs_league_activated", "duration");
 
             ScheduleLeagueActivatedProcess(endTimeUtc, duration);
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         public void CompleteLeague()
         {
-            leagueStateNum = SyviLiaLeagueStateNum.Complete;
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            leagueStateNum = ZGDfiLeagueStateNum.Complete;
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         public void CloseLeague()
         {
-            leagueStateNum = SyviLiaLeagueStateNum.Closed;
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            leagueStateNum = ZGDfiLeagueStateNum.Closed;
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         #endregion League
 
         #region Promotion
         //======================================================================
         public void EnableProfilePromotion(
-            SyviLiaPromotionNum promotionNum, DateTime promotionStartTime,
+            ZGDfiPromotionNum promotionNum, DateTime promotionStartTime,
             int secondsCount)
         {
             curPromotionNum = promotionNum;
@@ -1297,7 +1297,7 @@ namespace TalmeTro
             // A new promotion always starts as not completed ahead of time.
             promotionIsCompleteAheadTime = false;
 
-            ZProfileProcess promotionActivatedProcess = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            ZProfileProcess promotionActivatedProcess = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.TryGetProcess("processs_promotion_activated");
 
             DateTime nowUtc = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc;
@@ -1308,7 +1308,7 @@ namespace TalmeTro
             _coreSection.SetupValue(duration.ToString(), "processs_promotion_activated", "duration");
 
             SchedulePromotionActivatedProcess(endTimeUtc, duration);
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         public void DisableProfilePromotion()
@@ -1316,9 +1316,9 @@ namespace TalmeTro
             // The order matters: cur is copied into prev before it is cleared, or prev would
             // always read None.
             prevPromotionNum = curPromotionNum;
-            curPromotionNum = SyviLiaPromotionNum.None;
+            curPromotionNum = ZGDfiPromotionNum.None;
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         #endregion Promotion
 
@@ -1454,10 +1454,10 @@ namespace TalmeTro
             // already removed the process from the dictionary.
             process.eventEnd += delegate(ZProfileProcess zProfileProcess)
             {
-                ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventDailyMissionActivatedProcessEnd();
+                ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventDailyMissionActivatedProcessEnd();
             };
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
             return process;
         }
         //======================================================================
@@ -1468,10 +1468,10 @@ namespace TalmeTro
             ScheduleProcess(process);
             process.eventEnd += delegate(ZProfileProcess zProfileProcess)
             {
-                ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventEnergyAccumProcessEnd();
+                ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventEnergyAccumProcessEnd();
             };
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
             return process;
         }
         //======================================================================
@@ -1482,10 +1482,10 @@ namespace TalmeTro
             ScheduleProcess(process);
             process.eventEnd += delegate(ZProfileProcess zProfileProcess)
             {
-                ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventLeagueActivatedProcessEnd();
+                ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventLeagueActivatedProcessEnd();
             };
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
             return process;
         }
         //======================================================================
@@ -1496,10 +1496,10 @@ namespace TalmeTro
             ScheduleProcess(process);
             process.eventEnd += delegate(ZProfileProcess zProfileProcess)
             {
-                ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventPromotionActivatedProcessEnd();
+                ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventPromotionActivatedProcessEnd();
             };
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
             return process;
         }
         #endregion Profile process
@@ -1517,17 +1517,17 @@ namespace TalmeTro
             int rewardPremium = ZConst.GetPremiumPerLevelReward(curProfileLevel);
             // The premium is added through curProfile, so it lands on the manager's current
             // profile.
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.curProfile.AddPremium(rewardPremium);
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.AddPremium(rewardPremium);
 
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.
                 eventProfileCharacterLevelUp(characterType, curProfileLevel);
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         void OnTraitUpgradeProcessEnd(ZProfileProcess zProfileProcess)
         {
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
-            ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventTraitUpgraded();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventTraitUpgraded();
         }
         //======================================================================
         int GenerateProtectionToken()
@@ -1544,7 +1544,7 @@ namespace TalmeTro
         void OnTimeRestUpdate(ZProfileProcess process, TimeSpan timeSpan)
         {
             double timeSpanSecondsCount = timeSpan.TotalSeconds;
-            int profileSecondsCount = ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.
+            int profileSecondsCount = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.
                 curProfile.ouyaTrialTimeGameLeftSeconds;
             // The stored trial time is only written back when it exceeds the process's remaining
             // time by more than 15 seconds. For example, with 1800 stored and 1790.5 remaining
@@ -1552,9 +1552,9 @@ namespace TalmeTro
             // limits how often the profile is saved during a countdown.
             if (profileSecondsCount > timeSpanSecondsCount + 15d)
             {
-                ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.curProfile.
+                ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.
                     ouyaTrialTimeGameLeftSeconds = (int)timeSpan.TotalSeconds;
-                ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+                ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
             }
         }
         //======================================================================
@@ -1562,15 +1562,15 @@ namespace TalmeTro
         {
             // Once the full game is unlocked, the end of the trial process neither zeroes the
             // trial time nor raises the expiry event.
-            if (ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.curProfile.isOuyaFullGameUnlocked == false)
+            if (ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.isOuyaFullGameUnlocked == false)
             {
                 // Only a process whose remaining time has truncated to zero marks the trial as
                 // expired. An end with time still left leaves the stored seconds untouched.
                 if ((int)process.timeRest.TotalSeconds == 0)
                 {
                     _coreSection.SetupValue(0, "ouya_trial_game_time_left");
-                    ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventOuyaTrialGameTimeExpired();
-                    ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+                    ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventOuyaTrialGameTimeExpired();
+                    ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
                 }
             }
         }
@@ -1598,7 +1598,7 @@ namespace TalmeTro
             // Appends without checking for duplicates. Callers check IsArrayIdUsed first to keep
             // the count equal to the number of distinct ids.
             boostsCounterSection.SetupNextArrayValue(boostId, counterArrayKey);
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         bool IsArrayKeysAllUsed(string counterKey, string counterArrayKey, int requiredCount)
@@ -1649,7 +1649,7 @@ namespace TalmeTro
                 }
             }
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 
             // The list is rebuilt in order: oldest first, active mission last.
             foreach (string itemValue in history)
@@ -1657,10 +1657,10 @@ namespace TalmeTro
                 dailyMissionSection.SetupNextArrayValue(itemValue, "history");
             }
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
-        public void UpdateBundleChainsAccepted(SyviLiaBundleNum bundleNum)
+        public void UpdateBundleChainsAccepted(ZGDfiBundleNum bundleNum)
         {
             ZSection bundleStatisticSection = GetOrSetupBundleStatisticSection();
             string strBundleNum = ZEnumUtility.ToEnumId(bundleNum);
@@ -1696,10 +1696,10 @@ namespace TalmeTro
                 bundleStatisticSection.SetupNextArrayValue(bundleChainType, "bundle_chain_accepted");
             }
 
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
-        public void UpdateBundlesRejected(SyviLiaBundleNum bundleNum)
+        public void UpdateBundlesRejected(ZGDfiBundleNum bundleNum)
         {
             ZSection bundleStatisticSection = GetOrSetupBundleStatisticSection();
             ZSection bundleRejectedSection = bundleStatisticSection.GetOrSetupSection("bundle_rejected");
@@ -1709,7 +1709,7 @@ namespace TalmeTro
             // A later rejection of the same bundle overwrites the earlier time, so only the latest
             // time is kept per bundle.
             bundleRejectedSection.SetupValue(strDate, strBundleNum);
-            ZScriptEgoist<SyviLiaProfileManager>.sharedInstance.Save();
+            ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
         }
         //======================================================================
         #endregion Internals

@@ -98,7 +98,7 @@ namespace TalmeTro.Facebook
 
             // The cache lookup runs as a fiber because the local file read is awaited with WWW;
             // the SDK is only asked on a cache miss.
-            JalriNor.Skeleton.ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(TryGetUserProfilePictureFromFile, null);
+            JalriNor.Skeleton.ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(TryGetUserProfilePictureFromFile, null);
         }
 
         protected override void DoFetch(Ans ans)

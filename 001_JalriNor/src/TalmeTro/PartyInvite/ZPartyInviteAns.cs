@@ -41,7 +41,7 @@ namespace TalmeTro.PartyInvite {
 		}
 
 		protected override void DoBegin() {
-			ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoCheckStrategy, null);
+			ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoCheckStrategy, null);
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace TalmeTro.PartyInvite {
 		}
 
 		protected override void DoBegin() {
-			ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoSendStrategy, null);
+			ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoSendStrategy, null);
 		}
 
 		private IEnumerator CoSendStrategy(object param) {

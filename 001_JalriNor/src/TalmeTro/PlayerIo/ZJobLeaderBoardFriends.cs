@@ -34,14 +34,14 @@ namespace TalmeTro.PlayerIo
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoGetRatings);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoGetRatings);
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode,
                                                  out ZJobLeaderBoardFriends.Ans outAns,
                                                  ref ZIJob restoringJob)
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance. TryEndFiber(CoGetRatings);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance. TryEndFiber(CoGetRatings);
             outAns = new ZJobLeaderBoardFriends.Ans(null, ZPlayerIoAnsCode.UnknownError, null);
         }
 

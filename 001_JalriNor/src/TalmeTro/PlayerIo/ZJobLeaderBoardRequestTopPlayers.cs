@@ -45,14 +45,14 @@ namespace TalmeTro.PlayerIo
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoGetTopPlayeers);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoGetTopPlayeers);
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode,
                                   out ZJobLeaderBoardRequestTopPlayers.Ans outAns,
                                   ref ZIJob restoringJob)
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoGetTopPlayeers);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoGetTopPlayeers);
             outAns = new ZJobLeaderBoardRequestTopPlayers.Ans(null, ZPlayerIoAnsCode.UnknownError, null);
         }
 

@@ -35,14 +35,14 @@ namespace TalmeTro.PlayerIo
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoGetInfo);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoGetInfo);
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode,
                                                  out ZJobPlayerInfoRequest.Ans outAns,
                                                  ref ZIJob restoringJob)
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoGetInfo);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoGetInfo);
             outAns = new ZJobPlayerInfoRequest.Ans(null, ZPlayerIoAnsCode.UnknownError, null);
         }
 

@@ -22,14 +22,14 @@ namespace TalmeTro.PlayerIo
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoUpdateInfo);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoUpdateInfo);
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode,
             out ZPlayerIoAns outAns,
             ref ZIJob restoringJob)
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoUpdateInfo);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoUpdateInfo);
             outAns = new ZPlayerIoAns(ZPlayerIoAnsCode.UnknownError, null);
         }
 

@@ -37,14 +37,14 @@ namespace TalmeTro.PlayerIo
 
         protected override void DoBegin()
         {
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoSetupObject, null);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoSetupObject, null);
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode, out ZPlayerIoAns outAns, ref ZIJob restoringJob)
         {
             // Stopping the fiber keeps the coroutine from fetching a second answer after the
             // forced one.
-            ZScriptEgoist<JalriNorScheduleManager>.sharedInstance.EndFiber(CoSetupObject);
+            ZScriptEgoist<JalriNor.Global.ZScheduleManager>.sharedInstance.EndFiber(CoSetupObject);
             outAns = new ZPlayerIoAns(ansCode, null);
         }
 

@@ -52,7 +52,7 @@ namespace SyviLia.Photon
             else
             {
                 var sendData = new Hashtable();
-                sendData[(byte) ZPhotonExEventParameterCode.SlotInviteAcceptWho] = ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.playerId;
+                sendData[(byte) ZPhotonExEventParameterCode.SlotInviteAcceptWho] = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId;
 
                 var jobAccept = new ZPhotonJobEventRaise((byte)ZPhotonExEventCode.SlotInvieteAccept, sendData);
                 yield return BeginAndWaitJob(jobAccept);

@@ -9,7 +9,7 @@ namespace TalmeTro.Appirater
 	/// Android rating prompt: picks the Amazon or Google Play store page once, at construction, and
 	/// shows it in a native rate-us pop-up.
 	/// </summary>
-	public class ZAppiraterAndroid : SyviLiaAppiraterManager.IZAppirater
+	public class ZAppiraterAndroid : ZGDfiAppiraterManager.IZAppirater
 	{
 		
 		private bool _appCanBeRated;
@@ -25,7 +25,7 @@ namespace TalmeTro.Appirater
 
 		public ZAppiraterAndroid ()
 		{
-			if(ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsAmazon()){
+			if(ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsAmazon()){
 				_rateUrl = _rateUrlAmazonStore;
 			}else{
 				_rateUrl = _rateUrlGooglePLay;
@@ -36,7 +36,7 @@ namespace TalmeTro.Appirater
 		{
 			// Shows at most once per install, since the close handler sets wasAndroidRateSuggested
 			// whatever the answer; appCanBeRated is not consulted here.
-			if(!ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.wasAndroidRateSuggested){
+			if(!ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.wasAndroidRateSuggested){
 				AndroidRateUsPopUp rateUsPopUp = AndroidRateUsPopUp.Create("Rate Us", _rateText, _rateUrl);
 				rateUsPopUp.addEventListener("complete", OnRatePopUpClose);
 			}
@@ -44,7 +44,7 @@ namespace TalmeTro.Appirater
 		
 		public bool appIsRated {
 			get {
-				return ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.isAndroidRated;
+				return ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.isAndroidRated;
 			}
 		}
 		
@@ -69,19 +69,19 @@ namespace TalmeTro.Appirater
 			popUp.removeEventListener("complete",OnRatePopUpClose);
 			string result = e.data.ToString();
 			if(result.Equals(AndroidDialogResult.RATED.ToString())){
-				ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.isAndroidRated = true;
-				ZScriptEgoist<SyviLiaAppiraterManager>.sharedInstance.NcaApiraterDidOptToRate(string.Empty);
+				ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.isAndroidRated = true;
+				ZScriptEgoist<ZGDfiAppiraterManager>.sharedInstance.NcaApiraterDidOptToRate(string.Empty);
 			}
 			if(result.Equals(AndroidDialogResult.DECLINED.ToString())){
-				ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.isAndroidRated = false;
-				ZScriptEgoist<SyviLiaAppiraterManager>.sharedInstance.NcAppiraterDidDeclineToRate(string.Empty);
+				ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.isAndroidRated = false;
+				ZScriptEgoist<ZGDfiAppiraterManager>.sharedInstance.NcAppiraterDidDeclineToRate(string.Empty);
 			}
 			if(result.Equals(AndroidDialogResult.REMIND.ToString())){
-				ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.isAndroidRated = false;
-				ZScriptEgoist<SyviLiaAppiraterManager>.sharedInstance.NcAppiraterDidOptToRemindLater(string.Empty);
+				ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.isAndroidRated = false;
+				ZScriptEgoist<ZGDfiAppiraterManager>.sharedInstance.NcAppiraterDidOptToRemindLater(string.Empty);
 			}
 
-			ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.wasAndroidRateSuggested = true;
+			ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.wasAndroidRateSuggested = true;
 		}
 	}
 }

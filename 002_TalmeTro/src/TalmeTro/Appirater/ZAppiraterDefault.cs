@@ -7,7 +7,7 @@ using FF.Flurry;
 
 namespace TalmeTro.Appirater
 {
-	public class ZAppiraterDefault : SyviLiaAppiraterManager.IZAppirater
+	public class ZAppiraterDefault : ZGDfiAppiraterManager.IZAppirater
 	{
 		private bool _isAppRated;
 		
@@ -46,12 +46,12 @@ namespace TalmeTro.Appirater
 		private IEnumerator CoApirateApp (object param)
 		{
 			
-			SyviLiaJobShowAlert jobShowAlert = new SyviLiaJobShowAlert (
+			ZGDfiJobShowAlert jobShowAlert = new ZGDfiJobShowAlert (
 				title: ZLocUtility.DevString("RATE US"),
 				messageText: ZLocUtility.DevString("Do you like the game? Give us five!"),
 				color: SyviLiaAlertColor.None,
 				callback: false,
-				btnTexts: new SyviLiaLocalizedString[]{ ZLocUtility.DevString("Cancel"),ZLocUtility.DevString("Rate!")});
+				btnTexts: new ZGDfiLocalizedString[]{ ZLocUtility.DevString("Cancel"),ZLocUtility.DevString("Rate!")});
 			
 			jobShowAlert.Begin();
 			

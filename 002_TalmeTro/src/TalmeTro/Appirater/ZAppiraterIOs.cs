@@ -7,7 +7,7 @@ namespace TalmeTro.Appirater
 	/// iOS rating through a native plugin linked into the player binary ("__Internal"); rated state
 	/// lives on the native side.
 	/// </summary>
-	public class ZAppiraterIOs : SyviLiaAppiraterManager.IZAppirater
+	public class ZAppiraterIOs : ZGDfiAppiraterManager.IZAppirater
 	{
 		
 

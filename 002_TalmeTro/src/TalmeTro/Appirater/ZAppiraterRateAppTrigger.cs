@@ -10,26 +10,26 @@ namespace TalmeTro.Appirater
 	public class ZAppiraterRateAppTrigger
 	{
 		
-		private SyviLiaAppiraterManager.IZAppirater _appRater;
+		private ZGDfiAppiraterManager.IZAppirater _appRater;
 
-		public ZAppiraterRateAppTrigger (SyviLiaAppiraterManager.IZAppirater appRater)
+		public ZAppiraterRateAppTrigger (ZGDfiAppiraterManager.IZAppirater appRater)
 		{
 			_appRater =appRater;
-			ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventMatchEnd += OnMatchEnd;
-			ZScriptEgoist<SyviLiaEventDispatcher>.sharedInstance.eventFlurrySessionStart +=OnFlurrySessionStart;
+			ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventMatchEnd += OnMatchEnd;
+			ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFlurrySessionStart +=OnFlurrySessionStart;
 		}
 
-		private void OnMatchEnd (SyviLiaEgContext egContext)
+		private void OnMatchEnd (ZGDfiEgContext egContext)
 		{
 			if(_appRater.appIsRated){
 				return;
 			}
 			// Only free-for-all matches count; other modes never unlock rating.
 			if(egContext.modeType == SyviLiaEgGameModeType.FFA){
-				SyviLiaEgContext.FfaDef ffaDef = (SyviLiaEgContext.FfaDef) egContext.modeDef;
-				int appSessionsCount =ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.sessionsCount;
+				ZGDfiEgContext.FfaDef ffaDef = (ZGDfiEgContext.FfaDef) egContext.modeDef;
+				int appSessionsCount =ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.sessionsCount;
 				bool isAllPlayersConnected = true;
-				foreach (SyviLiaEgContext.PlayerOutcome playerOutcome in ffaDef.outcomes) {
+				foreach (ZGDfiEgContext.PlayerOutcome playerOutcome in ffaDef.outcomes) {
 					if(!playerOutcome.isConnected){
 						isAllPlayersConnected = false;
 						break;
@@ -37,9 +37,9 @@ namespace TalmeTro.Appirater
 				}
 				// Needs more than 3 sessions (so at least 4), a golden medal, 3 or more frags, no
 				// disconnected player, and a non-Ouya device.
-				if(!ZScriptEgoist<SyviLiaDeviceManager>.sharedInstance.IsOuya() &&appSessionsCount > 3 && ffaDef.selfOutcome.medal == SyviLiaEgContext.Medal.Golden && ffaDef.selfOutcome.frags >= 3 && isAllPlayersConnected){
+				if(!ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsOuya() &&appSessionsCount > 3 && ffaDef.selfOutcome.medal == ZGDfiEgContext.Medal.Golden && ffaDef.selfOutcome.frags >= 3 && isAllPlayersConnected){
 					// Resets the session count so the next unlock needs another 4 sessions.
-					ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.sessionsCount = 0;
+					ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.sessionsCount = 0;
 					_appRater.appCanBeRated = true;
 				}
 			}
@@ -47,7 +47,7 @@ namespace TalmeTro.Appirater
 
 		private void OnFlurrySessionStart ()
 		{
-			ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.sessionsCount = ZScriptEgoist<SyviLiaAppVariablesManager>.sharedInstance.sessionsCount + 1;	
+			ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.sessionsCount = ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.sessionsCount + 1;	
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace TalmeTro.Friends
 				if (dbObjects.ContainsKey(key) && dbObjects[key] != null)
 				{	// confirm friend request
 						// 1) delete invite
-					ZJobFriendInviteDelete jobInviteDelete = new ZJobFriendInviteDelete(_client, _receiverId, ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.playerId);
+					ZJobFriendInviteDelete jobInviteDelete = new ZJobFriendInviteDelete(_client, _receiverId, ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId);
 					yield return BeginAndWaitJob(jobInviteDelete);
 					if (!jobInviteDelete.isSuccessful)
 					{	localAns = new Ans(null, Ans.Status.unknown, jobInviteDelete.ans.code, jobInviteDelete.ans.error);

@@ -30,7 +30,7 @@ namespace TalmeTro.PlayerIo {
             _count = count;
         }
         protected override void DoBegin() {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoAddUser,null);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoAddUser,null);
 
         }
 
@@ -38,7 +38,7 @@ namespace TalmeTro.PlayerIo {
         /// Forced end stops the fiber and always reports UnknownError, whatever code was requested.
         /// </summary>
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode, out ZPlayerIoAns outAns, ref ZIJob restoringQu) {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoAddUser);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoAddUser);
             outAns = new ZPlayerIoAns(ZPlayerIoAnsCode.UnknownError, null);
 
         }

@@ -29,12 +29,12 @@ namespace TalmeTro.PlayerIo {
         }
 
         protected override void DoBegin() {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoCreateUser,null);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoCreateUser,null);
 
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode, out ZPlayerIoAns outAns, ref ZIJob restoringJob) {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoCreateUser);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoCreateUser);
             outAns = new ZPlayerIoAns(ZPlayerIoAnsCode.UnknownError, null);
 
         }

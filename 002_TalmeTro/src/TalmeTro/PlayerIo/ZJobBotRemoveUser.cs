@@ -26,12 +26,12 @@ namespace TalmeTro.PlayerIo {
             _count = count;
         }
         protected override void DoBegin() {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.BeginFiber(CoRemoveUsers,null);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.BeginFiber(CoRemoveUsers,null);
 
         }
 
         protected override void DoForceFetch(ZPlayerIoAnsCode ansCode, out ZPlayerIoAns outAns, ref ZIJob restoringJob) {
-            ZScriptSingleton<JalriNorScheduleManager>.sharedInstance.TryEndFiber(CoRemoveUsers);
+            ZScriptSingleton<JalriNor.Global.ZScheduleManager>.sharedInstance.TryEndFiber(CoRemoveUsers);
             outAns = new ZPlayerIoAns(ZPlayerIoAnsCode.UnknownError, null);
 
         }

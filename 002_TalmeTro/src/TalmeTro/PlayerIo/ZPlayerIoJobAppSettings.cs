@@ -32,7 +32,7 @@ namespace TalmeTro.PlayerIo
 
             if (jobConnect.isSuccessful == true)
             {
-                ZScriptEgoist<SyviLiaPlayerIoManager>.sharedInstance.anonymousClient = jobConnect.ans.client;
+                ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.anonymousClient = jobConnect.ans.client;
                 ZPlayerIoJobDbLoad jobLoad = new ZPlayerIoJobDbLoad(jobConnect.ans.client, "App", "settings");
                 yield return BeginAndWaitJob(jobLoad);
 

@@ -18,7 +18,7 @@ namespace TalmeTro.PlayerIo
         {
             // The app id is read when the job is built, so the config must be loaded before
             // construction.
-            _appId = ZScriptEgoist<SyviLiaPlayerIoManager>.sharedInstance.config.appId;
+            _appId = ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.config.appId;
             _connectionScheme = "public";
             _connectionSecret = guestConnectionSecret;
         }

@@ -44,7 +44,7 @@ namespace TalmeTro.PlayerIo
 			bool isFetchedPrev = isFetched;
 			TryFetch(new Ans(client, ZPlayerIoAnsCode.Ok, null));
 			if (!isFetchedPrev) {
-				ZScriptEgoist<SyviLiaLoginManager>.sharedInstance.eventSignupSuccess();
+				ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.eventSignupSuccess();
 			}
 		}
 		private void OnQuError(PlayerIORegistrationError error)

@@ -1,9 +1,0 @@
-/// <summary>
-/// None is 0, which makes it the default value.
-/// </summary>
-internal enum SyviLiaMenuBankManageType : int
-{
- None,
- Coin,
- Premium
-}

@@ -1,9 +1,0 @@
-/// <summary>
-/// None is placed last, after the two medium choices.
-/// </summary>
-internal enum SyviLiaMenuMediumType
-{
- Online,
- Local,
- None
-}

@@ -1,9 +1,0 @@
-/// <summary>
-/// Grades are numbered from 0.
-/// </summary>
-public enum SyviLiaMissionGradeType
-{
- Grade0 = 0,
- Grade1 = 1,
- Grade2 = 2
-}

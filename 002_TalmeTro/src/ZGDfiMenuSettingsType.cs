@@ -1,0 +1,12 @@
+/// <summary>
+/// None is placed last after the settings entries.
+/// </summary>
+internal enum ZGDfiMenuSettingsType : int
+{
+ Credits,
+ Options,
+ Store,
+ Help,
+ Tourney,
+ None
+}
