@@ -52,7 +52,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
         string appId = TalmeTro.ZConst.photonAppId;
         string appVersion = TalmeTro.ZConst.photonAppVersion;
 
-        _photonConfig = new ZPhotonConfig(masterServer, appId, appVersion);
+        _photonConfig = new ZPhotonConfig(masterServer, appId, appVersion, null);
         // Builds a new peer and statistics object; the old peer is dropped with no disconnect.
         OnConfigUpdate();
     }
@@ -107,7 +107,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 
     public void LockPhotonState(object owner)
     {
-        _photonStateLocker.Lock();
+        _photonStateLocker.Lock(null);
         _photonStateOwner = owner;
     }
 
@@ -116,7 +116,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
     /// </summary>
     public void UnlockPhotonState(object owner)
     {
-        _photonStateLocker.Unlock();
+        _photonStateLocker.Unlock(null);
         _photonStateOwner = null;
     }
 
@@ -137,9 +137,9 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
     {
         if (!isPhotonStateLocked)
         {
-            // True when the state is not Unknown, despite the name; only a known state falls back
-            // to Disconnected once the peer drops.
-            var isUnknown = _photonState != ZPhotonState.Unknown;
+            // True when the state is not Disconnected yet, despite the name; only then does it fall
+            // back to Disconnected once the peer drops.
+            var isUnknown = _photonState != ZPhotonState.Disconnected;
             var isDisconnectedPhoton = _photonPeer.PeerState == PeerStateValue.Disconnected;
             if (isUnknown && isDisconnectedPhoton)
             {
@@ -223,6 +223,30 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
         }
 
         Tick();
+    }
+
+    /// <summary>
+    /// Jobs see the status before the tick and before outside listeners, as with events. Disconnect
+    /// follows every drop, deliberate or not, and counts as the connection lost.
+    /// </summary>
+    public void OnStatusChanged(StatusCode statusCode)
+    {
+        foreach (var it in GetRunningJobs())
+        {
+            it.OnPhotonStatusChanged(statusCode);
+        }
+
+        Tick();
+
+        if (eventStatusChange != null)
+        {
+            eventStatusChange(statusCode);
+        }
+
+        if (statusCode == StatusCode.Disconnect && eventConnectionLost != null)
+        {
+            eventConnectionLost();
+        }
     }
 
     /// <summary>

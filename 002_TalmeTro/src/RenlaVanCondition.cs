@@ -289,8 +289,8 @@ public class RenlaVanConditionEnemyPadding : RenlaVanConditionEnemyFilter
 
             // Forward and backward swap sides with the facing; facing right, the enemy may be up
             // to forward units to the left and backward to the right.
-            var back = (src.actor.direction == SyviLiaActorDirection.Right) ? (-forward) : (-backward);
-            var front = (src.actor.direction == SyviLiaActorDirection.Right) ? (backward) : (forward);
+            var back = (src.actor.direction == JalriNor.Model.ZDirHoriz.Right) ? (-forward) : (-backward);
+            var front = (src.actor.direction == JalriNor.Model.ZDirHoriz.Right) ? (backward) : (forward);
 
             var result =
                 delta.x >= back &&

@@ -18,8 +18,8 @@ internal class RenlaVanPatternDash : RenlaVanPattern
 
     protected override void DoBegin(RenlaVanContext context)
     {
-        // cw dashes the way the actor faces, anything else the opposite way.
-        var dashDirection = _direction == ZDirWay.cw ? cursor.actor.direction : cursor.actor.direction.Opposite();
+        // Forward dashes the way the actor faces, Backward the opposite way.
+        var dashDirection = _direction == ZDirWay.Forward ? cursor.actor.direction : cursor.actor.direction.Opposite();
 
         var job01 = new ZAiJobDash(cursor, dashDirection);
         var job02 = new ZAiJobWaitForSeconds(_duration);

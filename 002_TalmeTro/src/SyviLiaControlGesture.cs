@@ -76,7 +76,7 @@ class SyviLiaControlGesture : ZGDfiControl {
 		// Keeps the right-side press recognizer so the shield gesture can be made its rival below.
 		ZIGestureRecognizer bottomRightPressRecognizer		= null;
 		
-		ZGDfiMotionProducer	bottomRightPressProducer		= new SyviLiaMotionProducerPress(cockpitMotionBlock, ZGDfiMotion.Type.Attack);
+		ZGDfiMotionProducer	bottomRightPressProducer		= new ZGDfiMotionProducerPress(cockpitMotionBlock, ZGDfiMotion.Type.Attack);
 		SyviLiaControlGesturePressItem bottomRightPressItem	= new SyviLiaControlGesturePressItem(bottomRightRect, bottomRightPressProducer);
 		bottomRightPressRecognizer							= bottomRightPressItem.gestureRecognizer;
 		bottomRightPressItem.Attach();
@@ -100,7 +100,7 @@ class SyviLiaControlGesture : ZGDfiControl {
 			_attachableItems.Add(swipeItem);
 		}
 		
-		ZGDfiMotionProducer bottomLeftPressProducer			= new SyviLiaMotionProducerPress(cockpitMotionBlock, ZGDfiMotion.Type.Shield);
+		ZGDfiMotionProducer bottomLeftPressProducer			= new ZGDfiMotionProducerPress(cockpitMotionBlock, ZGDfiMotion.Type.Shield);
 		// Shield covers both screen halves and takes the right-side attack press as a rival. It is
 		// added last, after that recognizer exists.
 		ZGDfiControlGestureDualPressItem  bottomLeftPressItem	= new ZGDfiControlGestureDualPressItem(bottomLeftRect, bottomRightRect, bottomLeftPressProducer);

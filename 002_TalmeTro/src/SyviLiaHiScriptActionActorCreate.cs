@@ -20,7 +20,7 @@ internal class SyviLiaHiScriptActionActorCreate : ZGDfiActionSimple
   protected override void DoBegin()
   {
     var gpController = ZGDfiGpController.Find();
-    var player = ZGDfiBuilderLevel.sharedInstance.BuildPlayerBase(slotIndex, characterType);
+    var player = ZGDfiBuilderLevel.sharedInstance.BuildPlayerBase(slotIndex, characterType, 0, 0, null, null, false, 0);
     // The player is set up before its fighter is built, since the fighter is built from that
     // player.
     ZGDfiBuilderLevel.sharedInstance.SetupPlayerLocal(player, NorroRel.ZGpModeType.Ffa);
@@ -29,7 +29,7 @@ internal class SyviLiaHiScriptActionActorCreate : ZGDfiActionSimple
     if (!isDebug)
       actor = ZGDfiBuilderLevel.sharedInstance.BuildActorBase(characterType, player);
     else actor = ZGDfiBuilderLevel.sharedInstance.BuildActorBase(actorPrefab, characterType, player);
-    ZGDfiBuilderLevel.sharedInstance.SetupActorLocal(actor, slotIndex);
+    ZGDfiBuilderLevel.sharedInstance.SetupActorLocal(actor, slotIndex, false);
 
     actor.transform.position = position;
     actor.GetStat("RespawnDuration").baseValue = respawnDuration;

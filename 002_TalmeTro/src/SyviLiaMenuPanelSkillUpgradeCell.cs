@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using JalriNor.Unity3d;
 using FF.Utility;
 
 /// <summary>

@@ -179,7 +179,7 @@ public class ZGDfiActorAspectImpact : MonoBehaviour, ZGDfiIImpactStateKeeper {
         funcInnerAttach(this);
 
         // 5. 添加 ZGDfiImpactState 对演员状态添加的逻辑
-        if (impactState.actorStatus != ZGDfiActor.ActorStatus.None) {
+        if (impactState.actorStatus != ZGDfiActor.StatusType.None) {
             // Attach sets the state's actor status and detach unsets it, so the two must stay
             // paired.
             _actor.SetStatus(impactState.actorStatus);
@@ -204,7 +204,7 @@ public class ZGDfiActorAspectImpact : MonoBehaviour, ZGDfiIImpactStateKeeper {
         funcInnerDetach();
 
         // 5. 移除 ZGDfiImpactState 对演员状态添加的逻辑
-        if (impactState.actorStatus != ZGDfiActor.ActorStatus.None) {
+        if (impactState.actorStatus != ZGDfiActor.StatusType.None) {
             _actor.UnsetStatus(impactState.actorStatus);
         }
     }

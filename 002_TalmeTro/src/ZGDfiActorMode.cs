@@ -6,7 +6,7 @@ using FF.Utility;
 /// Base for a behaviour mode. It sorts by priority and self-activates from Update when it is
 /// waiting and outranks the active mode.
 /// </summary>
-public abstract class ZGDfiActorMode<TEnumState, TEnumMode> : ZStatefulOld<TEnumState>, IComparable, ZGDfiIActorMode<TEnumMode>
+public abstract class ZGDfiActorMode<TEnumState, TEnumMode> : JalriNor.Skeleton.ZStateful<TEnumState>, IComparable, ZGDfiIActorMode<TEnumMode>
 	where TEnumState : struct, IComparable
 	where TEnumMode : struct, IComparable {
     //--------------------------------------------------	
@@ -96,7 +96,7 @@ public abstract class ZGDfiActorMode<TEnumState, TEnumMode> : ZStatefulOld<TEnum
 		return result;
 	}
 	//==================================================	
-    protected abstract class ModeState<TOwner> : ZStateOld<TEnumState, TOwner>
+    protected abstract class ModeState<TOwner> : JalriNor.Skeleton.ZState<TEnumState, TOwner>
         where TOwner : ZGDfiActorMode<TEnumState, TEnumMode> {
         public ModeState(TEnumState type, TOwner owner)
             : base(type, owner) {

@@ -12,7 +12,7 @@ using TalmeTro;
 /// Rename popup: validates the typed name live, then saves it locally for guests or on the server
 /// first for logged-in players.
 /// </summary>
-public class ZGDfiAlertViewPlayerRename : ZGDfiAlertView
+internal class ZGDfiAlertViewPlayerRename : ZGDfiAlertView
 {
 	public bool				showAlertViewBg = true;
 	public UIInput[]		inputArray;

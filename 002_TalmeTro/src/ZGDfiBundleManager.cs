@@ -108,7 +108,7 @@ class ZGDfiBundleManager : ZScriptGlob<ZGDfiBundleManager>
             // A fresh list replaces the old one, so bundles that no longer qualify drop out and
             // none is listed twice.
             _bundlesAvailable = new List<ZGDfiBundleNum>();
-            foreach (System.Enum value in JalriNor.ZEnum.GetValues(typeof(ZGDfiBundleNum)))
+            foreach (System.Enum value in ZEnum.GetValues(typeof(ZGDfiBundleNum)))
             {
                 ZGDfiBundleNum bundleNum = (ZGDfiBundleNum) value;
                 if (_bundleConditionController.IsBundleAvailable(bundleNum))

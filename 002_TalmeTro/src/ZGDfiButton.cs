@@ -27,7 +27,7 @@ public class ZGDfiButton : ZGDfiUiControl
     private bool _isLocked = false;
 
     #region unity properties
-    public bool isLocked
+    public override bool isLocked
     {
         get { return _isLocked; }
         set

@@ -116,6 +116,7 @@ public class ZGDfiDailyRewardManager : ZScriptGlob<ZGDfiDailyRewardManager>
         // The modifier is stored only when the dialog is confirmed, so a closed app does not
         // advance the streak.
         profile.coreSection.SetupValue<int>(dailyRewardModifier, "daily_reward_modifier");
+        profile.AddCoins(TalmeTro.ZConst.GetDailyReward(dailyRewardModifier));
 
         string timeRewardStr = GetCurrentTime().ToString(TalmeTro.ZConst.timeFormat);
         profile.coreSection.SetupValue<string>(timeRewardStr, "daily_reward_time");

@@ -45,7 +45,7 @@ internal class ZGDfiDevManager : ZScriptGlob<ZGDfiDevManager> {
 			profile = ZGDfiProfileManager.sharedInstance.LoadTemplateFile("default_profile_core");
 		}
 		// Guest login state is set before the profile coroutine runs.
-		ZGDfiLoginManager.sharedInstance.LogIn(ZGDfiLoginManager.State.LoggedInGuest);
+		ZGDfiLoginManager.sharedInstance.LogIn(ZGDfiLoginManager.State.LoggedInGuest, null, null);
 		yield return StartCoroutine(ZGDfiProfileManager.sharedInstance.CoCreateProfile(profile));
 
 		// Waits frame by frame until a current profile is set, because the unlock below

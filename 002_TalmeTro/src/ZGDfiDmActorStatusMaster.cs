@@ -52,7 +52,7 @@ internal class ZGDfiDmActorStatusMaster : ZGDfiDmActor
         _senderSet = new ZGDfiNetworkSenderSimple(slotIndex.ToString(), 19, true);
         _senderUnset = new ZGDfiNetworkSenderSimple(slotIndex.ToString(), 20, true);
 
-        var setStatuses = actor.GetSetStatuses();
+        var setStatuses = System.Linq.Enumerable.ToArray(actor.GetSetStatuses());
         for (int i = 0; i < setStatuses.Length; i++)
         {
             var statusType = setStatuses[i];

@@ -40,7 +40,7 @@ public class ZGDfiEternalDataUtilityDefault : ZGDfiEternalDataUtility.IZGDfiEter
 
     public void SetStringForKey(string keyValue, string key)
     {
-        _dataStorage.SetupValue(key, keyValue);
+        _dataStorage.SetupValue(keyValue, key);
         // Every set or delete rewrites the whole file immediately, so writes cost a full save
         // each.
         Save();

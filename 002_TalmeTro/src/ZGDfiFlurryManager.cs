@@ -209,9 +209,9 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 		// The inner check repeats the Battle condition, so only network or pseudo-network battles
 		// reset and fill the match tree.
-		if(inGpConfig.IsNetworkOrPseudoNetwork() && inGpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(inGpConfig.IsNetworkOrPseudoNetwork() && inGpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{	
-			if(inGpConfig.modeType == NorroRel.ZGpModeType.Battle)
+			if(inGpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 			{
 				// A fresh tree is built per battle start. The gameplay handlers write into
 				// whichever tree is current, so events raised before this call go into the
@@ -245,7 +245,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void OnMatchEnd(ZGDfiEgContext egContext)
 	{
-		if(egContext.gpConfig.IsNetworkOrPseudoNetwork() && egContext.gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(egContext.gpConfig.IsNetworkOrPseudoNetwork() && egContext.gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			ZGDfiEgContext.FfaDef ffaDef = (ZGDfiEgContext.FfaDef)egContext.modeDef;
 
@@ -449,7 +449,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 				SaveFlurryFileData();
 			}
 
-			if(egContext.gpConfig.mediumType == NorroRel.ZMediumType.PseudoNetwork && egContext.gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+			if(egContext.gpConfig.mediumType == NorroRel.ZMediumType.PseudoNetwork && egContext.gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 			{
 				ZInt playersCount = ffaDef.outcomes.Length;
 				ZGDfiEgContext.Medal selfMedal = ffaDef.selfOutcome.medal;
@@ -480,7 +480,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void OnBonusPicked(string bonus, ZGDfiActor picker)
 	{
-		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			_matchStatistic[(int)DataFields.bonus].value++;
 		}
@@ -488,7 +488,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void OnPlayerLeftTheMatch(ZInt slotNr, NorroRel.ZGpConfig inGpConfig)
 	{
-		if(inGpConfig.IsNetworkOrPseudoNetwork() && inGpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(inGpConfig.IsNetworkOrPseudoNetwork() && inGpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			_matchStatistic[(int)DataFields.disconnectCount].value++;
 		}
@@ -496,14 +496,14 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void OnPlayerJoinTheMatch(ZInt slotNr, NorroRel.ZGpConfig inGpConfig)
 	{
-		if(inGpConfig.IsNetworkOrPseudoNetwork() && inGpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(inGpConfig.IsNetworkOrPseudoNetwork() && inGpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 		}
 	}
 
 	private void OnActorGotDamage(ZGDfiActor victim, ZGDfiActor hitter, float damage)
 	{
-		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			// Damage is credited by slot index on both sides. Damage to yourself counts as both
 			// got and dealt for the same slot.
@@ -514,7 +514,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void OnActorUseAttack(ZGDfiActor actor, string attack)
 	{
-		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			// The attack name's hash is used as the dictionary key. The first name stored for a
 			// key is kept, so two names with the same hash would be counted under that first name.
@@ -530,7 +530,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void OnActorDash(ZGDfiActor actor)
 	{
-		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			_matchStatistic[(int)DataFields.slInf][actor.slotIndex][(int)DataFields.slInfDash].value++;
 		}
@@ -538,7 +538,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 	private void ActorUseShield(ZGDfiActor actor)
 	{
-		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Battle)
+		if(gpConfig != null && gpConfig.IsNetworkOrPseudoNetwork() && gpConfig.modeType == NorroRel.ZGpModeType.Ffa)
 		{
 			_matchStatistic[(int)DataFields.slInf][actor.slotIndex][(int)DataFields.slInfBlock].value++;
 		}

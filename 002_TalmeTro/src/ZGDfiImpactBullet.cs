@@ -11,7 +11,6 @@ using JalriNor.Skeleton;
 using JalriNor.Unity3d;
 using JalriNor.Unity3d.Specific;
 using FF.Carrier;
-using JalriNor.System;
 
 public class ZGDfiImpactBullet : ZGDfiImpactShell {
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JalriNor.System;
 using JalriNor.Global;
 using JalriNor.Model;
 

@@ -142,7 +142,7 @@ internal class ZGDfiLeagueManager : ZScriptGlob<ZGDfiLeagueManager>
 		// Setup league
 		if (profile != null)
 		{
-			if (profile.leagueStateNum == ZGDfiLeagueStateNum.None
+			if (profile.leagueStateNum == ZGDfiLeagueStateNum.Idle
 			    || profile.leagueStateNum == ZGDfiLeagueStateNum.Closed)
 			{
 				TryActivateNewLeague();

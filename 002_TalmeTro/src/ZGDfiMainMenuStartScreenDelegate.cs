@@ -9,7 +9,7 @@ class ZGDfiMainMenuStartScreenDelegate : MonoBehaviour
 	{
         ZGDfiMenuScreenType screenType = ZScriptSingleton<ZGDfiSceneManager>.sharedInstance.startScreen;
         // If no start screen is set, the root screen is used.
-        if (screenType == ZGDfiMenuScreenType.None) {
+        if (screenType == ZGDfiMenuScreenType.Unknown) {
             screenType = ZGDfiMenuScreenType.Root;
 	    }
         return screenType;

@@ -8,8 +8,6 @@ using TalmeTro;
 
 using SyviLia.Photon;
 
-using HashROW = JalriNor.Model.Table.HashROW;
-using HashRowDictionary = System.Collections.Generic.Dictionary<int, JalriNor.Model.Table.HashROW>;
 
 //--------------------------------------------------------------------------
 internal class ZGDfiMatchMasterModuleMultiplyGamepads : ZGDfiMatchMasterModule
@@ -74,7 +72,7 @@ internal class ZGDfiMatchMasterModuleMultiplyGamepads : ZGDfiMatchMasterModule
 
             foreach (int playerIndex in ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.playersIndeces)
             {
-                var playerType = playerIndex.ToPlayerIndex();
+                var playerType = ZGDfiMenuPlayerTypeExtensions.ToPlayerIndex(playerIndex);
                 // Find returns the default for the element type when no earlier entry matches, so
                 // the character comes from that default.
                 var oldPlayerData = ZScriptEgoist<ZGDfiSceneManager>.sharedInstance.menuLastConfig.localPlayers.Find(item => item.playerType == playerType);

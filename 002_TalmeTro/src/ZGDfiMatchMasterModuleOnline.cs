@@ -9,8 +9,6 @@ using TalmeTro;
 using JalriNor.Photon;
 using SyviLia.Photon;
 
-using HashROW = JalriNor.Model.Table.HashROW;
-using HashRowDictionary = System.Collections.Generic.Dictionary<int, JalriNor.Model.Table.HashROW>;
 
 //--------------------------------------------------------------------------
 internal class ZGDfiMatchMasterModuleOnline : ZGDfiMatchMasterModule

@@ -5,8 +5,6 @@ using JalriNor;
 using JalriNor.Skeleton;
 using TalmeTro;
 
-using HashROW = JalriNor.Model.Table.HashROW;
-using HashRowDictionary = System.Collections.Generic.Dictionary<int, JalriNor.Model.Table.HashROW>;
 
 //--------------------------------------------------------------------------
 internal class ZGDfiMatchMasterModuleTeam : ZGDfiMatchMasterModule

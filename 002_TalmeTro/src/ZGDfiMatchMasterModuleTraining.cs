@@ -8,8 +8,6 @@ using JalriNor.Model;
 
 using TalmeTro;
 
-using HashROW = JalriNor.Model.Table.HashROW;
-using HashRowDictionary = System.Collections.Generic.Dictionary<int, JalriNor.Model.Table.HashROW>;
 
 //--------------------------------------------------------------------------
 internal class ZGDfiMatchMasterModuleTraining : ZGDfiMatchMasterModule

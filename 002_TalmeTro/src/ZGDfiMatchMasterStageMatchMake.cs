@@ -267,9 +267,9 @@ class ZGDfiMatchMasterStageMatchMake : ZGDfiMatchMasterStage {
     bool  isReady = true;
     for ( int i=0; i<ZConst.maxSlotsCount; ++i ) {
       ZGDfiMatchMasterModuleParty.SlotState slotState = moduleParty.GetSlotState( i );
-      // The party counts as ready only when every occupied slot is waiting. Empty slots (None) are
+      // The party counts as ready only when every occupied slot is waiting. Empty slots are
       // ignored, and any slot still in the menu or already matchmaking blocks readiness.
-      if ( slotState != ZGDfiMatchMasterModuleParty.SlotState.None && slotState != ZGDfiMatchMasterModuleParty.SlotState.WaitOthers ) {
+      if ( slotState != ZGDfiMatchMasterModuleParty.SlotState.Empty && slotState != ZGDfiMatchMasterModuleParty.SlotState.WaitOthers ) {
         isReady = false;
         break;
       }
@@ -423,7 +423,7 @@ class ZGDfiMatchMasterStageMatchMake : ZGDfiMatchMasterStage {
     if ( ! photonJob.isFetched ) {
       // A job that already finished is not forced. Only a forced fetch can give back a restoring
       // job, which is then awaited behind a "canceling" activity.
-      photonJob.ForceFetch( forceFetchAnsCode, out restoringJob );
+      photonJob.ForceFetch( forceFetchAnsCode, ref restoringJob );
     }
     if ( restoringJob != null ) {
       ResourceRetainActivity( this, ZLocUtility.String( "activity_view_message_match_make_canceling" ), null, null );

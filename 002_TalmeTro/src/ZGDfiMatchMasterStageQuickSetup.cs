@@ -33,7 +33,7 @@ internal class ZGDfiMatchMasterStageQuickSetup : ZGDfiMatchMasterStage {
 		} else {
 			// Without a saved character, the first unlocked character in enum order is used; First
 			// throws if none is unlocked.
-			characterType = (ZCharacterType)JalriNor.ZEnum.GetValues(typeof(ZCharacterType)).Where(
+			characterType = (ZCharacterType)ZEnum.GetValues(typeof(ZCharacterType)).Where(
 				xIt => curProfile.GetIsCharacterUnlocked((ZCharacterType)xIt)
 			).First();
 		}

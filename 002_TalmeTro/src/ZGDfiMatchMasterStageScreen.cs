@@ -14,7 +14,7 @@ internal class ZGDfiMatchMasterStageScreen : ZGDfiMatchMasterStage {
 	protected override void DoBegin(ZDirWay dirWay) {
 		// The lock is pushed at begin and popped in both DoEnd and DoCancel, so each way out
 		// releases it.
-		ZScriptController<ZGDfiMenuController>.Find().PushScreenLock(this);
+		ZScriptController<ZGDfiMenuController>.Find().PushScreenLock(this, false);
 
 		if (!owner.menuController.IsScreenShown(screenType)) {
 			ZGDfiMenuScreenType screenTypeToShow = (dirWay == ZDirWay.Forward) ?

@@ -13,7 +13,7 @@ internal class ZGDfiMatchMasterStageScreenUpgrade : ZGDfiMatchMasterStage {
 	////
 
 	protected override void DoBegin(ZDirWay dirWay) {
-		ZScriptController<ZGDfiMenuController>.Find().PushScreenLock(this);
+		ZScriptController<ZGDfiMenuController>.Find().PushScreenLock(this, false);
 		ZGDfiMatchMasterModuleFfa moduleFfa = owner.GetModule<ZGDfiMatchMasterModuleFfa>();
 		ZGDfiMatchMasterModuleFfa.PlayerData curGamer = moduleFfa.localPlayers[0];
 		_curGamerCharacter = curGamer.characterType;

@@ -110,7 +110,7 @@ internal class ZGDfiMenuDailyMissionControl : MonoBehaviour
 
     private bool IsProgressBarSupportMode()
     {
-        return this._mission.missionMode.missionModeType == ZGDfiMissionModeType.Counter || this._mission.missionMode.missionModeType == ZGDfiMissionModeType.Progress;
+        return this._mission.missionMode.missionModeType == ZGDfiMissionModeType.Accum || this._mission.missionMode.missionModeType == ZGDfiMissionModeType.Progress;
     }
     #endregion
 }

@@ -86,7 +86,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             profile.AddCoins(coinCount);
             ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventPremiumSpendForCoinPack.Invoke(coinPackType.ToString(), pricePremium);
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -107,7 +107,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             // and the real charge will differ.
             ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventPremiumSpendForTraitReset.Invoke(characterType.ToString(), 120);
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -131,7 +131,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.EnableBoostingXp(secondCountToBoostExp);
             ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventPremiumSpendForDoubleXp.Invoke(doubleXpType.ToString(), pricePremium);
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -160,7 +160,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             // even if the sync does not finish.
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -184,7 +184,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.isOuyaFullGameUnlocked = true;
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -205,7 +205,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.isDoubleCoin = true;
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -232,7 +232,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.FillEnergy();
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -305,7 +305,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
             ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventPremiumSpendForEnergyFill.Invoke(deltaEnergy, pricePremium);
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -325,7 +325,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
 
             ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
             jobSynchronize.Begin();
         });
 
@@ -351,7 +351,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             _dataStorageCharacter.Unlock(characterType.ToMenuCharacterType());
             ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventCoinsSpendForCharacter.Invoke(characterType.ToString(), priceCoin);
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });
@@ -376,7 +376,7 @@ class ZGDfiMenuJobPurchaseFactory : MonoBehaviour
             _dataStorageCharacter.Unlock(characterType.ToMenuCharacterType());
             ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventPremiumSpendForCharacter.Invoke(characterType.ToString(), pricePremium);
 
-            var jobSynchronize = new ZGDfiMenuJobSynchronize(shouldSaveLocal: true);
+            var jobSynchronize = new ZGDfiMenuJobSynchronize(showActivity: true);
 
             jobSynchronize.Begin();
         });

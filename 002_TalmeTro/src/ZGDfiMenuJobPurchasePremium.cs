@@ -27,7 +27,7 @@ class ZGDfiMenuJobPurchasePremium
     private readonly ZGDfiMenuDataStorageCharacter _dataStorageCharacter;
     private readonly ZGDfiMenuDataStoragePremiumPack _dataStoragePremium;
 
-    public ZGDfiMenuJobPurchasePremium(string productName, int pricePremium, Action funcReward, string sourceId, bool shouldOfferPremiumPack) {
+    public ZGDfiMenuJobPurchasePremium(string productName, int pricePremium, Action funcReward, string sourceId, bool shouldOfferPremiumPack = true) {
 
         _productName          = productName;
         _pricePremium         = pricePremium;

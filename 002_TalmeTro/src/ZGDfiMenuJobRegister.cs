@@ -59,21 +59,16 @@ class ZGDfiMenuJobRegister
                 }
 
                 if (quLogin.isSuccessful) {
+                    // The login state and profile name are set before synchronization, which
+                    // uploads only for a logged-in account.
+                    ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.LogIn(ZGDfiLoginManager.State.LoggedIn, email, password);
+                    ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.name = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.ParseLoginEmail(email);
                     ZGDfiMenuJobSynchronize jobSynchronize = new ZGDfiMenuJobSynchronize(true);
                     jobSynchronize.Begin();
                     while (!jobSynchronize.isFetched) {
                         yield return null;
                     }
-
-                    // The login state and profile name are set only after synchronization
-                    // succeeds, so a failed sync leaves the user as before.
-                    if (jobSynchronize.isSuccessful) {
-                        // login success
-                        ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.LogIn(ZGDfiLoginManager.State.LoggedIn, email, password);
-                        ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.name = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.ParseLoginEmail(email);
-                        ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
-                        isSuccess = true;
-                    }
+                    isSuccess = jobSynchronize.isSuccessful;
                 }
 
                 ZActivityUtility.ReleaseActivity(this);

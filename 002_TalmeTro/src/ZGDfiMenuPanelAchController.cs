@@ -107,11 +107,11 @@ class ZGDfiMenuPanelAchController : ZGDfiMenuPanelBaseController, ZGDfiIMenuPane
         List<ZGDfiMenuPanelAchViewGenericCell.AchCellData> listDataAch = new List<ZGDfiMenuPanelAchViewGenericCell.AchCellData>();
 
         // Get incomplete missions so they don't disappear from view after completing them
-        List<ZGDfiMission> achListIncomplete = JalriNor.Skeleton.ZScriptEgoist<ZGDfiAchManager>.sharedInstance.achList.FindAll((item) => item.context == achType && !item.isClosed);
+        List<ZGDfiMission> achListIncomplete = JalriNor.Skeleton.ZScriptEgoist<ZGDfiAchManager>.sharedInstance.achList.FindAll((item) => item.context.Equals(achType) && !item.isClosed);
         PopupMissions(listDataAch, achListIncomplete);
 
         // Check completed missions + others that are not going to change
-        List<ZGDfiMission> achListClosed = JalriNor.Skeleton.ZScriptEgoist<ZGDfiAchManager>.sharedInstance.achList.FindAll((item) => item.context == achType && item.isClosed == true);
+        List<ZGDfiMission> achListClosed = JalriNor.Skeleton.ZScriptEgoist<ZGDfiAchManager>.sharedInstance.achList.FindAll((item) => item.context.Equals(achType) && item.isClosed == true);
         PopupMissions(listDataAch, achListClosed);
 
         // Add a completed group of achievements to global dictionary

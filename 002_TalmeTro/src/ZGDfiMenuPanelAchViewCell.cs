@@ -130,7 +130,7 @@ internal class ZGDfiMenuPanelAchViewCell : ZGDfiMenuPanelAchViewGenericCell, ZGD
     
     private bool IsProgressBarSupportMode()
     {
-        return _dataMission.missionModeType == ZGDfiMissionModeType.None || _dataMission.missionModeType == ZGDfiMissionModeType.Progress;
+        return _dataMission.missionModeType == ZGDfiMissionModeType.Accum || _dataMission.missionModeType == ZGDfiMissionModeType.Progress;
     }
 
     private void ChangeBtnState(bool isActive)

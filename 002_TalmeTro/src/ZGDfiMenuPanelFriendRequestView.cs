@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using JalriNor.Unity3d;
 
 /// <summary>
 /// Table data source for the requests panel; relays accept and decline from cells to the

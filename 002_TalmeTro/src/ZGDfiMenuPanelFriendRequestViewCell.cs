@@ -7,7 +7,7 @@ using TalmeTro;
 /// Row in the friend-request list; Accept and Decline buttons forward the stored request's friend
 /// id to friendDelegate.
 /// </summary>
-public class ZGDfiMenuPanelFriendRequestViewCell : ZGDfiMenuPanelFriendGenericCell, ZGDfiIButtonDelegate<ZGDfiMenuPanelFriendRequestViewBtn.BtnType>
+internal class ZGDfiMenuPanelFriendRequestViewCell : ZGDfiMenuPanelFriendGenericCell, ZGDfiIButtonDelegate<ZGDfiMenuPanelFriendRequestViewBtn.BtnType>
 {
 	#region ID
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Panel with no show or hide behaviour of its own; only its anchor offsets and panel type are
 /// defined.
 /// </summary>
-public class ZGDfiMenuPanelGearUpgradeController : ZGDfiMenuPanelBaseController
+internal class ZGDfiMenuPanelGearUpgradeController : ZGDfiMenuPanelBaseController
 {
 	/// <summary>
 	/// Passive offset moves the panel far along x so it sits out of view when inactive.

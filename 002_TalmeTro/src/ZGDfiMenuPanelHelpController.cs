@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System;
 
-public class ZGDfiMenuPanelHelpController : ZGDfiMenuPanelBaseController
+internal class ZGDfiMenuPanelHelpController : ZGDfiMenuPanelBaseController
 {
 	public override ZGDfiMenuPanelType panelType { get { return ZGDfiMenuPanelType.Help; } }
 

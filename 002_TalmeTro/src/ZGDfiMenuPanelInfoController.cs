@@ -10,7 +10,7 @@ using TalmeTro;
 
 using PlayerIOClient;
 
-public class ZGDfiMenuPanelInfoController : ZGDfiMenuPanelBaseController, ZGDfiIButtonDelegate<ZGDfiMenuPanelInfoBtn.BtnType>
+internal class ZGDfiMenuPanelInfoController : ZGDfiMenuPanelBaseController, ZGDfiIButtonDelegate<ZGDfiMenuPanelInfoBtn.BtnType>
 {
 	private const int	buttonIndexCancelEnergyFill	= 0;
 	private const int	buttonIndexOkEnergyFill		= 1;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Counts the coin label toward the profile's coin_count, spreading each change over duration after
 /// delay.
 /// </summary>
-public class ZGDfiMenuProfileCoinControl : ZGDfiAnimatedWidget
+internal class ZGDfiMenuProfileCoinControl : ZGDfiAnimatedWidget
 {
 	private int			_coinDelta;
 	private int			_curCoinCount;

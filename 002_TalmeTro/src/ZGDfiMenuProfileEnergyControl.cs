@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Shows energy as count/6 with a slider and swaps the label for an infinity sprite when the player
 /// has the full-game privilege.
 /// </summary>
-public class ZGDfiMenuProfileEnergyControl : ZGDfiAnimatedWidget
+internal class ZGDfiMenuProfileEnergyControl : ZGDfiAnimatedWidget
 {
 	private const float	progressBarLength	= 1f;
 	

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Same counting animation as the coin control, driven by premium_count.
 /// </summary>
-public class ZGDfiMenuProfilePremiumControl : ZGDfiAnimatedWidget
+internal class ZGDfiMenuProfilePremiumControl : ZGDfiAnimatedWidget
 {
 	private int			_premiumDelta;
 	private int			_curPremiumCount;

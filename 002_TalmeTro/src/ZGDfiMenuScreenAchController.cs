@@ -29,8 +29,7 @@ internal class ZGDfiMenuScreenAchController : ZGDfiMenuScreenBaseController, ZGD
 
   #region ZGDfiMenuScreenBaseController implementation
   public override ZGDfiMenuScreenType screenType {
-    // Reports the Leader screen type.
-    get { return ZGDfiMenuScreenType.Leader; }
+    get { return ZGDfiMenuScreenType.Ach; }
   }
 
   protected override void DoStart() {

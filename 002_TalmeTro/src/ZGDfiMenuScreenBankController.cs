@@ -74,7 +74,7 @@ internal class ZGDfiMenuScreenBankController : ZGDfiMenuScreenBaseController,
 
     protected override void DoShow(System.Object context) {
         // Paired with PopScreenLock in DoHide.
-        menuController.PushScreenLock(this, locked: true);
+        menuController.PushScreenLock(this, true);
 
         if (ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsOuya()) {
             // The full-game button shows only on Ouya, and only while the profile has not unlocked

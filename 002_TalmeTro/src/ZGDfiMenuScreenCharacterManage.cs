@@ -16,7 +16,7 @@ internal class ZGDfiMenuScreenCharacterManage : ZGDfiMenuScreenBaseController, Z
 
     public override ZGDfiMenuScreenType screenType
     {
-        get { return ZGDfiMenuScreenType.CharacterUnlock; }
+        get { return ZGDfiMenuScreenType.CharacterManage; }
     }
 
     #endregion

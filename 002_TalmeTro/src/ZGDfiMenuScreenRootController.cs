@@ -177,7 +177,7 @@ internal class ZGDfiMenuScreenRootController : ZGDfiMenuScreenBaseController, ZG
 		// locked until a purchase succeeds.
 		if (ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsOuya() && !ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.isOuyaFullGameUnlocked && ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.isOuyaFreeGameTimeExpired)
 		{
-			menuController.PushScreenLock(this);
+			menuController.PushScreenLock(this, true);
 			StartCoroutine(CoShowAlertViewBuyFullGame());
 		}
 		if (ZScriptEgoist<ZGDfiDeviceManager>.sharedInstance.IsOuya())

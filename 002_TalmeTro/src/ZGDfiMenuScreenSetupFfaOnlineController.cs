@@ -345,7 +345,7 @@ internal class ZGDfiMenuScreenSetupFfaOnlineController : ZGDfiMenuScreenBaseCont
         // cast to string throws if it is any other type.
         if (key == ZGDfiMatchMasterModuleParty.SlotParamKey.slotState)
         {
-            ZGDfiMatchMasterModuleParty.SlotState slotState = (ZGDfiMatchMasterModuleParty.SlotState)JalriNor.ZEnum.FromString(typeof(ZGDfiMatchMasterModuleParty.SlotState), (string)objValue);
+            ZGDfiMatchMasterModuleParty.SlotState slotState = (ZGDfiMatchMasterModuleParty.SlotState)ZEnum.FromString(typeof(ZGDfiMatchMasterModuleParty.SlotState), (string)objValue);
             ZGDfiMenuPlayerType playerType = slotIndex.ToPlayerIndex();
             ZGDfiMatchMasterModuleFfa.PlayerData localPlayerData = matchMasterModuleFfa.localPlayers[0];
             
@@ -370,7 +370,7 @@ internal class ZGDfiMenuScreenSetupFfaOnlineController : ZGDfiMenuScreenBaseCont
     {
         if (key == ZGDfiMatchMasterModuleParty.SlotParamKey.slotState)
         {
-            ZGDfiMatchMasterModuleParty.SlotState slotState = (ZGDfiMatchMasterModuleParty.SlotState)JalriNor.ZEnum.FromString(typeof(ZGDfiMatchMasterModuleParty.SlotState), (string)objValue);
+            ZGDfiMatchMasterModuleParty.SlotState slotState = (ZGDfiMatchMasterModuleParty.SlotState)ZEnum.FromString(typeof(ZGDfiMatchMasterModuleParty.SlotState), (string)objValue);
             ZGDfiMenuPlayerType playerType = slotIndex.ToPlayerIndex();
             ZGDfiMatchMasterModuleFfa.PlayerData localPlayerData = matchMasterModuleFfa.localPlayers[0];
             

@@ -23,7 +23,7 @@ public class ZGDfiOrderPool : MonoBehaviour
 	/// <summary>
 	/// One entry per Slot value, so each slot holds at most one active order at a time.
 	/// </summary>
-	private ZGDfiOrder[]	_orders						= new ZGDfiOrder[JalriNor.ZEnum.Count(typeof(Slot))];
+	private ZGDfiOrder[]	_orders						= new ZGDfiOrder[ZEnum.Count(typeof(Slot))];
 	
 	/// <summary>
 	/// Dash, both jumps and AttackSimple share the Scheduled slot, so a new one replaces any

@@ -63,7 +63,7 @@ class ZGDfiPickerViewCell : ZGDfiUiControl {
 		}
 	}
 	
-	public bool isLocked {
+	public override bool isLocked {
 		get {
 			return _isLocked;
 		}

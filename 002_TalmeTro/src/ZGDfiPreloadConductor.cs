@@ -41,7 +41,7 @@ class ZGDfiPreloadConductor : MonoBehaviour
 		_isPreloadSceneDestroyed = true;
 		
 		_activitiIndicator.Show( false );
-		Destroy( _activitiIndicator );
+		Destroy( _activitiIndicator.gameObject );
 		_activitiIndicator = null;
 		
 		if( objectsToDestroy != null )

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using JalriNor.Unity3d;
 
 /*
  * Класс radioGroup работает с любыми контролами triggers

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using JalriNor.Unity3d;
 using System;
 
 /* Предназначен для отображения списков ячеек

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using JalriNor.Unity3d;
 using JalriNor.Skeleton;
 
 /*
@@ -72,7 +73,7 @@ public class ZGDfiTriggerView : ZGDfiUiControl {
     }
     #endregion
 
-    public bool isLocked {
+    public override bool isLocked {
         get { return _isLocked; }
         set {
             // Visuals update and the event fires only on a real change.

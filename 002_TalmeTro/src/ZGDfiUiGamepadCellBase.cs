@@ -13,7 +13,7 @@ class ZGDfiUiGamepadCellBase : MonoBehaviour
 	public int gamepadGroupIndex = 0;
 	public Vector2 gamepadCellPos = Vector2.zero;
 
-	public ZGDfiUiGamepadMoveRule[] moveRules = null;
+	public ZGDfiUiCursorMoveRule[] moveRules = null;
 
 	ZGDfiUiGamepadState _gamepadState;
 	bool _isInited;

@@ -140,7 +140,7 @@ class ZGDfiUiGamepadModuleKeyboard : ZScriptGlob<ZGDfiUiGamepadModuleKeyboard>, 
 	/// 
 	/// Represents all the active ids
 	/// </summary>
-	public int[] DevicesIds
+	public int[] playersIndeces
 	{
 		get 
 		{
@@ -183,6 +183,11 @@ class ZGDfiUiGamepadModuleKeyboard : ZScriptGlob<ZGDfiUiGamepadModuleKeyboard>, 
 		get { return _eventGamepadRemove; }
 		set { _eventGamepadRemove = value; }
 	}
+
+	/// <summary>
+	/// The keyboard emulation has no back key, so this is never raised.
+	/// </summary>
+	public Action eventBackSimulate { get; set; }
 
 	public void Activate()
 	{

@@ -42,7 +42,7 @@ class ZGDfiUiGamepadState
 	bool hasGamepads
 	{
 		// The array is rebuilt on every check.
-		get { return _gamepadModule.DevicesIds.Length > 0; }
+		get { return _gamepadModule.playersIndeces.Length > 0; }
 	}
 
 	public void RegisterCell(ZGDfiUiGamepadCellBase cell)

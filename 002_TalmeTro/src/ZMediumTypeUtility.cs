@@ -5,7 +5,7 @@ using NorroRel;
 /// </summary>
 public static class ZMediumTypeUtility
 {
-    public static bool IsNetworkOrPseudoNetwork(ZGpConfig gpConfig)
+    public static bool IsNetworkOrPseudoNetwork(this ZGpConfig gpConfig)
     {
         return gpConfig.mediumType == ZMediumType.Network || gpConfig.mediumType == ZMediumType.PseudoNetwork;
     }

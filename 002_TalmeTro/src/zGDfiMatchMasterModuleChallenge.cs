@@ -77,7 +77,7 @@ internal class ZGDfiMatchMasterModuleChallenge : ZGDfiMatchMasterModule
         {
             GameObject context = GameObject.Find("!context");
             ZGDfiMenuDataStorageCharacter storageCharacter = context.GetComponent<ZGDfiMenuDataStorageCharacter>();
-            gpCharacterType = storageCharacter.GetRandomUnlockedCharacter();
+            gpCharacterType = ZGDfiMenuTools.GetRandomUnlockedCharacter(storageCharacter);
         }
         else
         {

@@ -184,7 +184,7 @@ internal class ZGDfiMatchMasterModuleFfa : ZGDfiMatchMasterModule
         {
             GameObject context = GameObject.Find("!context");
             ZGDfiMenuDataStorageCharacter storageCharacter = context.GetComponent<ZGDfiMenuDataStorageCharacter>();
-            gpCharacterType = storageCharacter.GetRandomUnlockedCharacter();
+            gpCharacterType = ZGDfiMenuTools.GetRandomUnlockedCharacter(storageCharacter);
         }
         else
         {

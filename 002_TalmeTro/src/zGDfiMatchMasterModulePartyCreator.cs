@@ -214,7 +214,7 @@ internal class ZGDfiMatchMasterModulePartyCreator : ZGDfiMatchMasterModuleParty
 						int slotIndex = this._playerIdToSlotIndex[playerId];
 						// An already cleared slot is not cleared or synced again, but the id
 						// mapping is dropped either way.
-						if (base.GetSlotState(slotIndex) != ZGDfiMatchMasterModuleParty.SlotState.None)
+						if (base.GetSlotState(slotIndex) != ZGDfiMatchMasterModuleParty.SlotState.Empty)
 						{
 							base.ClearSlotParamSet(slotIndex);
 							this._clientNrToPlayerId.Remove(clientNr);

@@ -32,6 +32,16 @@ namespace UnityEngine {
 		public bool wordWrap;
 		public GUIStyle() { }
 		public GUIStyle( GUIStyle other ) { name = other.name; fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; }
+		// No font is rendered: each character is taken as half the font size wide (12 px type when none is set).
+		public Vector2 CalcSize( GUIContent content ) {
+			int size = fontSize > 0 ? fontSize : 12;
+			return new Vector2( content.text.Length * size * 0.5f, size );
+		}
+	}
+
+	public class GUIContent {
+		public string text;
+		public GUIContent( string text ) { this.text = text ?? ""; }
 	}
 
 	public class GUISkin : Object {

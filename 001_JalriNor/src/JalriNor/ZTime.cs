@@ -26,6 +26,10 @@ public static class ZTime {
 			return isInFuture;
 		}
 		
+		public bool isInFuture {
+			get {return IsInFuture();}
+		}
+		
 		public bool IsInFutureOrNow() {
 			bool isInFutureOrNow = !IsInPast();
 			return isInFutureOrNow;
@@ -45,6 +49,10 @@ public static class ZTime {
 			// Clamped at zero: with time 10 and a current time of 12 this returns 0, not -2.
 			float timeRest = Mathf.Max(0, time - GetTime(timeType));
 			return timeRest;
+		}
+		
+		public float timeRest {
+			get {return TimeRest();}
 		}
 		
 		public float TimeElapsed() {
@@ -107,7 +115,7 @@ public static class ZTime {
 		return timer;
 	}
 	
-	public static TimePoint CreateTimePointReal(float duration) {
+	public static TimePoint CreateTimePointReal(this float duration) {
 		return CreateTimePoint(duration, TimeType.Real);
 	}
 	

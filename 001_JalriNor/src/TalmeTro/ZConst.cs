@@ -72,6 +72,7 @@ namespace TalmeTro
 		public static string flurryAppKeyAndroid = "YOUR_FLURRY_KEY_ANDROID";
 		public static string flurryAppKeyOuya = "YOUR_FLURRY_KEY_OUYA";
 		public static string flurryAppKeyAndroidTv = "YOUR_FLURRY_KEY_ANDROID_TV";
+		public static string flurryAppKeyAndroidAmazon = "YOUR_FLURRY_KEY_ANDROID_AMAZON";
 
 		// Photon
 		public static string photonAppId = "YOUR_PHOTON_APP_ID";

@@ -2,6 +2,7 @@ using JalriNor.Data;
 using JalriNor.DataStore;
 using JalriNor.DotNet;
 using JalriNor.Global;
+using FF.Utility;
 using NorroRel;
 
 

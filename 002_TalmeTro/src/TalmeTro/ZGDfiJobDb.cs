@@ -53,7 +53,7 @@ namespace TalmeTro
 
 		private IEnumerator CoDoBegin()
 		{
-			byte[] connecitonSecret = ZConst.playerIoGuestConnectionSecret;
+			string connecitonSecret = ZConst.playerIoGuestConnectionSecret;
 
 			ZPlayerIoJobGuestConnect connectAsGuest = new ZPlayerIoJobGuestConnect(connecitonSecret);
 			yield return BeginAndWaitJob(connectAsGuest);

@@ -13,6 +13,7 @@ namespace JalriNor.Photon
 		ConnectionLost,
 		OperationFailed,
 		OperationCancelled,
-		NoFreePlayers
+		NoFreePlayers,
+		None
 	}
 }

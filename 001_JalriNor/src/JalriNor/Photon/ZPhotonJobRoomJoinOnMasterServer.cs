@@ -39,7 +39,7 @@ namespace JalriNor.Photon
 			
 			// OpCustom returns false when the operation could not be queued. No response will then
 			// arrive, so the job answers failure at once.
-			bool b = photonPeer.OpCustom((byte)ZPhotonOpCode.JoinRoomRival, dp, true, (byte)0);
+			bool b = photonPeer.OpCustom((byte)ZPhotonOpCode.RoomJoin, dp, true, (byte)0);
 			if(!b)
 			{
 				TryFetch(new Ans(ZPhotonAnsCode.OperationFailed, null));
@@ -56,7 +56,7 @@ namespace JalriNor.Photon
 		{
 			// Every running job receives every response, so replies to other operations are
 			// ignored.
-			if(operationResponse.OperationCode != (byte) ZPhotonOpCode.JoinRoomRival)
+			if(operationResponse.OperationCode != (byte) ZPhotonOpCode.RoomJoin)
 			{
 				return;
 			}

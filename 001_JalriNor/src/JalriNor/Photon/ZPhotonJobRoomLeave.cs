@@ -33,7 +33,7 @@ namespace JalriNor.Photon
 				if(photonState == ZPhotonState.GameServerRoom)
 				{
 					bool b = photonPeer.OpCustom(
-						(byte)ZPhotonOpCode.LeaveRoom, null, true, (byte) 0);
+						(byte)ZPhotonOpCode.RoomLeave, null, true, (byte) 0);
 					
 					if(!b)
 					{
@@ -69,7 +69,7 @@ namespace JalriNor.Photon
 			
 			public override void OnPhotonOperationResponse (ExitGames.Client.Photon.OperationResponse operationResponse)
 			{
-				if(operationResponse.OperationCode == (byte)ZPhotonOpCode.LeaveRoom)
+				if(operationResponse.OperationCode == (byte)ZPhotonOpCode.RoomLeave)
 				{
 					if(operationResponse.ReturnCode == 0)
 					{

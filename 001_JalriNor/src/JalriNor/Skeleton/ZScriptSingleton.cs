@@ -3,8 +3,8 @@ using UnityEngine;
 namespace JalriNor.Skeleton {
 	using Obj = Object;
 	
-	public class ZScriptSingleton< TClass > : MonoBehaviour where TClass : ZScriptSingleton< TClass > {
-		private static TClass _sharedInstance;
+	// The singletons are egoists (globs included); this names the same shared instance.
+	public class ZScriptSingleton< TClass > : MonoBehaviour where TClass : ZScriptEgoist< TClass > {
 		
 		//=========================================================
 		#region 생성
@@ -13,7 +13,6 @@ namespace JalriNor.Skeleton {
 		}
 		
 		protected virtual void Awake() {
-			_sharedInstance = this as TClass;
 			DoAwake();
 		}
 		
@@ -22,8 +21,8 @@ namespace JalriNor.Skeleton {
 		//=========================================================
 		#region 속성
 		
-		public static TClass sharedInstance	{ get { return _sharedInstance; } }
-		public static bool hasInstance		{ get { bool b = _sharedInstance != null; return b; } }
+		public static TClass sharedInstance	{ get { return ZScriptEgoist< TClass >.sharedInstance; } }
+		public static bool hasInstance		{ get { return ZScriptEgoist< TClass >.hasInstance; } }
 		
 		#endregion
 		

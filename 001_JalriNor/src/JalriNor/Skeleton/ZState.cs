@@ -1,7 +1,7 @@
 using System;
 
 namespace JalriNor.Skeleton {
-	public class ZState<TEnum, TOwner> : ZIState< TEnum, TOwner > where TEnum : IComparable {
+	public class ZState<TEnum, TOwner> : ZIState< TEnum, TOwner >, FF.Utility.ZIStateOld< TEnum, TOwner > where TEnum : IComparable {
 		private TEnum _type;
 		private TOwner _owner;
 		private bool _isBegun;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 namespace JalriNor.Skeleton {
-	public class ZStateful< TEnum > : ZIStateful< TEnum > where TEnum : IComparable {
+	public class ZStateful< TEnum > : ZIStateful< TEnum >, FF.Utility.ZIStatefulOld< TEnum > where TEnum : IComparable {
 		private IDictionary< TEnum, ZIState< TEnum > > _dictStates = new Dictionary< TEnum, ZIState< TEnum > >();
 		private TEnum _curStateType = default( TEnum );
 		

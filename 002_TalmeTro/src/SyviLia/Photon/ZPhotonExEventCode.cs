@@ -21,6 +21,8 @@ namespace SyviLia.Photon
         public const byte MasterSelectorReady = 11;
         public const byte SendRtt = 12;
         public const byte MasterSelected = 13;
+        public const byte PingCompleted = SendRtt;
+        public const byte PingRttMasterSelected = MasterSelected;
         public const byte MasterReady = 14;
         public const byte SyncTransform = 15;
         public const byte TakeHit = 16;
@@ -65,12 +67,22 @@ namespace SyviLia.Photon
         public const byte MatchMakeCancel = 70;
         public const byte MatchMakeJoinAccept = 71;
 
+        // The names the random match-make jobs use: the creator's acknowledgement and the joiner's
+        // wait must be one code.
+        public const byte MatchCreateSuccess = MatchMakeSuccess;
+        public const byte MatchCreateCancel = MatchMakeCancel;
+        public const byte MatchCreateJoined = MatchMakeJoinAccept;
+        public const byte MatchCreateJoinedAccepted = MatchMakeJoinAccept;
+
         // Photon party
         public const byte PartyJoinRequest = 81;
         public const byte PartyJoinAllow = 82;
         public const byte PartyReadyForMatchMake = 83;
         public const byte PartySyncAllSlots = 85;
         public const byte PartySyncLocalSlot = 86;
+        // The names the party join job uses; the party creator answers 81 with 82.
+        public const byte SlotInvieteAccept = PartyJoinRequest;
+        public const byte SlotInvieteAcceptInitialParams = PartyJoinAllow;
 
         public const byte RespawnPlayEffect = 90;
 

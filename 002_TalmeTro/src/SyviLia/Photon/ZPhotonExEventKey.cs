@@ -41,14 +41,14 @@ namespace SyviLia.Photon
         public const byte Health = 13;
         public const byte HealthMax = 91;
         public const byte Rage = 14;
-        public const byte Enrage = 25;
+        public const byte Enrage = 27;
 
         public const byte ActionName = 15;
         public const byte ModeType = 63;
 
         public const byte Time = 16;
         public const byte Status = 62;
-        public const byte IsLanded = 19;
+        public const byte IsLanded = 39;
 
         public const byte BulletPrefabShell = 50;
         public const byte BulletImpactToAttach = 51;

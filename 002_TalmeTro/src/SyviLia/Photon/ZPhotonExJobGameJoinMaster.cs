@@ -142,7 +142,7 @@ namespace SyviLia.Photon
                         ZPhotonUtility.CreateData(ZPhotonExEventKey.SlotToPlayerDict, serializedNewPlayerInfo);
                     // No target client is given here, unlike the join-info raise.
                     ZIPhotonJob jobGameJoinAccept =
-                        new ZPhotonJobEventRaise(ZPhotonExEventCode.GameJoinAccept, dataGameJoinAccept);
+                        new ZPhotonJobEventRaise(ZPhotonExEventCode.GameJoinAccept, dataGameJoinAccept, true);
                     yield return BeginAndWaitJob(jobGameJoinAccept);
 
                     if (!jobGameJoinAccept.isSuccessful)

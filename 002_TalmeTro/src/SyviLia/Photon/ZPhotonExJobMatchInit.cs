@@ -151,7 +151,7 @@ namespace SyviLia.Photon
                     dataMasterInfo[(byte)166] = randomArenaNum;
                     dataMasterInfo[(byte)164] = matchDuration;
 
-                    ZIPhotonJob jobSendMasterInfo = new ZPhotonJobEventRaise(65, dataMasterInfo);
+                    ZIPhotonJob jobSendMasterInfo = new ZPhotonJobEventRaise(65, dataMasterInfo, true);
                     yield return BeginAndWaitJob(jobSendMasterInfo);
 
                     if (!jobSendMasterInfo.isSuccessful)
@@ -190,7 +190,7 @@ namespace SyviLia.Photon
                 ZPhotonExUtility.PackPlayerInfo(_localPlayerInfo, dataSlaveInfo);
                 dataSlaveInfo[(byte)166] = _arenaNum;
 
-                ZIPhotonJob jobSendSlaveInfo = new ZPhotonJobEventRaise(64, dataSlaveInfo);
+                ZIPhotonJob jobSendSlaveInfo = new ZPhotonJobEventRaise(64, dataSlaveInfo, true);
                 yield return BeginAndWaitJob(jobSendSlaveInfo);
 
                 if (!jobSendSlaveInfo.isSuccessful)

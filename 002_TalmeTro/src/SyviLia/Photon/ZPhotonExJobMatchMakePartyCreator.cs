@@ -43,7 +43,7 @@ namespace SyviLia.Photon
         {
             // Raises the same event the failure path raises, so joiners waiting for it stop
             // instead of running into their timeout.
-            restoringJob = new ZPhotonJobEventRaise(70);
+            restoringJob = new ZPhotonJobEventRaise(70, null, true);
         }
 
         protected override ZPhotonExAnsMatchMake CreateForceFetchAns(ZPhotonAnsCode forceAnsCode)
@@ -88,7 +88,7 @@ namespace SyviLia.Photon
 
             Hashtable dataRoomMatchMake = ZPhotonUtility.CreateData((byte)3, ZPhotonExRoomState.MatchMake);
 
-            ZIPhotonJob jobRoomSetMatchMake = new ZPhotonJobRoomSetProperties(dataRoomMatchMake);
+            ZIPhotonJob jobRoomSetMatchMake = new ZPhotonJobRoomSetProperties(dataRoomMatchMake, true);
             yield return BeginAndWaitJob(jobRoomSetMatchMake);
 
             if (!jobRoomSetMatchMake.isSuccessful)
@@ -120,7 +120,7 @@ namespace SyviLia.Photon
 
                     Hashtable dataRoomPlayingGame = ZPhotonUtility.CreateData((byte)3, ZPhotonExRoomState.PlayingGame);
 
-                    ZIPhotonJob jobRoomSetPlayingGame = new ZPhotonJobRoomSetProperties(dataRoomPlayingGame);
+                    ZIPhotonJob jobRoomSetPlayingGame = new ZPhotonJobRoomSetProperties(dataRoomPlayingGame, true);
                     yield return BeginAndWaitJob(jobRoomSetPlayingGame);
 
                     if (!jobRoomSetPlayingGame.isSuccessful)
@@ -150,7 +150,7 @@ namespace SyviLia.Photon
                     // that failed is what gets returned.
                     if (failureCode.HasValue)
                     {
-                        ZIPhotonJob jobMatchMakeCancel = new ZPhotonJobEventRaise(70);
+                        ZIPhotonJob jobMatchMakeCancel = new ZPhotonJobEventRaise(70, null, true);
                         jobMatchMakeCancel.Begin(this);
 
                         ans = new ZPhotonExAnsMatchMake(failureCode.Value);

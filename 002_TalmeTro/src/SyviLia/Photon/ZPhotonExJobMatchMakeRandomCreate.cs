@@ -83,7 +83,7 @@ namespace SyviLia.Photon
 
             if (photonState == ZPhotonState.GameServerRoom)
             {
-                ZIJob restoringJob0 = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.MatchCreateCancel);
+                ZIJob restoringJob0 = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.MatchCreateCancel, null, true);
                 restoringJobs.Add(restoringJob0);
             }
 
@@ -115,9 +115,9 @@ namespace SyviLia.Photon
         public override void OnPhotonEvent(EventData eventData)
         {
             int clientNr;
-            switch ((ZPhotonEventCode) eventData.Code)
+            switch (eventData.Code)
             {
-                case ZPhotonEventCode.JOIN:
+                case ZPhotonEventCode.Join:
                     clientNr = ZPhotonUtility.GetClientNr(eventData.Parameters);
                     // The count check uses <=, so a JOIN is still accepted when the set already
                     // holds the maximum.
@@ -136,7 +136,7 @@ namespace SyviLia.Photon
 
                     break;
 
-                case ZPhotonEventCode.LEAVE:
+                case ZPhotonEventCode.Leave:
                     clientNr = ZPhotonUtility.GetClientNr(eventData.Parameters);
                     // Removing an unknown number is a no-op, so LEAVE needs no state check.
                     _clientNrs.Remove(clientNr);
@@ -212,7 +212,7 @@ namespace SyviLia.Photon
                     {
                         // The cancel is started without waiting, so the failure answer is fetched
                         // right away.
-                        ZIPhotonJob jobMatchMakeCancel = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.MatchCreateCancel);
+                        ZIPhotonJob jobMatchMakeCancel = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.MatchCreateCancel, null, true);
                         jobMatchMakeCancel.Begin(this);
                         ans = new ZPhotonExAnsMatchMake(failureCode.Value);
                     }

@@ -54,7 +54,7 @@ namespace SyviLia.Photon
                 var sendData = new Hashtable();
                 sendData[(byte) ZPhotonExEventParameterCode.SlotInviteAcceptWho] = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId;
 
-                var jobAccept = new ZPhotonJobEventRaise((byte)ZPhotonExEventCode.SlotInvieteAccept, sendData);
+                var jobAccept = new ZPhotonJobEventRaise((byte)ZPhotonExEventCode.SlotInvieteAccept, sendData, true);
                 yield return BeginAndWaitJob(jobAccept);
                 if (!jobAccept.isSuccessful)
                 {

@@ -84,7 +84,7 @@ namespace SyviLia.Photon
                     int masterNr = masterPair.Key;
 
                     Hashtable dataMasterSelected = ZPhotonUtility.CreateData((byte) ZPhotonExParameterCode.PingRttMaster, masterNr);
-                    ZIPhotonJob jobMasterSelected = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.PingRttMasterSelected, dataMasterSelected);
+                    ZIPhotonJob jobMasterSelected = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.PingRttMasterSelected, dataMasterSelected, true);
                     yield return BeginAndWaitJob(jobMasterSelected);
 
                     if (jobMasterSelected.isSuccessful)
@@ -119,7 +119,7 @@ namespace SyviLia.Photon
             else
             {
                 Hashtable dataSendRtt = ZPhotonUtility.CreateData((byte) ZPhotonExParameterCode.PingRttValue, photonManager.photonStatistics.photonRtt);
-                ZIPhotonJob jobSendRtt = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.PingCompleted, dataSendRtt);
+                ZIPhotonJob jobSendRtt = new ZPhotonJobEventRaise((byte) ZPhotonExEventCode.PingCompleted, dataSendRtt, true);
                 yield return BeginAndWaitJob(jobSendRtt);
 
                 if (!jobSendRtt.isSuccessful)

@@ -48,10 +48,10 @@ namespace TalmeTro.Appirater
 			
 			ZGDfiJobShowAlert jobShowAlert = new ZGDfiJobShowAlert (
 				title: ZLocUtility.DevString("RATE US"),
-				messageText: ZLocUtility.DevString("Do you like the game? Give us five!"),
-				color: SyviLiaAlertColor.None,
-				callback: false,
-				btnTexts: new ZGDfiLocalizedString[]{ ZLocUtility.DevString("Cancel"),ZLocUtility.DevString("Rate!")});
+				message: ZLocUtility.DevString("Do you like the game? Give us five!"),
+				indexBtnClose: ZGDfiAlertView.indexBtnCloseNone,
+				showBg: true,
+				btnTitles: new ZGDfiLocalizedString[]{ ZLocUtility.DevString("Cancel"),ZLocUtility.DevString("Rate!")});
 			
 			jobShowAlert.Begin();
 			

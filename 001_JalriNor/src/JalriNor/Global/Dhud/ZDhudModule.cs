@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace JalriNor.Global.Dhud {
+	/// <summary>
+	/// A part of the OnGUI Dhud: on Start it adds its menus and items through menuBuilder.
+	/// </summary>
+	public abstract class ZDhudModule : MonoBehaviour {
+		protected ZDhudMenuBuilder menuBuilder {
+			get { return ZDhudMenuBuilder.sharedInstance; }
+		}
+		
+		void Start() {
+			DoSetup();
+		}
+		
+		protected virtual void DoSetup() {
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace JalriNor.Model {
+	public class ZRange<T> {
+		public T min;
+		public T max;
+	}
+}

@@ -1,0 +1,9 @@
+namespace TalmeTro.PlayerIo
+{
+    /// <summary>
+    /// A backend job that runs beside the others.
+    /// </summary>
+    public interface ZIPlayerIoJobParallel : ZIPlayerIoJob
+    {
+    }
+}

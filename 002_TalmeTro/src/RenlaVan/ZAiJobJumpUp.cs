@@ -1,0 +1,10 @@
+namespace RenlaVan
+{
+	public class ZAiJobJumpUp : ZAiJobTap
+	{
+		public ZAiJobJumpUp(RenlaVanCursor cursor)
+			: base(cursor, ZGDfiOrder.Type.JumpUp, null)
+		{
+		}
+	}
+}

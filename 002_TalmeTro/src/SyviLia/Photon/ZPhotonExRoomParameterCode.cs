@@ -1,0 +1,7 @@
+namespace SyviLia.Photon
+{
+    internal class ZPhotonExRoomParameterCode
+    {
+        public const byte RoomState = ZPhotonExRoomKey.RoomState;
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalmeTro.Purchase {
+    /// <summary>
+    /// A store job that waits its turn in the purchase manager's rival queue.
+    /// </summary>
+    public interface ZIPurchaseJobRival : ZIPurchaseJob {
+    }
+}

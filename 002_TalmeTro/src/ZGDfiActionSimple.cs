@@ -1,0 +1,6 @@
+/// <summary>
+/// A leaf action: it runs no child actions.
+/// </summary>
+public class ZGDfiActionSimple : ZGDfiAction
+{
+}
