@@ -4,6 +4,7 @@ using JalriNor.Model;
 using System.Collections.Generic;
 
 using JalriNor.Unity3d;
+using JalriNor.Skeleton;
 using RenlaVan;
 
 using JalriNor;

@@ -1,16 +1,20 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
+using JalriNor.Model;
 
 /// <summary>
 /// A step of an action tree: a component on its own object, begun and ended by its owner (an
 /// aspect action, a container, a script). Subclasses give the behaviour through the Do* hooks and
-/// call End when done; the action on the parent object is the parentAction.
+/// call End when done; the action on the parent object is the parentAction. Its stat fields can be
+/// changed by impact mutators.
 /// </summary>
-public class ZGDfiAction : MonoBehaviour
+public class ZGDfiAction : MonoBehaviour, ZGDfiIStatKeeper
 {
 	bool _isBegun;
 	bool _isInitialized;
 	ZGDfiAction _parentAction;
+	Dictionary<string, ZSmartFloat> _statCache;
 
 	public event Action<ZGDfiAction> eventActionEnd = delegate { };
 
@@ -75,6 +79,16 @@ public class ZGDfiAction : MonoBehaviour
 		{
 			End();
 		}
+	}
+
+	public ZSmartFloat GetStat(string statKey)
+	{
+		return TryGetStat(statKey);
+	}
+
+	public ZSmartFloat TryGetStat(string statKey)
+	{
+		return ZGDfiCacheStat.TryGetStat(this, statKey, ref _statCache);
 	}
 
 	protected virtual void DoAwake()

@@ -51,9 +51,9 @@ class ZGDfiDhudModuleFrameworks : ZDhudModule {
         var job = new ZGDfiJobShowAlert(
             TalmeTro.ZLocUtility.DevString ("ChartBoost state"),
             TalmeTro.ZLocUtility.DevString(str),
-            sourceViewType: TalmeTro.ZVSourceViewType.None,
-            supportBackButton : false,
-            buttons: TalmeTro.ZLocUtility.DevString("Ok")
+            -1,
+            true,
+            TalmeTro.ZLocUtility.DevString("Ok")
             );
         job.Begin();
     }

@@ -84,7 +84,7 @@ class ZGDfiMenuJobRequestAcceptOrReject : JalriNor.ZJob<ZAnsSimple>
 
 			// The loading activity is dismissed only when client registration succeeds. If
 			// registration fails, neither it nor an alert is handled here.
-			jobShowActivity0.ForceFetch();
+			jobShowActivity0.ForceFetch(false);
 
 			if (!isSuccess)
 			{

@@ -31,7 +31,7 @@ internal static class ZGDfiMenuOpponentTypeAux
         { ZGDfiMenuOpponentType.FriendRandom, "menu_setup_select_random" }
     };
     
-    public static string ToStringId(ZGDfiMenuOpponentType opponentType)
+    public static string ToStringId(this ZGDfiMenuOpponentType opponentType)
     {
         string stringId = _typeToStringId[opponentType];
         return stringId;

@@ -101,7 +101,7 @@ class ZGDfiMenuPanelAchView : MonoBehaviour, ZGDfiIMenuPanelAchViewDelegate, ZGD
     {
         ZGDfi2DTableViewCell result = null;
 
-        ZGDfiAchType achType = indexPath.column.ToAchType();
+        ZGDfiAchType achType = (ZGDfiAchType)indexPath.column;
         List<ZGDfiMenuPanelAchViewGenericCell.AchCellData> listAch = this._data[achType];
         ZGDfiMenuPanelAchViewGenericCell.AchCellData achCellData = listAch[indexPath.row];
 

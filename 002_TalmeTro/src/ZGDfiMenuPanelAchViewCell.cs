@@ -183,7 +183,7 @@ internal class ZGDfiMenuPanelAchViewCell : ZGDfiMenuPanelAchViewGenericCell, ZGD
         SwitchToState(State.Idle);
 
         switch (buttonType) {
-            case ZGDfiMenuPanelAchViewBtn.BtnType.Center:
+            case ZGDfiMenuPanelAchViewBtn.BtnType.GetReward:
                 panelAchViewDelegate.HandleGetReward(_dataMission.id);
                 break;
         }

@@ -69,8 +69,8 @@ internal class ZGDfiMenuPanelBoostSelect : MonoBehaviour,
 			ZGDfiAlertView.CreateAndShow(
 				ZLocUtility.String("alert_view_title_boost_locked"),
 				ZLocUtility.StringFormat("alert_view_message_boost_locked", ZGDfiMenuBoostUtility.GetPlayerLevelForBoost(curCell.dataBoost)),
-				null, -1, isBackButtonEnabled: true,
-				buttonTexts: ZLocUtility.String("menu_btn_ok"));
+				null, -1, true,
+				ZLocUtility.String("menu_btn_ok"));
 
 		}
 	}

@@ -102,9 +102,8 @@ internal class ZGDfiMenuPanelCharacterManage : MonoBehaviour, ZGDfiITableViewDat
     /// failed purchase leaves the UI unchanged.
     /// </summary>
     private IEnumerator CoPurchase(ZGDfiMenuCharacterType characterType, ZGDfiMenuCurrencyType currencyType) {
-        // An empty target player name is passed for every character purchase.
         var jobCharacterPurchase = _jobPurchaseFactory.CreateJobPurchaseCharacter(characterType.ToGpCharacterType(),
-            currencyType: currencyType, targetPlayerName: string.Empty);
+            currencyType: currencyType, sourceId: string.Empty);
         jobCharacterPurchase.Begin();
         while (!jobCharacterPurchase.isFetched) {
             yield return null;
@@ -212,15 +211,15 @@ internal class ZGDfiMenuPanelCharacterManage : MonoBehaviour, ZGDfiITableViewDat
     public void OnClick(ZGDfiMenuPanelPlayerSelectBtn.BtnType buttonType, object buttonTag) {
         var dataCharacter = _dataStorageCharacter[characterType];
         switch (buttonType) {
-            case ZGDfiMenuPanelPlayerSelectBtn.BtnType.PurchasePlayer: {
+            case ZGDfiMenuPanelPlayerSelectBtn.BtnType.Purchase: {
                 var pricePremium = dataCharacter.GetValue<int>(TalmeTro.ZDataKey.characterPricePremium);
                 var priceCoin = dataCharacter.GetValue<int>(TalmeTro.ZDataKey.characterPriceCoin);
                 var characterName = TalmeTro.ZLocUtility.String(dataCharacter.GetValue<string>(TalmeTro.ZDataKey.characterNameFullKey));
                 var description = TalmeTro.ZLocUtility.String(dataCharacter.GetValue<string>(TalmeTro.ZDataKey.characterDescriptionKey));
                 var sptCharacterFace = dataCharacter.GetValue<string>(TalmeTro.ZDataKey.characterIconLarge2);
                 ZGDfiAlertView.CreateAlertViewCharacterUnlock(characterName, description, sptCharacterFace, DoClickedBtnAtIndex,
-                cancelButtonIndex: 2,
-                otherButtonTitles: new[] {
+                indexBtnClose: 2,
+                btnTitles: new[] {
           TalmeTro.ZLocUtility.StringFormat("common_format_string", pricePremium),
           TalmeTro.ZLocUtility.StringFormat("common_format_string", priceCoin)
         }

@@ -27,6 +27,6 @@ internal class ZGDfiMenuPanelFriendHeaderCell : ZGDfiMenuPanelFriendGenericCell
 	/// </summary>
 	public void SetDataTitle(string stringId)
 	{
-		_lblTitle.SetLocalizedText(stringId.String());
+		_lblTitle.SetLocalizedText(ZLocUtility.String(stringId));
 	}
 }

@@ -5,6 +5,6 @@ internal class ZGDfiMenuPanelFriendManageTypeSelectTriggerView : ZGDfiTriggerVie
 	protected override void DoStart()
 	{
 		// The label is set once at start from the trigger type's localization id.
-		label.SetLocalizedText(triggerType.ToStringId().String());
+		label.SetLocalizedText(ZLocUtility.String(triggerType.ToStringId()));
 	}
 }

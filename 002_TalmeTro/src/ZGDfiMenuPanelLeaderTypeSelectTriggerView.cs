@@ -5,6 +5,6 @@ internal class ZGDfiMenuPanelLeaderTypeSelectTriggerView : ZGDfiTriggerViewT<ZGD
 	protected override void DoStart()
 	{
 		// The label is set once at start from the tab's localization id.
-		label.SetLocalizedText(triggerType.ToStringId().String());
+		label.SetLocalizedText(ZLocUtility.String(triggerType.ToStringId()));
 	}
 }

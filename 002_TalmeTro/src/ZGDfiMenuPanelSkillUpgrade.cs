@@ -297,12 +297,12 @@ class ZGDfiMenuPanelSkillUpgrade : MonoBehaviour, ZGDfiI2DTableViewDataSource, Z
 				ZGDfiLocalizedString locSkillParentTitle = (skillParent != null ? TalmeTro.ZLocUtility.String(skillParent.GetValue<string>(TalmeTro.ZDataKey.skillNameKey)) : TalmeTro.ZLocUtility.String("common_empty_string"));
 				
 				var playerLevelMin = SyviLiaMenuSkillUtility.GetMinPlayerLevel(skill);
-				ZGDfiAlertView.CreateAndShowSkillLocked(locSkillTitle, locSkillDescription, skillLevelCur, playerLevelMin, locSkillParentTitle);
+				ZGDfiAlertView.CreateAndShowSkillLocked(locSkillTitle, locSkillDescription, skillLevelCur, playerLevelMin, locSkillParentTitle, null, -1);
 			}
 		}
 		else
 		{
-			ZGDfiAlertView.CreateAndShowSkillMaxed(locSkillTitle, locSkillDescription, skillLevelCur, sptSkill);
+			ZGDfiAlertView.CreateAndShowSkillMaxed(locSkillTitle, locSkillDescription, skillLevelCur, sptSkill, null, -1);
 		}
 	}
 	

@@ -21,19 +21,15 @@ internal enum ZGDfiMenuPlayerStageType
 /// </summary>
 internal static class ZGDfiMenuPlayerScreenTypeAux
 {
-    /// <summary>
-    /// The labels are crossed: ArenaSelect maps to "picking boost" and BoostSelect to "choosing
-    /// arena".
-    /// </summary>
     private static readonly JalriNor.Collections.ZBiDictionary<ZGDfiMenuPlayerStageType, string> _typeToName =
     new JalriNor.Collections.ZBiDictionary<ZGDfiMenuPlayerStageType, string>
     {
-        { ZGDfiMenuPlayerStageType.ArenaSelect, "picking boost" },
-        { ZGDfiMenuPlayerStageType.BoostSelect, "choosing arena" },
+        { ZGDfiMenuPlayerStageType.ArenaSelect, "choosing arena" },
+        { ZGDfiMenuPlayerStageType.BoostSelect, "picking boost" },
         { ZGDfiMenuPlayerStageType.None, "none" }
     };
 	
-    public static string ToName(ZGDfiMenuPlayerStageType characterStageType)
+    public static string ToName(this ZGDfiMenuPlayerStageType characterStageType)
     {
         return _typeToName[characterStageType];
     }

@@ -61,7 +61,7 @@ internal static class ZGDfiMenuPlayerTypeExtensions
     /// </summary>
     /// <returns>The player type.</returns>
     /// <param name="slotIndex">Slot index.</param>
-    public static ZGDfiMenuPlayerType ToPlayerIndex(int slotIndex)
+    public static ZGDfiMenuPlayerType ToPlayerIndex(this int slotIndex)
     {
         ZGDfiMenuPlayerType result = ZGDfiMenuPlayerType.PlayerUnknown;
         // An index with no entry, such as 4, yields PlayerUnknown.
@@ -69,7 +69,7 @@ internal static class ZGDfiMenuPlayerTypeExtensions
         return result;
     }
     
-    public static string ToStringId(ZGDfiMenuPlayerType playerType)
+    public static string ToStringId(this ZGDfiMenuPlayerType playerType)
     {
         string stringId = _typeToStringId[playerType];
         return stringId;

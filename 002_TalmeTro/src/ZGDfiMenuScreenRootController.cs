@@ -296,7 +296,7 @@ internal class ZGDfiMenuScreenRootController : ZGDfiMenuScreenBaseController, ZG
 		}
 		if (jobShowAlert.isSuccessful)
 		{
-			ZIJob jobPurchaseBuyFullGame = _jobPurchaseFactory.CreateJobPurchaseCurrencyFullGame();
+			ZIJob jobPurchaseBuyFullGame = _jobPurchaseFactory.CreateJobPurchaseCurrencyFullGame("Root");
 			jobPurchaseBuyFullGame.Begin();
 			while (!jobPurchaseBuyFullGame.isFetched)
 			{

@@ -109,7 +109,7 @@ class ZGDfiMenuScreenSetupFfaLocalController : ZGDfiMenuScreenBaseController, ZG
     protected override void DoShow(object context) {
         // Multiple cursors are needed so each gamepad can pick its own character; DoHide restores
         // single mode.
-        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.GetUiState().TryChangeMode(ZGDfiCursorMode.Multiply);
+        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.GetUiState(null).TryChangeMode(ZGDfiCursorMode.Multiply);
 
         // Handlers are added on every show and removed in DoHide, so show and hide must stay
         // paired or handlers fire twice.
@@ -155,7 +155,7 @@ class ZGDfiMenuScreenSetupFfaLocalController : ZGDfiMenuScreenBaseController, ZG
     }
 
     protected override void DoHide() {
-        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.GetUiState().TryChangeMode(ZGDfiCursorMode.Single);
+        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.GetUiState(null).TryChangeMode(ZGDfiCursorMode.Single);
 
         ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.eventGamepadAdd -= OnEventGamepadAdd;
         ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.eventGamepadRemove -= OnEventGamepadRemove;
@@ -196,7 +196,7 @@ class ZGDfiMenuScreenSetupFfaLocalController : ZGDfiMenuScreenBaseController, ZG
                     foreach (var pIt in matchMasterModuleFfa.localPlayers) {
                         // First throws if a match player has a type with no slot in the list.
                         var gIt = _gamepadDataList.First(item => item.player == pIt.playerType);
-                        matchMasterModuleFfa.SetupCurGamerSlot(gIt.player, gIt.character, deviceId: gIt.player.ToString());
+                        matchMasterModuleFfa.SetupCurGamerSlot(gIt.player, gIt.character, playerName: gIt.player.ToString());
                     }
 
                     // Using default character info turns character skills off for the match.

@@ -5,6 +5,7 @@ class ZGDfiMenuScreenUpgradeBtn
 	{
 		Back,
 		Next,
-		None
+		None,
+		NextMatchMaking
 	}
 }

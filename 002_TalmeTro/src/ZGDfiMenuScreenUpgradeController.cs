@@ -240,6 +240,7 @@ class ZGDfiMenuScreenUpgradeController : ZGDfiMenuScreenBaseController
                 menuController.NavigateWeak(ZDirWay.Backward);
                 break;
             case ZGDfiMenuScreenUpgradeBtn.BtnType.Next:
+            case ZGDfiMenuScreenUpgradeBtn.BtnType.NextMatchMaking:
                 menuController.NavigateWeak(ZDirWay.Forward);
                 break;
             case ZGDfiMenuScreenUpgradeBtn.BtnType.None:

@@ -17,7 +17,7 @@ static class ZGDfiMenuUpgradeTypeTypeAux
     /// <summary>
     /// The lookup assumes every enum value is in the map.
     /// </summary>
-    public static string ToStringId(ZGDfiMenuUpgradeType upgradeType)
+    public static string ToStringId(this ZGDfiMenuUpgradeType upgradeType)
     {
         string id = _typeToStringId[upgradeType];
         return id;

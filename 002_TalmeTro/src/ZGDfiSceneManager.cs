@@ -175,7 +175,7 @@ internal class ZGDfiSceneManager : ZScriptGlob<ZGDfiSceneManager>
 			{
 				if( profileCore == null )
 				{
-					profileCore = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.LoadTemplateFile( ZProfileKey.defaultProfileName );
+					profileCore = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.LoadTemplateFile( TalmeTro.ZProfileKey.defaultProfileName );
 				}
 				ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.LogIn( ZGDfiLoginManager.State.LoggedInGuest, null, null );
 			}
@@ -199,7 +199,7 @@ internal class ZGDfiSceneManager : ZScriptGlob<ZGDfiSceneManager>
 		ZSection profileCore = jobSignIn.isSuccessful ? jobSignIn.ans.profileCore : null;
 		if( profileCore == null )
 		{
-			profileCore = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.LoadTemplateFile( ZProfileKey.defaultProfileName );
+			profileCore = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.LoadTemplateFile( TalmeTro.ZProfileKey.defaultProfileName );
 		}
 
 		ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.LogIn( ZGDfiLoginManager.State.LoggedIn, email, password );

@@ -90,6 +90,10 @@ public class FacebookSNS {
 	}
 
 	public void GetUserFriends() { Answer( "OnUserFriendsArrived", "OnFailedToGetUserFriends", new List<FacebookUserInfo>() ); }
+	// The picker shows the user's friends; none is on this machine, so a logged-in user picks none.
+	public void ShowFriendPicker( bool multiSelect, int maxFriends, Facebook.FacebookFriendFilter filter ) {
+		Answer( "OnFriendsPicked", "OnFailedToPickFriends", new List<string>() );
+	}
 	public void GetUserLikedPages() { Answer( "OnUserLikedPagesArrived", "OnFailedToGetUserLikedPages", new List<string>() ); }
 	public void GetScores() { Answer( "OnScoresDataArrived", "OnFailedToGetScoresData", new List<FacebookScoreInfo>() ); }
 	public void PostScore( int score ) { Answer( "OnScorePosted", "OnFailedToPostScore" ); }

@@ -24,6 +24,8 @@ public class FacebookSNSAgent : MonoBehaviour {
 	public delegate void OnFailedToGetScoresData_Delegate( string err );
 	public delegate void OnUserFriendsArrived_Delegate( List<FacebookUserInfo> friends );
 	public delegate void OnFailedToGetUserFriends_Delegate( string err );
+	public delegate void OnFriendsPicked_Delegate( List<string> friendIds );
+	public delegate void OnFailedToPickFriends_Delegate( string err );
 	public delegate void OnUserLikedPagesArrived_Delegate( List<string> pageIds );
 	public delegate void OnFailedToGetUserLikedPages_Delegate( string err );
 	public delegate void OnUserProfilePictureArrived_Delegate( string userId, string pictureUrl );
@@ -62,6 +64,8 @@ public class FacebookSNSAgent : MonoBehaviour {
 	public static event OnFailedToGetScoresData_Delegate OnFailedToGetScoresData;
 	public static event OnUserFriendsArrived_Delegate OnUserFriendsArrived;
 	public static event OnFailedToGetUserFriends_Delegate OnFailedToGetUserFriends;
+	public static event OnFriendsPicked_Delegate OnFriendsPicked;
+	public static event OnFailedToPickFriends_Delegate OnFailedToPickFriends;
 	public static event OnUserLikedPagesArrived_Delegate OnUserLikedPagesArrived;
 	public static event OnFailedToGetUserLikedPages_Delegate OnFailedToGetUserLikedPages;
 	public static event OnUserProfilePictureArrived_Delegate OnUserProfilePictureArrived;

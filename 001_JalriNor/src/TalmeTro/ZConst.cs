@@ -223,6 +223,14 @@ namespace TalmeTro
 		public static float ffaMatchDuration3 = 210;
 		public static float ffaMatchDuration4 = 180;
 
+		/// <summary>
+		/// Fewer players play longer: 2 (or fewer) 240 s, 3 210 s, 4 180 s.
+		/// </summary>
+		public static float GetMatchDurationForPlayersCount(int playersCount)
+		{
+			return (playersCount <= 2) ? ffaMatchDuration2 : (playersCount == 3) ? ffaMatchDuration3 : ffaMatchDuration4;
+		}
+
 		// Challenge
 		public static float challengeMatchDuration = 60;
 		public static float challengeTimeDeltaKill = 3;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Text;
 
 namespace JalriNor.DotNet {
@@ -37,6 +38,10 @@ namespace JalriNor.DotNet {
 		public static string StringByTryRemovingSubstring( this string str, string substring ) {
 			int index = str.IndexOf( substring );
 			return index >= 0 ? str.Remove( index, substring.Length ) : str;
+		}
+
+		public static string ToCommaString( this IEnumerable<string> strings ) {
+			return string.Join( ",", strings );
 		}
 	}
 }

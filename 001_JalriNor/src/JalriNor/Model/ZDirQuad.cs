@@ -11,6 +11,10 @@ namespace JalriNor.Model
 		Up,
 		Right,
 		Down,
-		Left
+		Left,
+		L = Left,
+		T = Up,
+		R = Right,
+		B = Down
 	}
 }

@@ -10,6 +10,7 @@ namespace TalmeTro.Facebook
         /// </summary>
         Ok,
         Error,
-        Cancelled
+        Cancelled,
+        Failed
     }
 }

@@ -61,7 +61,7 @@ namespace SyviLia.Photon
 
         protected override void DoBegin()
         {
-            var duration = TalmeTro.ZConst.matchMakeRandomCreateDt;
+            float duration = TalmeTro.ZConst.matchMakeRandomCreateDt;
             // The duration is scattered so that many players do not all time out together and keep
             // colliding on create versus join.
             duration = ZTime.GenerateDuration(duration, TalmeTro.ZConst.matchMakeRandomCreateScatter);

@@ -37,7 +37,7 @@ namespace SyviLia.Photon
 
         protected override void DoBegin()
         {
-            var duration = TalmeTro.ZConst.matchMakeRandomJoinDt;
+            float duration = TalmeTro.ZConst.matchMakeRandomJoinDt;
             duration = ZTime.GenerateDuration(duration, TalmeTro.ZConst.matchMakeRandomJoinScatter);
             _timeoutTime = duration.CreateTimePointReal();
 
