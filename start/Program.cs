@@ -6,6 +6,7 @@ using UnityEngine;
 public static class Program {
 	public static int Main( string[] args ) {
 		double seconds = args.Length > 0 ? double.Parse( args[0], CultureInfo.InvariantCulture ) : 0;
+		new GameObject( "!glob_loader" ).AddComponent<ZGDfiGlobLoader>();
 		Console.WriteLine( "start: running frames" + ( seconds > 0 ? " for " + seconds + " s" : "" ) );
 		EngineHost.Run( seconds );
 		Console.WriteLine( "start: stopped after " + EngineHost.frameCount + " frames" );

@@ -93,8 +93,7 @@ public class ZGDfiDailyRewardManager : ZScriptGlob<ZGDfiDailyRewardManager>
     private void ShowRewardDialog()
     {
         TalmeTro.ZProfile profile = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile;
-        bool isFind = false;
-        _dailyRewardModifier = profile.coreSection.TryGetValue(0, out isFind, "daily_reward_modifier");
+        _dailyRewardModifier = profile.coreSection.TryGetValue(0, "daily_reward_modifier");
 
         // A missing modifier reads 0, so the first claim gives 1; each claim adds 1, capped at 5.
         _dailyRewardModifier = Mathf.Clamp(_dailyRewardModifier + 1, 1, 5);

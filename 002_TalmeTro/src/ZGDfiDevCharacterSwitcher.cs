@@ -58,7 +58,7 @@ internal class ZGDfiDevCharacterSwitcher : MonoBehaviour {
         ZGDfiGpController.Find().GetModule<ZGDfiGpModuleCamera>().gpCamera.SwitchToFollowTarget(actor.transform);
 
         // switch player
-        var player = moduleStaff.GetPlayer(actor);
+        var player = moduleStaff.TryGetPlayer(actor);
         moduleStaff.localSlotIndexes = new int[] { player.slotIndex };
       }
     }

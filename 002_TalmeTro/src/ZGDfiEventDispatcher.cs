@@ -275,6 +275,15 @@ internal class ZGDfiEventDispatcher : ZScriptGlob<ZGDfiEventDispatcher>
     public Action<string, string, string> eventPurchaseFailed =
         delegate (string type, string itemCode, string reason) {};
 
+    public Action<string> eventPurchaseCoinsPackSelected = delegate(string productId) { };
+    public Action<string> eventPurchaseCoinsPackCompleted = delegate(string productId) { };
+    public Action<string> eventPurchaseDoubleXpSelected = delegate(string productId) { };
+    public Action<string> eventPurchaseDoubleXpCompleted = delegate(string productId) { };
+    public Action<string> eventPurchaseCharacterSelected = delegate(string productId) { };
+    public Action<string> eventPurchaseCharacterCompleted = delegate(string productId) { };
+    public Action<string> eventPurchaseResetTraitSelected = delegate(string productId) { };
+    public Action<string> eventPurchaseResetTraitCompleted = delegate(string productId) { };
+
     public Action<bool> eventSoundEffectsMute =
         delegate (bool isMute) {};
 

@@ -403,12 +403,12 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 					ZInt numberOfUsedAttacks = (ZInt)slInfUsedAttack.value;
 					string strAttack = slInfUsedAttack.name;
 
-					string strEvent = string.Format("Match_{0}_Character_Used_Attacks_{1}", egContext.gpConfig.mediumType, characterType);
+					string strEventAttack = string.Format("Match_{0}_Character_Used_Attacks_{1}", egContext.gpConfig.mediumType, characterType);
 
 					// One event is sent per use, not one event with a count. Ten uses of an attack
 					// produce ten identical LogEvent calls.
 					for (ZInt n = 0; n < numberOfUsedAttacks; n++)
-						_sender.LogEvent(strEvent, "Attack_Type", strAttack);
+						_sender.LogEvent(strEventAttack, "Attack_Type", strAttack);
 				}
 
 				// Dashes

@@ -10,7 +10,7 @@ using Logger = UnityEngine.Debug;
 /// them all (the data before the localization), post-loads them all and publishes app_launch. Then
 /// the scene manager goes on: splash, login, post-login, menu.
 /// </summary>
-internal class ZGDfiGlobLoader : MonoBehaviour
+public class ZGDfiGlobLoader : MonoBehaviour
 {
 	void Awake()
 	{
@@ -31,7 +31,6 @@ internal class ZGDfiGlobLoader : MonoBehaviour
 			ZScriptGlob<ZGDfiPopupViewManager>.CreateInstance( parent ),
 			ZScriptGlob<ZGDfiUiGridManager>.CreateInstance( parent ),
 			ZScriptGlob<ZGDfiUiGridModuleKeyboard>.CreateInstance( parent ),
-			ZScriptGlob<ZGDfiUiGamepadManager>.CreateInstance( parent ),
 			ZScriptGlob<ZGDfiUiGamepadModuleKeyboard>.CreateInstance( parent ),
 			ZScriptGlob<ZGDfiGamepadManager>.CreateInstance( parent ),
 			ZScriptGlob<ZGDfiPlayerIoManager>.CreateInstance( parent ),
@@ -73,15 +72,16 @@ internal class ZGDfiGlobLoader : MonoBehaviour
 		};
 		Logger.Log( "glob loader: " + globs.Count + " globs created" );
 
+		// As with scene objects, a glob that throws is logged and the others go on.
 		foreach( ZIGlob glob in globs )
 		{
-			glob.Load();
+			try { glob.Load(); } catch( System.Exception e ) { Logger.LogException( e ); }
 		}
 		Logger.Log( "glob loader: globs loaded" );
 
 		foreach( ZIGlob glob in globs )
 		{
-			glob.PostLoad();
+			try { glob.PostLoad(); } catch( System.Exception e ) { Logger.LogException( e ); }
 		}
 		Logger.Log( "glob loader: globs post-loaded" );
 

@@ -6,6 +6,7 @@ using System.Linq;
 using UnityEngine;
 
 using JalriNor.DotNet;
+using FF.Utility;
 using JalriNor.Skeleton;
 using JalriNor.Unity3d;
 

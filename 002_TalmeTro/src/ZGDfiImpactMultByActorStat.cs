@@ -1,6 +1,7 @@
 using UnityEngine;
 using JalriNor.Global;
 using JalriNor.Model;
+using JalriNor.Unity3d;
 
 public class ZGDfiImpactMultByActorStat : ZGDfiImpactBridgeSimpleSimple {
 	private bool _isVisited = false;

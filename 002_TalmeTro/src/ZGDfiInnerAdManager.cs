@@ -163,7 +163,7 @@ internal class ZGDfiInnerAdManager : ZScriptGlob<ZGDfiInnerAdManager>
 
                 ZGDfiMenuInterstitialType interstitialType = interstitialsProfile[randomIndex];
                 string prefabName = _interstitialTypes[interstitialType];
-                ZGDfiAlertView.CreateAndShowInterstitial(interstitialType, prefabName, null);
+                ZGDfiAlertView.CreateAndShowInterstitial(interstitialType, prefabName, null, -1);
             }
         }
     }

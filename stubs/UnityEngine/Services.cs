@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity): inert services: Debug (to stdout), Screen (1280x720), Input (key
-// state that the host sets), SystemInfo (this machine), TouchScreenKeyboard, LayerMask.
+// and touch state that the host sets), SystemInfo (this machine), TouchScreenKeyboard, LayerMask.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,7 +54,21 @@ namespace UnityEngine {
 			if ( pressed ) { if ( _held.Add( key ) ) _down.Add( key ); }
 			else if ( _held.Remove( key ) ) _up.Add( key );
 		}
-		public static void EndFrame() { _down.Clear(); _up.Clear(); inputString = ""; }
+		public static void EndFrame() { _down.Clear(); _up.Clear(); inputString = ""; _touches.RemoveAll( t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled ); }
+
+		// Touches: the host sets the fingers down this frame; an ended or cancelled one is dropped at the frame's end.
+		static readonly List<Touch> _touches = new List<Touch>();
+		public static int touchCount => _touches.Count;
+		public static Touch GetTouch( int index ) => _touches[index];
+		public static void SetTouches( params Touch[] touches ) { _touches.Clear(); _touches.AddRange( touches ); }
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch {
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public TouchPhase phase { get; set; }
 	}
 
 	public static class SystemInfo {

@@ -27,7 +27,7 @@ namespace JalriNor {
 		/// <summary>
 		/// A key picked at random, each with the chance of its weight among the sum of weights.
 		/// </summary>
-		public static T RandomValue<T>( Dictionary<T, float> weights ) {
+		public static T RandomValue<T>( this Dictionary<T, float> weights ) {
 			float sum = 0;
 			foreach ( float it in weights.Values ) {
 				sum += it;

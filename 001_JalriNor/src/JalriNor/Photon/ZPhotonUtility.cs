@@ -50,7 +50,7 @@ namespace JalriNor.Photon
 			return clientNr;
 		}
 		
-		public static Hashtable GetParametersData(IDictionary<byte, object> parameters)
+		public static Hashtable GetParametersData(this IDictionary<byte, object> parameters)
 		{
 			Hashtable data = GetParametersField<Hashtable>(parameters, (byte)ZPhotonOpKey.Data);
 			return data;
@@ -70,7 +70,7 @@ namespace JalriNor.Photon
 		/// The stored value may be any Array type. Each element is cast one by one, so an object[]
 		/// holding ints becomes an int[].
 		/// </summary>
-		public static TValue[] GetDataArray<TValue>(Hashtable data, byte key)
+		public static TValue[] GetDataArray<TValue>(this Hashtable data, byte key)
 		{
 			Array arr = GetDataField<Array>(data, key);
 			TValue[] ret = new TValue[arr.Length];
@@ -99,7 +99,7 @@ namespace JalriNor.Photon
 		/// The Hashtable indexer gives null for a missing key. Reference types therefore come back
 		/// null, while value types throw on unboxing.
 		/// </summary>
-		public static TValue GetDataField<TValue>(Hashtable data, byte key)
+		public static TValue GetDataField<TValue>(this Hashtable data, byte key)
 		{
 			TValue field = (TValue) data[key];
 			return field;
@@ -115,7 +115,7 @@ namespace JalriNor.Photon
 		/// Reads an enum stored as an int, and a missing key gives null. The stored value must be a
 		/// boxed int; a byte or long fails the int? cast.
 		/// </summary>
-		public static TEnum? TryGetEnumAsInt<TEnum>(Hashtable data, byte key)
+		public static TEnum? TryGetEnumAsInt<TEnum>(this Hashtable data, byte key)
 			where TEnum : struct
 		{
 			TEnum? ret = null;

@@ -19,6 +19,11 @@ namespace FF.Utility
 			return value.ToString().ToUnderscoreDelimitted();
 		}
 
+		public static int ToInt(this Enum value)
+		{
+			return Convert.ToInt32(value);
+		}
+
 		public static Enum FromEnumId(Type enumType, string enumId)
 		{
 			foreach (Enum it in GetValues(enumType))

@@ -6,6 +6,7 @@ using SyviLia.Photon;
 using JalriNor;
 using JalriNor.Data;
 using JalriNor.DotNet;
+using FF.Utility;
 using JalriNor.Photon;
 
 namespace SyviLia.Photon

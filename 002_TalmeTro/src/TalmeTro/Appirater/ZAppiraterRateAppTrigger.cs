@@ -25,7 +25,7 @@ namespace TalmeTro.Appirater
 				return;
 			}
 			// Only free-for-all matches count; other modes never unlock rating.
-			if(egContext.modeType == SyviLiaEgGameModeType.FFA){
+			if(egContext.modeType == ZGDfiEgContext.ModeType.Ffa){
 				ZGDfiEgContext.FfaDef ffaDef = (ZGDfiEgContext.FfaDef) egContext.modeDef;
 				int appSessionsCount =ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.sessionsCount;
 				bool isAllPlayersConnected = true;
