@@ -73,6 +73,10 @@ internal class ZGDfiDhudController : MonoBehaviour, ZGDfiDhudPasswordListener.ID
             catch (Exception ex) { exceptionPairList.Add(new ZPair<string, Exception>(module.GetType().Name, ex)); }
         }
         ExceptionAux.TryAssertExceptions(exceptionPairList, "Exceptions on DHUD setup:\n\n");
+
+        _passwordListener = gameObject.AddComponent<ZGDfiDhudPasswordListener>();
+        _passwordListener.listenerDelegate = this;
+        _passwordListener.Attach();
     }
 
     void OnDestroy()

@@ -13,6 +13,13 @@ namespace JalriNor.Global.Dhud {
 			DoSetup();
 		}
 		
+		// The password key opens the Dhud, as the NGUI Dhud's password listener does.
+		void Update() {
+			if ( Input.GetKeyDown( JalriNorDhudConst.kbBtnPassword ) ) {
+				menuBuilder.ShowDhud();
+			}
+		}
+		
 		protected virtual void DoSetup() {
 		}
 	}

@@ -1,0 +1,27 @@
+using System.IO;
+using JalriNor.Skeleton;
+using UnityEngine;
+using Xunit;
+
+// Job 1: the start, through the boot component the first scene holds.
+public class StartTests {
+	[Fact]
+	public void FirstStartGoesInAsGuestSavesTheProfileEncryptedAndTheNextStartReadsIt() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			Assert.True( ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest );
+			TalmeTro.ZProfile profile = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile;
+			Assert.NotNull( profile );
+			int coins = profile.coinCount;
+			profile.AddCoins( 7 );
+			ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
+
+			string coreFile = Path.Combine( world.dataPath, "Profile", "profile_core.json" );
+			Assert.Contains( "protected_data", File.ReadAllText( coreFile ) );
+			Assert.DoesNotContain( "coin_count", File.ReadAllText( coreFile ) );
+
+			world.BootToMenu();
+			Assert.Equal( coins + 7, ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.coinCount );
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+// The scene's part for the tests: a fresh engine world and backends, a data folder of the test's own, and
+// the program's boot component as the first scene holds it.
+public sealed class TestWorld : IDisposable {
+	public readonly string dataPath;
+
+	public TestWorld() {
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		EngineHost.Reset();
+		PlayerIOClient.PlayerIO.hostReset();
+		ExitGames.Client.Photon.PhotonStandInServer.Reset();
+		FacebookSNS.hostReset();
+		Billing.BillingService.ResetForTest();
+		dataPath = Directory.CreateTempSubdirectory( "game_tests_" ).FullName;
+		EngineHost.SetPersistentDataPath( dataPath );
+	}
+
+	// Boots the program and runs frames until the menu scene is up.
+	public void BootToMenu() {
+		EngineHost.Reset();
+		new GameObject( "!glob_loader" ).AddComponent<ZGDfiGlobLoader>();
+		Assert( StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ), "the menu scene was not reached" );
+	}
+
+	public static void Step( int frames ) {
+		for ( int i = 0; i < frames; i++ ) {
+			EngineHost.Step();
+		}
+	}
+
+	public static bool StepUntil( Func<bool> isDone, int maxFrames = 900 ) {
+		for ( int i = 0; i < maxFrames && !isDone(); i++ ) {
+			EngineHost.Step();
+		}
+		return isDone();
+	}
+
+	static void Assert( bool condition, string message ) {
+		if ( !condition ) {
+			throw new InvalidOperationException( message );
+		}
+	}
+
+	public void Dispose() {
+		EngineHost.Reset();
+		Directory.Delete( dataPath, true );
+	}
+}
