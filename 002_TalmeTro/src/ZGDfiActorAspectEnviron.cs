@@ -73,6 +73,14 @@ public class ZGDfiActorAspectEnviron : MonoBehaviour {
 		TrySetPiercing(false);
 	}
 
+	// In the air the actor falls, unless the head state mask turns gravity off.
+	private void Update() {
+		var actor = GetComponent<ZGDfiActor>();
+		if (_environType == ZGDfiActor.EnvironType.Air && actor.headStateMask.isGravityEnabled) {
+			actor.curVelocityY += Physics.gravity.y * Time.deltaTime;
+		}
+	}
+
 	private void OnLandBegin(GameObject goFloor) {
 		if (GetFloorType(goFloor) != ZGDfiActor.FloorType.None) {
 			_floors.Add(goFloor);

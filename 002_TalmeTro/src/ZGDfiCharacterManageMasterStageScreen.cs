@@ -14,7 +14,7 @@ class ZGDfiCharacterManageMasterStageScreen : ZGDfiCharacterManageMasterStage
         // is not opened twice.
         if (!owner.menuController.IsScreenShown(screenType))
         {
-            var newScreenType = (ZDirWay.Backward == dirWay) ?
+            var newScreenType = (ZDirWay.Forward == dirWay) ?
                   this.screenType
                 : ZGDfiMenuScreenType.Unknown;
 

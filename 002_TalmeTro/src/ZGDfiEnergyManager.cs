@@ -35,8 +35,8 @@ internal class ZGDfiEnergyManager : ZScriptGlob<ZGDfiEnergyManager> {
 				ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.AddEnergy((int)e);
 			}
 
-			// Employ accum actions
-			var duration = (int)deltaTime % ENERGY_ACCUM_STEP_DURATION;
+			// Employ accum actions: the rest of the step under way, e.g. 3000 s elapsed leaves 600 s.
+			var duration = ENERGY_ACCUM_STEP_DURATION - (int)deltaTime % ENERGY_ACCUM_STEP_DURATION;
 			TryEnableProfileEnergyAccum(duration);
 
 			_energyChanging = false;
@@ -59,7 +59,7 @@ internal class ZGDfiEnergyManager : ZScriptGlob<ZGDfiEnergyManager> {
 		}
 
 		// Employ accum actions
-		var duration = (int)deltaTime % ENERGY_ACCUM_STEP_DURATION;
+		var duration = ENERGY_ACCUM_STEP_DURATION - (int)deltaTime % ENERGY_ACCUM_STEP_DURATION;
 		TryEnableProfileEnergyAccum(duration);
 		_energyChanging = false;
 		// Saved after the flag is cleared so the stored profile includes the new energy and timer.

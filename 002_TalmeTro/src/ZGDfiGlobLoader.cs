@@ -70,7 +70,7 @@ public class ZGDfiGlobLoader : MonoBehaviour
 			ZScriptGlob<SyviLiaGameCenterManager>.CreateInstance( parent ),
 			ZScriptGlob<ZGDfiDevManager>.CreateInstance( parent ),
 		};
-		Logger.Log( "glob loader: " + globs.Count + " globs created" );
+		Logger.Log( "glob loader: " + globs.Count + " globs created: " + string.Join( ", ", globs.ConvertAll( x => x.GetType().Name ) ) );
 
 		// As with scene objects, a glob that throws is logged and the others go on.
 		foreach( ZIGlob glob in globs )

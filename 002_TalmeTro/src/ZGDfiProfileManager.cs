@@ -74,7 +74,7 @@ internal class ZGDfiProfileManager : ZScriptGlob<ZGDfiProfileManager>
 		_curProfile.Begin();
 		Save();
 
-		Debug.Log( "profile: " + profileName + ( loginManager.isGuest ? " (guest)" : "" ) + " is the current profile" );
+		Debug.Log( "profile: " + profileName + ( loginManager.isGuest ? " (guest)" : "" ) + " is the current profile, saved encrypted to " + GetFilePath( ZProfileKey.pathProfileFileName ) );
 		ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventProfileChanged( _curProfile );
 	}
 

@@ -70,6 +70,7 @@ internal class ZGDfiSceneManager : ZScriptGlob<ZGDfiSceneManager>
 
 	public ZIJob RequestPostLoginScreen()
 	{
+		Logger.Log( "scene manager: post-login" );
 		return CreateRequest( ZGDfiMenuScreenType.Root, () => CoMenu( ZGDfiMenuScreenType.Root, null ) );
 	}
 
@@ -134,6 +135,7 @@ internal class ZGDfiSceneManager : ZScriptGlob<ZGDfiSceneManager>
 		// One frame first, so the preload scene's objects have run Start.
 		yield return null;
 		ZGDfiPreloadConductor preloadConductor = (ZGDfiPreloadConductor)FindObjectOfType( typeof( ZGDfiPreloadConductor ) );
+		Logger.Log( "scene manager: preload" + ( preloadConductor == null ? ", no preload conductor in the first scene" : "" ) );
 		if( preloadConductor != null )
 		{
 			preloadConductor.ShowHint( true );

@@ -93,6 +93,10 @@ namespace UnityEngine {
 
 		public static void SetPersistentDataPath( string path ) { Application.persistentDataPath = path; }
 
+		// An asset that the host (a test) builds in place of one of the engine's, such as a prefab: Resources.Load
+		// answers it by path until the next Reset.
+		public static void AddAsset( string path, Object asset ) { Resources._hostAssets[path] = asset; }
+
 		// Loads a level at once: the non-persistent objects go, the (empty) scene of that name comes.
 		public static void LoadLevel( string levelName ) {
 			foreach ( GameObject g in LiveObjects() ) if ( g.transform.parent == null && !g._persistent ) DestroyNow( g );

@@ -94,6 +94,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
+		public static Vector3 gravity = new Vector3( 0f, -9.81f, 0f );
 		internal static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		static Dictionary<(Collider, Collider), bool> _touching = new Dictionary<(Collider, Collider), bool>();
 

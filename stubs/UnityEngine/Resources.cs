@@ -17,6 +17,7 @@ namespace UnityEngine {
 
 	public static class Resources {
 		static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
+		internal static readonly Dictionary<string, Object> _hostAssets = new Dictionary<string, Object>();
 
 		public static Object Load( string path ) { return Load( path, null ); }
 		public static T Load<T>( string path ) where T : Object { return Load( path, typeof( T ) ) as T; }
@@ -25,6 +26,7 @@ namespace UnityEngine {
 			Type type = systemTypeInstance ?? typeof( Object );
 			string key = path + "|" + type.FullName;
 			if ( _loaded.TryGetValue( key, out Object cached ) && cached ) return cached;
+			if ( _hostAssets.TryGetValue( path, out Object hostAsset ) && hostAsset && type.IsInstanceOfType( hostAsset ) ) return hostAsset;
 			Object asset = null;
 			if ( type.IsAssignableFrom( typeof( TextAsset ) ) ) {
 				string file = FindFile( path );
@@ -57,6 +59,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		internal static void Reset() { _loaded.Clear(); }
+		internal static void Reset() { _loaded.Clear(); _hostAssets.Clear(); }
 	}
 }

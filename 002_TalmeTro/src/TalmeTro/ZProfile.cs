@@ -1230,9 +1230,10 @@ namespace TalmeTro
                 curProfile.TryGetProcess("processs_energy_accum");
 
             DateTime nowUtc = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc;
-            // The accumulation start time is the same instant the end time is computed from.
-            energyAccumStartTime = nowUtc;
             DateTime endTimeUtc = nowUtc.AddSeconds(secondsCount);
+            // The step under way began one full step before its end, so a shorter first timer
+            // keeps the part of the step already elapsed.
+            energyAccumStartTime = endTimeUtc.AddSeconds(-ZConst.energyAccumTimeDelta);
             TimeSpan duration = TimeSpan.FromSeconds(secondsCount);
 
             //-- save data

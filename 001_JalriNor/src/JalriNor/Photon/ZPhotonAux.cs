@@ -43,11 +43,12 @@ public static class ZPhotonAnsCodeExt {
 	}
 	
 	/// <summary>
-	/// Only None, OperationFailed and NoFreePlayers count as inner reasons. Every other code counts
-	/// as external.
+	/// Only Ok, None, OperationFailed and NoFreePlayers count as inner reasons. Every other code
+	/// counts as external.
 	/// </summary>
 	public static bool IsInnerReason(this ZPhotonAnsCode ansCode) {
-		bool isInnerReason = (ansCode == ZPhotonAnsCode.None)
+		bool isInnerReason = (ansCode == ZPhotonAnsCode.Ok)
+						  || (ansCode == ZPhotonAnsCode.None)
 						  || (ansCode == ZPhotonAnsCode.OperationFailed)
 						  || (ansCode == ZPhotonAnsCode.NoFreePlayers);
 		return isInnerReason;

@@ -1,0 +1,144 @@
+using System.Collections.Generic;
+using System.Linq;
+using JalriNor.Model;
+using JalriNor.Skeleton;
+using NorroRel;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+
+// Job 5: a local match, from the match master's setup screens to the level build, and from an end condition
+// through the end-game context to the results. The menu scene's and the gameplay scene's objects are engine
+// assets, so the tests create what the flow needs.
+public class MatchTests {
+	class TestScreen : ZGDfiMenuScreenBaseController {
+		public ZGDfiMenuScreenType type;
+		public override ZGDfiMenuScreenType screenType { get { return type; } }
+	}
+
+	// The menu scene's part: the menu panel with its screens and the "!context" data storages.
+	// Made right after the menu scene loads; the scene manager starts the menu two frames later.
+	internal static ZGDfiMenuController CreateMenuScene( params ZGDfiMenuScreenType[] screenTypes ) {
+		GameObject goContext = new GameObject( "!context" );
+		goContext.AddComponent<ZGDfiMenuDataStorageSkill>();
+		goContext.AddComponent<ZGDfiMenuDataStorageCharacter>();
+		GameObject goMenu = new GameObject( "menu_panel" );
+		ZGDfiMenuController menu = goMenu.AddComponent<ZGDfiMenuController>();
+		foreach ( ZGDfiMenuScreenType type in screenTypes.Prepend( ZGDfiMenuScreenType.Root ) ) {
+			GameObject go = new GameObject( type.ToScreenName() );
+			go.transform.parent = goMenu.transform;
+			go.AddComponent<ZGDfiUiGridCellController>();
+			TestScreen screen = go.AddComponent<TestScreen>();
+			screen.type = type;
+			screen.observers = new ZGDfiMenuScreenObserver[0];
+		}
+		TestWorld.Step( 2 );
+		return menu;
+	}
+
+	// The gameplay scene's part: the camera and the gameplay controller with its module container.
+	internal static ZGDfiGpController CreateGameplayScene( ZGpConfig gpConfig ) {
+		GameObject camFake = new GameObject( "camera_fake" );
+		camFake.AddComponent<ZGDfiGpCamera>();
+		GameObject camMain = new GameObject( "camera_main" );
+		camMain.transform.parent = camFake.transform;
+		camMain.AddComponent<Camera>();
+		camMain.AddComponent<AudioSource>();
+		GameObject goGp = new GameObject( "gp_controller" );
+		goGp.SetActive( false );
+		ZGDfiGpController gp = goGp.AddComponent<ZGDfiGpController>();
+		gp.goModuleContainer = new GameObject( "modules" );
+		gp.goModuleContainer.transform.parent = goGp.transform;
+		goGp.SetActive( true );
+		gp.gpConfig = gpConfig;
+		return gp;
+	}
+
+	// A player as the builder makes it; its actor (a prefab, not here) is an object that only carries the component.
+	internal static ZGDfiPlayer AddPlayer( ZGDfiGpController gp, int slotIndex, ZGpModeType modeType ) {
+		ZGDfiBuilderLevel builder = ZScriptEgoist<ZGDfiBuilderLevel>.sharedInstance;
+		ZGDfiPlayer player = builder.BuildPlayerBase( slotIndex, ZCharacterType.Wolf, 1000, 0, null, "p" + slotIndex, false, 0 );
+		builder.SetupPlayerLocal( player, modeType );
+		GameObject goActor = new GameObject( "actor_" + slotIndex );
+		goActor.SetActive( false );
+		player.actor = goActor.AddComponent<ZGDfiActor>();
+		player.actor.player = player;
+		gp.GetModule<ZGDfiGpModuleStaff>().ConnectPlayer( player );
+		return player;
+	}
+
+	[Fact]
+	public void LocalFfaGoesThroughItsSetupScreensToTheLevelBuildWithItsGpConfigAndLoadsTheGameplayScene() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			ZGDfiMenuController menu = CreateMenuScene( ZGDfiMenuScreenType.SetupFfaLocal, ZGDfiMenuScreenType.ArenaSelect );
+			ZGDfiMatchMaster master = ZGDfiMatchMaster.Create( ZGDfiMatchMaster.MatchType.FfaLocal );
+			master.Begin();
+			Assert.True( menu.IsScreenShown( ZGDfiMenuScreenType.SetupFfaLocal ) );
+			master.GetModule<ZGDfiMatchMasterModuleFfa>().SetupCurGamerSlot( ZGDfiMenuPlayerType.Player0, ZGDfiMenuCharacterType.Grim, "me" );
+			menu.NavigateWeak( ZDirWay.Forward );
+			Assert.True( menu.IsScreenShown( ZGDfiMenuScreenType.ArenaSelect ) );
+			master.GetModule<ZGDfiMatchMasterModuleArena>().SetArenaType( ZGDfiMenuArenaType.Manor2 );
+			menu.NavigateWeak( ZDirWay.Forward );
+			Assert.IsType<ZGDfiMatchMasterStageBuildLevel>( master.curStage );
+
+			ZGpConfig gpConfig = master.GetOrCreateGpConfig();
+			Assert.Equal( ZGpModeType.Ffa, gpConfig.modeType );
+			Assert.Equal( ZMediumType.Local, gpConfig.mediumType );
+			ZGpConfig.FfaDef ffaDef = (ZGpConfig.FfaDef)gpConfig.modeDef;
+			Assert.Equal( new[] { 0 }, ffaDef.localSlotIndexes );
+			Assert.Equal( ZCharacterType.Grim, ffaDef.slots[0].characterType );
+			Assert.Equal( ZGDfiMenuArenaType.Manor2.ToArenaNum(), ffaDef.arenaNum );
+			Assert.Equal( ZGDfiMatchMaster.MatchType.FfaLocal, ZGDfiSceneManager.sharedInstance.menuLastConfig.matchType );
+
+			// The build stage asks the scene manager for the gameplay scene; the master lives on across the load.
+			Assert.True( TestWorld.StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneGameplay ) );
+			Assert.True( ZGDfiMatchMaster.isExists() );
+		}
+	}
+
+	[Fact]
+	public void TimerEndGivesFfaMedalsByFragsAndTheMenuOpensOnTheLocalResults() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			ZGDfiSceneManager.sharedInstance.menuLastConfig.matchType = ZGDfiMatchMaster.MatchType.FfaLocal;
+			ZGDfiGpController gp = CreateGameplayScene( new ZGpConfig { modeType = ZGpModeType.Ffa, mediumType = ZMediumType.Local } );
+			// The modules and the end condition as ZGDfiBuilderLevel adds them for a local FFA.
+			gp.AddModule<ZGDfiGpModuleStaff>();
+			gp.AddModule<ZGDfiGpModuleTimer>();
+			gp.SetEgContextProducer( gp.AddModule<ZGDfiGpModuleFfa>() );
+			gp.AddEgCondition( new ZGDfiEgConditionTimer( 2f ) );
+			gp.AddEgHandler( gp.AddModule<ZGDfiGpModuleLocal>() );
+			int[] frags = { 2, 5, 5, -1 };
+			for ( int i = 0; i < frags.Length; i++ ) {
+				AddPlayer( gp, i, ZGpModeType.Ffa ).ChangeFragsBy( frags[i] );
+			}
+			gp.GetModule<ZGDfiGpModuleStaff>().localSlotIndexes = new[] { 0 };
+			ZGDfiEgContext egContext = null;
+			ZGDfiEventDispatcher.sharedInstance.eventMatchEnd += x => egContext = x;
+			TestWorld.Step( 1 );
+			gp.Begin();
+
+			TestWorld.Step( 45 );
+			Assert.Null( egContext );
+			Assert.True( TestWorld.StepUntil( () => egContext != null, 30 ) );
+			Assert.True( gp.isGameEnded );
+			ZGDfiEgContext.FfaDef ffaDef = (ZGDfiEgContext.FfaDef)egContext.modeDef;
+			Assert.Equal( new[] { 1, 2, 0, 3 }, ffaDef.outcomes.Select( x => x.slotIndex ) );
+			Assert.Equal( new[] { ZGDfiEgContext.Medal.Golden, ZGDfiEgContext.Medal.Golden, ZGDfiEgContext.Medal.Bronze, ZGDfiEgContext.Medal.Wooden },
+				ffaDef.outcomes.Select( x => x.medal ) );
+			Assert.Equal( 0, ffaDef.selfOutcome.slotIndex );
+			Assert.True( ffaDef.outcomes[0].isFirstWinOfDay );
+			Assert.Equal( 50, ffaDef.selfOutcome.deltaCoins );
+			Assert.Equal( 0, ffaDef.outcomes.Sum( x => x.deltaRating ) );
+			// Valor is only for network matches.
+			Assert.All( ffaDef.outcomes, x => Assert.Equal( 0, x.deltaValor ) );
+
+			// The menu scene comes back, and the end-game master shows the local results.
+			Assert.True( TestWorld.StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ) );
+			ZGDfiMenuController menu = CreateMenuScene( ZGDfiMenuScreenType.FfaLocalResult );
+			Assert.Same( egContext, ZGDfiEndGameMaster.Find().egContext );
+			Assert.True( menu.IsScreenShown( ZGDfiMenuScreenType.FfaLocalResult ) );
+		}
+	}
+}

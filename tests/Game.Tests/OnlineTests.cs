@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using JalriNor.Photon;
+using JalriNor.Skeleton;
+using SyviLia.Photon;
+using Xunit;
+using Hashtable = System.Collections.Hashtable;
+
+// Job 8: the online match through the Photon jobs on the JalriNorPhotonManager glob and the in-process server.
+public class OnlineTests {
+	// A second client beside the program's one: a plain peer of the Photon client.
+	class RawClient : IPhotonPeerListener {
+		public readonly PhotonPeer peer;
+		public readonly List<EventData> events = new List<EventData>();
+		public RawClient() { peer = new PhotonPeer( this, ConnectionProtocol.Udp ); }
+		public void DebugReturn( DebugLevel level, string message ) {}
+		public void OnEvent( EventData eventData ) { events.Add( eventData ); }
+		public void OnOperationResponse( OperationResponse operationResponse ) {}
+		public void OnStatusChanged( StatusCode statusCode ) {}
+	}
+
+	static JalriNorPhotonManager photonManager { get { return ZScriptEgoist<JalriNorPhotonManager>.sharedInstance; } }
+
+	static void Run( JalriNor.ZIJob job, int maxFrames = 300 ) {
+		job.Begin();
+		Assert.True( TestWorld.StepUntil( () => job.isFetched, maxFrames ) );
+	}
+
+	[Fact]
+	public void OneClientCreatesARoomASecondJoinsItAndAnEventRaisedByTheSecondReachesTheFirst() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			ZPhotonJobConnect connect = new ZPhotonJobConnect( photonManager.photonConfig.masterServer, ZPhotonServerType.Master );
+			Run( connect );
+			Assert.True( connect.isSuccessful );
+			Assert.Equal( ZPhotonState.MasterServer, photonManager.photonState );
+
+			ZPhotonJobRoomCreate create = new ZPhotonJobRoomCreate( "room", 4, true, true, null, new Hashtable() );
+			Run( create );
+			Assert.True( create.isSuccessful );
+			Assert.Equal( 1, create.ans.localClientNr );
+
+			// The first client's peer is kept aside: a server reset gives the manager a new peer for the second.
+			PhotonPeer firstPeer = photonManager.photonPeer;
+			photonManager.ServerResetup( ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.lastServer );
+			ZPhotonJobRoomJoin join = new ZPhotonJobRoomJoin( "room", null );
+			Run( join );
+			Assert.True( join.isSuccessful );
+			Assert.Equal( new[] { 1, 2 }, join.ans.roomClientNrs );
+			Assert.Equal( 2, join.ans.localClientNr );
+
+			Run( new ZPhotonJobEventRaise( 64, ZPhotonUtility.CreateData( 7, "hello" ), true ) );
+			// The first peer's events reach the manager as its listener when that peer is serviced.
+			ZPhotonJobEventWait wait = new ZPhotonJobEventWait( 64, 5f, 2 );
+			wait.Begin();
+			Assert.True( TestWorld.StepUntil( () => { firstPeer.Service(); return wait.isFetched; } ) );
+			Assert.True( wait.isSuccessful );
+			Assert.Equal( "hello", wait.ans.data[(byte)7] );
+		}
+	}
+
+	[Fact]
+	public void RandomMatchMakeCreatesARoomWhenNoneIsOpenAndMatchesTheClientThatJoinsIt() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			// Alone, the random match-make ends with no free players and leaves the room it created.
+			ZPhotonExJobMatchMakeRandom alone = new ZPhotonExJobMatchMakeRandom( null, NorroRel.ZGpModeType.Ffa, 0 );
+			Run( alone, 2400 );
+			Assert.Equal( ZPhotonAnsCode.NoFreePlayers, alone.ans.code );
+			Assert.Empty( PhotonStandInServer.RoomNames );
+
+			ZPhotonExJobMatchMakeRandom matchMake = new ZPhotonExJobMatchMakeRandom( null, NorroRel.ZGpModeType.Ffa, 0 );
+			matchMake.Begin();
+			Assert.True( TestWorld.StepUntil( () => PhotonStandInServer.RoomNames.Length == 1 ) );
+			RawClient other = new RawClient();
+			other.peer.Connect( PhotonStandInServer.GameServerAddress, "app" );
+			other.peer.Service();
+			other.peer.OpCustom( PhotonStandInServer.Op.JoinGame, new Dictionary<byte, object> { { PhotonStandInServer.Param.RoomName, PhotonStandInServer.RoomNames[0] } }, true );
+			Assert.True( TestWorld.StepUntil( () => { other.peer.Service(); return matchMake.isFetched; }, 900 ) );
+			other.peer.Service();
+
+			Assert.Equal( ZPhotonAnsCode.Ok, matchMake.ans.code );
+			Assert.Equal( 1, matchMake.ans.localClientNr );
+			Assert.Equal( new[] { 1, 2 }, matchMake.ans.roomClientNrs.OrderBy( x => x ) );
+			Assert.Contains( other.events, e => e.Code == ZPhotonExEventCode.MatchCreateJoined );
+			Assert.Contains( other.events, e => e.Code == ZPhotonExEventCode.MatchCreateSuccess );
+		}
+	}
+}
