@@ -28,4 +28,14 @@ public class SocialTests {
 			Assert.True( TestWorld.StepUntil( () => requests == 1 ) );
 		}
 	}
+
+	[Fact]
+	public void FacebookLoginAnswersNotSignedInUntilAUserIsSignedInOnTheDevice() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			Assert.False( AccountTests.Fetched( new TalmeTro.Facebook.ZFacebookJobLogin() ).isSuccessful );
+			FacebookSNS.Instance().hostSignIn( "42", "Ann" );
+			Assert.True( AccountTests.Fetched( new TalmeTro.Facebook.ZFacebookJobLogin() ).isSuccessful );
+		}
+	}
 }

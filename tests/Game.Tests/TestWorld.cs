@@ -21,8 +21,8 @@ public sealed class TestWorld : IDisposable {
 	}
 
 	// Boots the program and runs frames until the menu scene is up. The prefab that the UI grid loads by name
-	// (an engine asset) is built under an inactive, persistent shelf.
-	public void BootToMenu() {
+	// (an engine asset) is built under an inactive, persistent shelf; addAssets adds a test's own.
+	public void BootToMenu( Action addAssets = null ) {
 		EngineHost.Reset();
 		GameObject shelf = new GameObject( "prefabs" );
 		shelf.SetActive( false );
@@ -32,6 +32,7 @@ public sealed class TestWorld : IDisposable {
 		cursor.AddComponent<ZGDfiCursor>();
 		new GameObject( "spt_cursor" ).AddComponent<UISprite>().transform.parent = cursor.transform;
 		EngineHost.AddAsset( "gamepad_cursor", cursor );
+		addAssets?.Invoke();
 		new GameObject( "!glob_loader" ).AddComponent<ZGDfiGlobLoader>();
 		Assert( StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ), "the menu scene was not reached" );
 	}
