@@ -23,7 +23,7 @@ public class MenuTests {
 	}
 
 	// The assets' part, after the boot: the popup camera with its container, the popup sounds and the text generator.
-	static void SupplyAssets() {
+	internal static void SupplyAssets() {
 		GameObject sounds = new GameObject( "popup_sounds" );
 		foreach ( string field in new[] { "_showAudioSource", "_btnClickNormalAudioSource", "_btnClickLockedAudioSource" } ) {
 			typeof( ZGDfiPopupViewManager ).GetField( field, BindingFlags.NonPublic | BindingFlags.Instance )
