@@ -170,6 +170,7 @@ internal class ZGDfiSceneManager : ZScriptGlob<ZGDfiSceneManager>
 			}
 
 			ZSection profileCore = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.TryReadExistingProfileCore();
+			string profileSource = profileCore != null ? "the saved profile" : "the default profile";
 			string email;
 			string password;
 			ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.GetCredentials( out email, out password );
@@ -185,7 +186,7 @@ internal class ZGDfiSceneManager : ZScriptGlob<ZGDfiSceneManager>
 			{
 				ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.LogIn( ZGDfiLoginManager.State.LoggedIn, email, password );
 			}
-			Logger.Log( "scene manager: no login controller in " + sceneLogin + ", logged in" + ( ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest ? " as a guest" : "" ) );
+			Logger.Log( "scene manager: no login controller in " + sceneLogin + ", logged in" + ( ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest ? " as a guest" : "" ) + " with " + profileSource );
 
 			yield return ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.CoCreateProfile( profileCore );
 			RequestPostLoginScreen().Begin();

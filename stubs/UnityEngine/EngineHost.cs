@@ -284,6 +284,8 @@ namespace UnityEngine {
 				return;
 			}
 			Finish( c );
+			// As in the engine, a coroutine waiting for this one goes on at once, in the same frame.
+			foreach ( Coroutine w in _coroutines.ToArray() ) if ( !w.done && w.waitFor == (object)c ) { w.lastFrame = frameCount; Advance( w ); }
 		}
 
 		static bool Ready( Coroutine c ) {

@@ -5,11 +5,12 @@ using JalriNor.Skeleton;
 using PlayerIOClient;
 using TalmeTro;
 using TalmeTro.PlayerIo;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
-// Job 2: accounts on the PlayerIO stand-in, through the login jobs under the login popups and the profile sync.
-// The popups themselves (and the sync's other-device prompt) need a shown popup, which needs the gamepad cursor
-// prefab when the UI grid manager loads at boot; so the jobs are driven below them.
+// Job 2: accounts on the PlayerIO stand-in, through the login jobs under the login popups and the profile sync,
+// and guest to account through the register job and its sign-up popup.
 public class AccountTests {
 	internal static T Fetched<T>( T job ) where T : ZIJob {
 		job.Begin();
@@ -67,6 +68,58 @@ public class AccountTests {
 			Assert.True( login.shouldShowLoginScreen );
 			ZScriptEgoist<ZGDfiAppVariablesManager>.sharedInstance.GetCredentials( out string email, out string password );
 			Assert.True( string.IsNullOrEmpty( email ) && string.IsNullOrEmpty( password ) );
+		}
+	}
+
+	// Guest to account through the options' register job: its sign-up popup (the prefab as the engine asset holds
+	// it) creates the account, then the job signs in and uploads the guest's progress.
+	[Fact]
+	public void RegisterSignsAGuestUpThroughItsPopupAndUploadsTheGuestsProgress() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			MenuTests.SupplyAssets();
+			GameObject prefab = new GameObject( "alert_view_login_create" );
+			prefab.AddComponent<ZGDfiUiGridCellController>();
+			prefab.AddComponent<AudioSource>();
+			ZGDfiAlertViewLoginCreate popup = prefab.AddComponent<ZGDfiAlertViewLoginCreate>();
+			new GameObject( "spt_fading" ).AddComponent<UISlicedSprite>().transform.parent = prefab.transform;
+			popup.message = new GameObject( "lbl_message" ).AddComponent<ZGDfiLabel>();
+			popup.message.transform.parent = prefab.transform;
+			popup.inputArray = new[] { "input_email", "input_password", "input_confirm" }.Select( name => {
+				GameObject input = new GameObject( name );
+				input.AddComponent<ZGDfiUiInputChanged>();
+				input.transform.parent = prefab.transform;
+				return input.AddComponent<UIInput>();
+			} ).ToArray();
+			foreach ( string name in new[] { "btn_back", "btn_next", "btn_close" } ) {
+				GameObject btn = new GameObject( name );
+				btn.AddComponent<ZGDfiPopupViewBtn>().target = new GameObject( "spt_bg" ).AddComponent<UISprite>();
+				btn.AddComponent<ZGDfiPopupViewControl>().controlType = ZGDfiPopupViewControlType.Btn;
+				btn.GetComponent<ZGDfiPopupViewBtn>().target.transform.parent = btn.transform;
+				btn.transform.parent = prefab.transform;
+			}
+			EngineHost.AddAsset( "alert_view_login_create", prefab );
+
+			ZGDfiProfileManager profiles = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance;
+			profiles.curProfile.AddCoins( 1234 );
+			ZGDfiMenuJobRegister job = new ZGDfiMenuJobRegister();
+			job.Begin();
+			TestWorld.Step( 1 );
+			ZGDfiAlertViewLoginCreate shown = Object.FindObjectsOfType( typeof( ZGDfiAlertViewLoginCreate ) ).Cast<ZGDfiAlertViewLoginCreate>().Single( a => a.isShown );
+			foreach ( var (input, text) in shown.inputArray.Zip( new[] { "ann@mail.com", "secret", "secret" } ) ) {
+				input.text = text;
+				input.onSubmit( text );
+			}
+			GameObject next = shown.transform.Find( "btn_next" ).gameObject;
+			next.SendMessage( "OnPress", true );
+			next.SendMessage( "OnPress", false );
+			next.SendMessage( "OnClick" );
+			Assert.True( TestWorld.StepUntil( () => job.isFetched ) );
+			Assert.True( job.isSuccessful );
+			ZGDfiLoginManager login = ZScriptEgoist<ZGDfiLoginManager>.sharedInstance;
+			Assert.True( login.isLogIn && !login.isGuest );
+			Assert.Equal( "ann", profiles.curProfile.name );
+			Assert.Contains( "\"coin_count\":" + profiles.curProfile.coinCount, Row( "PlayerObjects", "simpleann_mail.com" ).GetString( "profile" ) );
 		}
 	}
 

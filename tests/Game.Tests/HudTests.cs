@@ -14,7 +14,7 @@ public class HudTests {
 	public void PlayerConnectFragsAndSecondsLeftReachTheHudViews() {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
-			ZGDfiGpController gp = MatchTests.CreateGameplayScene( new ZGpConfig { modeType = ZGpModeType.Ffa, mediumType = ZMediumType.Local } );
+			ZGDfiGpController gp = MatchTests.CreateGameplayScene( TestWorld.LocalFfaConfig( 4 ) );
 			gp.AddModule<ZGDfiGpModuleStaff>().localSlotIndexes = new[] { 1 };
 			gp.AddModule<ZGDfiGpModuleTimer>();
 			gp.AddEgCondition( new ZGDfiEgConditionTimer( 65f ) );

@@ -102,7 +102,7 @@ public class MatchTests {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
 			ZGDfiSceneManager.sharedInstance.menuLastConfig.matchType = ZGDfiMatchMaster.MatchType.FfaLocal;
-			ZGDfiGpController gp = CreateGameplayScene( new ZGpConfig { modeType = ZGpModeType.Ffa, mediumType = ZMediumType.Local } );
+			ZGDfiGpController gp = CreateGameplayScene( TestWorld.LocalFfaConfig( 4 ) );
 			// The modules and the end condition as ZGDfiBuilderLevel adds them for a local FFA.
 			gp.AddModule<ZGDfiGpModuleStaff>();
 			gp.AddModule<ZGDfiGpModuleTimer>();

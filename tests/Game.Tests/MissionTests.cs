@@ -14,10 +14,7 @@ public class MissionTests {
 	// The end of a free-for-all local match as the gameplay controller reports it.
 	static void EndMatch( ZGDfiEgContext.Medal medal, int deltaXp ) {
 		var self = new ZGDfiEgContext.PlayerOutcome { medal = medal, deltaXp = deltaXp };
-		var ffa = new ZGpConfig.FfaDef();
-		ffa.SetSlot( 0, new ZGpConfig.Slot { characterType = ZCharacterType.Wolf } );
-		ffa.localSlotIndexes.Add( 0 );
-		var gpConfig = new ZGpConfig { modeType = ZGpModeType.Ffa, mediumType = ZMediumType.Local, modeDef = ffa };
+		var gpConfig = TestWorld.LocalFfaConfig( 1 );
 		var egContext = new ZGDfiEgContext( ZGpModeType.Ffa, new ZGDfiEgContext.FfaDef( new[] { self }, 0 ), gpConfig );
 		ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventMatchEnd( egContext );
 	}

@@ -4,7 +4,12 @@ using ExitGames.Client.Photon;
 using JalriNor.Photon;
 using JalriNor.Skeleton;
 using SyviLia.Photon;
+using NorroRel;
+using TalmeTro;
+using TalmeTro.PlayerIo;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using Hashtable = System.Collections.Hashtable;
 
 // Job 8: the online match through the Photon jobs on the JalriNorPhotonManager glob and the in-process server.
@@ -85,6 +90,48 @@ public class OnlineTests {
 			Assert.Equal( new[] { 1, 2 }, matchMake.ans.roomClientNrs.OrderBy( x => x ) );
 			Assert.Contains( other.events, e => e.Code == ZPhotonExEventCode.MatchCreateJoined );
 			Assert.Contains( other.events, e => e.Code == ZPhotonExEventCode.MatchCreateSuccess );
+		}
+	}
+
+	// Job 8 through the match master: the quick online FFA makes a random match on the Photon server, and with
+	// nobody to meet falls back to a pseudo-network match against bots once the player says yes.
+	[Fact]
+	public void QuickOnlineFfaMatchMakesOnTheServerAndAloneGoesOnToAPseudoNetworkMatchAgainstBots() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			MatchTests.CreateMenuScene();
+			GameObject context = GameObject.Find( "!context" );
+			context.AddComponent<ZGDfiMenuDataStorageBoost>();
+			context.AddComponent<ZGDfiMenuJobPurchaseFactory>();
+			MenuTests.SupplyAssets();
+			// The app settings: no match forced against bots.
+			ZPlayerIoJobGuestConnect guest = new ZPlayerIoJobGuestConnect( ZConst.playerIoGuestConnectionSecret );
+			Run( guest );
+			bool isSaved = false;
+			guest.ans.client.BigDB.LoadOrCreate( "App", "settings", x => x.Set( "matchForcePseudoNetworkFactor", 0f ).Save( () => isSaved = true, null ), null );
+			Assert.True( TestWorld.StepUntil( () => isSaved ) );
+
+			ZProfile profile = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile;
+			int energy = profile.energyCount;
+			ZGDfiMatchMaster master = ZGDfiMatchMaster.Create( ZGDfiMatchMaster.MatchType.FfaOnlineQuick );
+			master.Begin();
+			Assert.True( TestWorld.StepUntil( () => PhotonStandInServer.RoomNames.Length == 1 ) );
+			Assert.IsType<ZGDfiMatchMasterStageMatchMake>( master.curStage );
+			ZGpConfig gpConfig = master.GetOrCreateGpConfig();
+			Assert.Equal( ZMediumType.Network, gpConfig.mediumType );
+
+			ZGDfiPopupViewBtn yes = null;
+			Assert.True( TestWorld.StepUntil( () => ( yes = Object.FindObjectsOfType( typeof( ZGDfiPopupViewBtn ) ).Cast<ZGDfiPopupViewBtn>().FirstOrDefault( x => x.buttonTag.ToString() == "1" ) ) != null, 2400 ) );
+			Assert.Empty( PhotonStandInServer.RoomNames );
+			// The alert's buttons take clicks from the next frame.
+			TestWorld.Step( 1 );
+			yes.SendMessage( "OnPress", true, SendMessageOptions.DontRequireReceiver );
+			yes.SendMessage( "OnPress", false, SendMessageOptions.DontRequireReceiver );
+			yes.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
+			Assert.True( TestWorld.StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneGameplay ) );
+			Assert.Equal( ZMediumType.PseudoNetwork, gpConfig.mediumType );
+			Assert.InRange( ( (ZGpConfig.PseudonetworkDefs)gpConfig.mediumDef ).aiBotsCount, 2, 3 );
+			Assert.Equal( energy - 1, profile.energyCount );
 		}
 	}
 }

@@ -1,9 +1,16 @@
+using System.Collections.Generic;
 using System.Linq;
+using ExitGames.Client.Photon;
+using JalriNor.Photon;
 using JalriNor.Global;
 using JalriNor.Skeleton;
 using PlayerIOClient;
+using SyviLia.Photon;
 using TalmeTro.PartyInvite;
+using UnityEngine;
 using Xunit;
+using Hashtable = System.Collections.Hashtable;
+using Object = UnityEngine.Object;
 
 // Job 9: party invites as BigDB objects of the PlayerIO stand-in, sent by the creator's job and polled by the invite service.
 public class PartyTests {
@@ -39,6 +46,59 @@ public class PartyTests {
 			Assert.Equal( invite.sendTime, polled.sendTime );
 			Assert.Empty( BigDB.hostObjects( "MatchInvite" ) );
 			service.PopAutocheck( this );
+		}
+	}
+
+	// Accepting an invite: the joiner takes the creator's room on the game server, asks for its slot, and the match
+	// master of the joined party starts with the party data the creator answers. The creator is a plain peer.
+	class RawCreator : IPhotonPeerListener {
+		public readonly PhotonPeer peer;
+		public RawCreator() { peer = new PhotonPeer( this, ConnectionProtocol.Udp ); }
+		public void DebugReturn( DebugLevel level, string message ) {}
+		public void OnEvent( EventData eventData ) {
+			if ( eventData.Code == ZPhotonExEventCode.SlotInvieteAccept ) {
+				Hashtable slots = new Hashtable { { 0, new Hashtable { { ZGDfiMatchMasterModuleParty.SlotParamKey.playerName, "alice" } } } };
+				Hashtable data = ZPhotonUtility.CreateData( ZPhotonExEventParameterCode.SlotInviteAcceptInitialParamsData, slots,
+					ZPhotonExEventParameterCode.SlotInviteAcceptInitialParamsSlotIndex, 1 );
+				peer.OpCustom( PhotonStandInServer.Op.RaiseEvent, new Dictionary<byte, object> { { PhotonStandInServer.Param.Data, data },
+					{ PhotonStandInServer.Param.Code, ZPhotonExEventCode.SlotInvieteAcceptInitialParams } }, true );
+			}
+		}
+		public void OnOperationResponse( OperationResponse operationResponse ) {}
+		public void OnStatusChanged( StatusCode statusCode ) {}
+	}
+
+	[Fact]
+	public void AnAcceptedInviteJoinsTheCreatorsRoomAndStartsTheJoinedPartysMatchMasterWithTheCreatorsSlots() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			ZGDfiMenuController menu = MatchTests.CreateMenuScene( ZGDfiMenuScreenType.SetupFfaOnline );
+			MenuTests.SupplyAssets();
+			RawCreator creator = new RawCreator();
+			creator.peer.Connect( PhotonStandInServer.GameServerAddress, "app" );
+			creator.peer.Service();
+			creator.peer.OpCustom( PhotonStandInServer.Op.CreateGame, new Dictionary<byte, object> { { PhotonStandInServer.Param.RoomName, "party_room" } }, true );
+			creator.peer.Service();
+
+			ZPartyInvite invite = new ZPartyInvite { creatorName = "alice", roomName = "party_room", serverAddress = PhotonStandInServer.GameServerAddress,
+				sendTime = ZScriptEgoist<ZTimeManager>.sharedInstance.nowUtc };
+			ZGDfiMenuJobMatchJoin join = new ZGDfiMenuJobMatchJoin( invite, menu );
+			join.Begin();
+			TestWorld.Step( 2 );
+			GameObject ok = Object.FindObjectsOfType( typeof( ZGDfiPopupViewBtn ) ).Cast<ZGDfiPopupViewBtn>().Single( x => x.buttonTag.ToString() == "1" ).gameObject;
+			ok.SendMessage( "OnPress", true, SendMessageOptions.DontRequireReceiver );
+			ok.SendMessage( "OnPress", false, SendMessageOptions.DontRequireReceiver );
+			ok.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
+			Assert.True( TestWorld.StepUntil( () => { creator.peer.Service(); return join.isFetched; } ) );
+
+			Assert.True( join.ans.isSuccessful );
+			Assert.Equal( 1, join.ans.localSlotIndex );
+			Assert.Equal( 2, join.ans.localClientNr );
+			ZGDfiMatchMasterModulePartyJoiner joiner = ZGDfiMatchMaster.Find().GetModule<ZGDfiMatchMasterModulePartyJoiner>();
+			Assert.True( joiner.isActivated );
+			Assert.Equal( "party_room", joiner.roomName );
+			Assert.Equal( "alice", joiner.GetSlotPlayerName( 0 ) );
+			Assert.True( menu.IsScreenShown( ZGDfiMenuScreenType.SetupFfaOnline ) );
 		}
 	}
 }

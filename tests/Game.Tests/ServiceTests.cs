@@ -32,7 +32,7 @@ public class ServiceTests {
 		ZGDfiEgContext.PlayerOutcome self = new ZGDfiEgContext.PlayerOutcome { medal = ZGDfiEgContext.Medal.Golden, frags = frags, isConnected = true };
 		ZGDfiEgContext.PlayerOutcome opponent = new ZGDfiEgContext.PlayerOutcome { medal = ZGDfiEgContext.Medal.Silver, isConnected = isOpponentConnected };
 		return new ZGDfiEgContext( NorroRel.ZGpModeType.Ffa, new ZGDfiEgContext.FfaDef( new[] { self, opponent }, 0 ),
-			new NorroRel.ZGpConfig { modeType = NorroRel.ZGpModeType.Ffa, mediumType = NorroRel.ZMediumType.Local } );
+			TestWorld.LocalFfaConfig( 4 ) );
 	}
 
 	[Fact]

@@ -29,6 +29,34 @@ public class SocialTests {
 		}
 	}
 
+	// Accepting behind its loading overlay: the two are friends, the accepter sees the friend's published status, the
+	// friends board holds only the two where the global one holds everyone; a rejected request just goes.
+	[Fact]
+	public void AnAcceptedRequestMakesFriendsWithStatusOnTheFriendsBoardAndARejectedOneGoes() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			MenuTests.SupplyAssets();
+			AccountTests.SignUp( "bob@mail.com", "secret", "b" );
+			AccountTests.SignUp( "ann@mail.com", "secret", "a" );
+			AccountTests.SignUp( "cid@mail.com", "secret", "c" );
+			ZScriptEgoist<ZGDfiPlayerStatusManager>.sharedInstance.PushPlayerStatus( world, TalmeTro.ZPlayerStatus.Menu );
+			foreach ( string sender in new[] { "ann@mail.com", "cid@mail.com" } ) {
+				LogInAs( sender );
+				Assert.True( AccountTests.Fetched( new ZGDfiMenuJoFriendInviteSendOrConfirm( "bob_mail.com" ) ).isSuccessful );
+				Assert.True( TestWorld.StepUntil( () => AccountTests.Row( "PlayerStatus", ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId ) != null ) );
+			}
+
+			LogInAs( "bob@mail.com" );
+			Assert.True( AccountTests.Fetched( new ZGDfiMenuJobRequestAcceptOrReject( "ann_mail.com", ZGDfiMenuJobRequestAcceptOrReject.Status.Accepted ) ).isSuccessful );
+			Assert.True( AccountTests.Fetched( new ZGDfiMenuJobRequestAcceptOrReject( "cid_mail.com", ZGDfiMenuJobRequestAcceptOrReject.Status.Rejected ) ).isSuccessful );
+			Assert.Empty( PlayerIOClient.BigDB.hostObjects( "FriendInvite" ) );
+			ZGDfiMenuJobGetFriends.DataFriend friend = AccountTests.Fetched( new ZGDfiMenuJobGetFriends() ).ans.dataFriends.Single();
+			Assert.Equal( ( "ann_mail.com", "ann", TalmeTro.ZPlayerStatus.Menu ), ( friend.friendId, friend.friendName, friend.status ) );
+			Assert.Equal( new[] { "ann_mail.com", "bob_mail.com" }, AccountTests.Fetched( new ZGDfiMenuJobLeadersFriend() ).ans.dataLeaders.Select( l => l.playerId ).OrderBy( id => id ) );
+			Assert.Equal( 3, AccountTests.Fetched( new ZGDfiMenuJobGetLeadersGlobal() ).ans.dataLeaders.Count );
+		}
+	}
+
 	[Fact]
 	public void FacebookLoginAnswersNotSignedInUntilAUserIsSignedInOnTheDevice() {
 		using ( TestWorld world = new TestWorld() ) {

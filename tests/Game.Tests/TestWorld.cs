@@ -12,6 +12,8 @@ public sealed class TestWorld : IDisposable {
 	public TestWorld() {
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		EngineHost.Reset();
+		// The program's random picks (daily mission, bots, ads) are the same on every run.
+		UnityEngine.Random.seed = 1;
 		PlayerIOClient.PlayerIO.hostReset();
 		ExitGames.Client.Photon.PhotonStandInServer.Reset();
 		FacebookSNS.hostReset();
@@ -35,6 +37,16 @@ public sealed class TestWorld : IDisposable {
 		addAssets?.Invoke();
 		new GameObject( "!glob_loader" ).AddComponent<ZGDfiGlobLoader>();
 		Assert( StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ), "the menu scene was not reached" );
+	}
+
+	// A local free-for-all's config as the match master sets it up: slots for the players, the first one local.
+	public static NorroRel.ZGpConfig LocalFfaConfig( int playersCount ) {
+		var ffa = new NorroRel.ZGpConfig.FfaDef();
+		for ( int i = 0; i < playersCount; i++ ) {
+			ffa.SetSlot( i, new NorroRel.ZGpConfig.Slot() );
+		}
+		ffa.localSlotIndexes.Add( 0 );
+		return new NorroRel.ZGpConfig { modeType = NorroRel.ZGpModeType.Ffa, mediumType = NorroRel.ZMediumType.Local, modeDef = ffa };
 	}
 
 	public static void Step( int frames ) {
