@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 
 public static class OuyaSDK {
-	public class Product { public string identifier; public string name; public int priceInCents; }
+	public class Product { public string identifier; public string name; }
 	public class Receipt { public string identifier; }
 	public class Purchasable { public string productId; }
 

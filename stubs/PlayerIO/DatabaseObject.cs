@@ -47,7 +47,6 @@ namespace PlayerIOClient {
 
 		public string GetString( string property ) { return (string)Get( property, typeof( string ) ); }
 		public int GetInt( string property ) { return Convert.ToInt32( Get( property, typeof( int ) ) ); }
-		public uint GetUInt( string property ) { return Convert.ToUInt32( Get( property, typeof( uint ) ) ); }
 		public float GetFloat( string property ) { return Convert.ToSingle( Get( property, typeof( float ) ) ); }
 		public double GetDouble( string property ) { return Convert.ToDouble( Get( property, typeof( double ) ) ); }
 		public bool GetBool( string property ) { return (bool)Get( property, typeof( bool ) ); }

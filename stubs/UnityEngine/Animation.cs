@@ -8,16 +8,12 @@ namespace UnityEngine {
 		public float time;
 		public string functionName;
 		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 		public SendMessageOptions messageOptions;
 	}
 
 	public class AnimationClip : Object {
 		readonly List<AnimationEvent> _events = new List<AnimationEvent>();
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60;
 		public WrapMode wrapMode { get; set; }
 		public AnimationEvent[] events => _events.ToArray();
 		public void AddEvent( AnimationEvent e ) { _events.Add( e ); }
@@ -41,14 +37,9 @@ namespace UnityEngine {
 	public class Animation : Behaviour {
 		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name] => name != null && _states.TryGetValue( name, out AnimationState s ) ? s : null;
-		public void AddClip( AnimationClip c, string name ) {
-			_states[name] = new AnimationState { name = name, clip = c, wrapMode = c != null && c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
-			if ( clip == null ) clip = c;
-		}
 		public AnimationClip GetClip( string name ) => this[name]?.clip;
 		public bool isPlaying { get { foreach ( AnimationState s in _states.Values ) if ( s.Running ) return true; return false; } }
 		public bool IsPlaying( string name ) => this[name]?.Running ?? false;

@@ -9,9 +9,7 @@ namespace UnityEngine {
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
-		public static bool isMobilePlatform => false;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static string dataPath => AppContext.BaseDirectory;
 
 		// The language of the current culture, by its English name; English when it has none the engine knows.

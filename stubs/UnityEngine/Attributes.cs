@@ -30,8 +30,6 @@ namespace UnityEngine.Assertions {
 	// Checks that throw when they fail (the project only names the type through an alias).
 	public static class Assert {
 		public static void IsTrue( bool condition, string message = null ) { if ( !condition ) throw new Exception( message ?? "Assertion failed: expected true" ); }
-		public static void IsFalse( bool condition, string message = null ) => IsTrue( !condition, message ?? "Assertion failed: expected false" );
-		public static void IsNotNull( object value, string message = null ) => IsTrue( value != null, message ?? "Assertion failed: value is null" );
 		public static void IsNull( object value, string message = null ) => IsTrue( value == null, message ?? "Assertion failed: value is not null" );
 	}
 }

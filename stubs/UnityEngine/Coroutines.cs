@@ -35,7 +35,6 @@ namespace UnityEngine {
 		internal bool _isDone;
 		public bool isDone { get { return _isDone; } }
 		public float progress { get { return _isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	// A download. This player has no network and decodes no images: every request ends at once with an error.

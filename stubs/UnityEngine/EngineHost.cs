@@ -103,10 +103,6 @@ namespace UnityEngine {
 			Application._loadedLevelName = levelName;
 		}
 
-		// Sends OnApplicationPause(paused) to every active object, as the player does when the app goes to the background.
-		public static void SetPaused( bool paused ) {
-			foreach ( GameObject g in LiveObjects() ) if ( g.activeInHierarchy ) Send( g, "OnApplicationPause", paused );
-		}
 
 		internal static AsyncOperation QueueLevelLoad( string levelName, bool additive ) {
 			var op = new AsyncOperation();

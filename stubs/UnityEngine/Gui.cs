@@ -53,7 +53,6 @@ namespace UnityEngine {
 		public GUIStyle textField = new GUIStyle { name = "textfield" };
 		public GUIStyle horizontalSlider = new GUIStyle { name = "horizontalslider" };
 		public GUIStyle horizontalSliderThumb = new GUIStyle { name = "horizontalsliderthumb" };
-		public GUIStyle[] customStyles { get => _custom; set => _custom = value ?? new GUIStyle[0]; }
 
 		// A custom style by name; a name the skin lacks gets a plain style, as the engine's fallback does.
 		public GUIStyle GetStyle( string styleName ) {

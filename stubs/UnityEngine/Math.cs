@@ -84,7 +84,6 @@ namespace UnityEngine {
 		}
 		public static float Angle( Vector3 a, Vector3 b ) =>
 			(float)( Math.Acos( Mathf.Clamp( Dot( a.normalized, b.normalized ), -1, 1 ) ) * Mathf.Rad2Deg );
-		public static Vector3 ClampMagnitude( Vector3 v, float max ) => v.sqrMagnitude > max * max ? v.normalized * max : v;
 		public static Vector3 Min( Vector3 a, Vector3 b ) => new Vector3( Math.Min( a.x, b.x ), Math.Min( a.y, b.y ), Math.Min( a.z, b.z ) );
 		public static Vector3 Max( Vector3 a, Vector3 b ) => new Vector3( Math.Max( a.x, b.x ), Math.Max( a.y, b.y ), Math.Max( a.z, b.z ) );
 
@@ -137,12 +136,6 @@ namespace UnityEngine {
 		public static float Dot( Quaternion a, Quaternion b ) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		public static float Angle( Quaternion a, Quaternion b ) =>
 			(float)( Math.Acos( Math.Min( Math.Abs( Dot( a, b ) ), 1f ) ) * 2 * Mathf.Rad2Deg );
-		public static Quaternion LookRotation( Vector3 forward ) {
-			Vector3 f = forward.normalized;
-			float yaw = Mathf.Atan2( f.x, f.z ) * Mathf.Rad2Deg;
-			float pitch = (float)Math.Asin( Mathf.Clamp( -f.y, -1, 1 ) ) * Mathf.Rad2Deg;
-			return Euler( pitch, yaw, 0 );
-		}
 
 		public Vector3 eulerAngles {
 			get {
@@ -188,7 +181,6 @@ namespace UnityEngine {
 		public static Color green => new Color( 0, 1, 0 );
 		public static Color blue => new Color( 0, 0, 1 );
 		public static Color yellow => new Color( 1, 0.92f, 0.016f );
-		public static Color gray => new Color( 0.5f, 0.5f, 0.5f );
 		public static Color clear => new Color( 0, 0, 0, 0 );
 
 		public static Color Lerp( Color x, Color y, float t ) {
@@ -234,7 +226,6 @@ namespace UnityEngine {
 		}
 		public bool Contains( Vector2 p ) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public bool Contains( Vector3 p ) => Contains( new Vector2( p.x, p.y ) );
-		public bool Overlaps( Rect o ) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
 
 		public static bool operator ==( Rect a, Rect b ) => a.Equals( b );
 		public static bool operator !=( Rect a, Rect b ) => !a.Equals( b );
@@ -250,7 +241,6 @@ namespace UnityEngine {
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
 		public const float NegativeInfinity = float.NegativeInfinity;
 
 		public static float Abs( float f ) => Math.Abs( f );
@@ -263,15 +253,12 @@ namespace UnityEngine {
 		public static int Clamp( int v, int min, int max ) => v < min ? min : v > max ? max : v;
 		public static float Clamp01( float v ) => Clamp( v, 0, 1 );
 		public static float Lerp( float a, float b, float t ) => a + ( b - a ) * Clamp01( t );
-		public static float InverseLerp( float a, float b, float v ) => a != b ? Clamp01( ( v - a ) / ( b - a ) ) : 0;
 		public static float MoveTowards( float cur, float target, float maxDelta ) =>
 			Math.Abs( target - cur ) <= maxDelta ? target : cur + Math.Sign( target - cur ) * maxDelta;
 		public static float Round( float f ) => (float)Math.Round( f, MidpointRounding.ToEven );
 		public static int RoundToInt( float f ) => (int)Math.Round( f, MidpointRounding.ToEven );
 		public static float Floor( float f ) => (float)Math.Floor( f );
-		public static int FloorToInt( float f ) => (int)Math.Floor( f );
 		public static float Ceil( float f ) => (float)Math.Ceiling( f );
-		public static int CeilToInt( float f ) => (int)Math.Ceiling( f );
 		public static float Sign( float f ) => f >= 0 ? 1 : -1;
 		public static float Sqrt( float f ) => (float)Math.Sqrt( f );
 		public static float Pow( float f, float p ) => (float)Math.Pow( f, p );
@@ -287,8 +274,6 @@ namespace UnityEngine {
 		public static float Atan2( float y, float x ) => (float)Math.Atan2( y, x );
 		public static float Repeat( float t, float length ) => Clamp( t - (float)Math.Floor( t / length ) * length, 0, length );
 		public static float PingPong( float t, float length ) { t = Repeat( t, length * 2 ); return length - Math.Abs( t - length ); }
-		public static bool Approximately( float a, float b ) =>
-			Math.Abs( b - a ) < Math.Max( 1e-6f * Math.Max( Math.Abs( a ), Math.Abs( b ) ), 1.1e-44f * 8 );
 	}
 
 	// Random numbers for gameplay; Range(int,int) excludes max, Range(float,float) includes both ends.

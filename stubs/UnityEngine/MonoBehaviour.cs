@@ -33,8 +33,5 @@ namespace UnityEngine {
 		public void CancelInvoke( string methodName ) {
 			EngineHost.invokes.RemoveAll( i => i.owner == (object)this && i.method == methodName );
 		}
-		public bool IsInvoking( string methodName ) {
-			return EngineHost.invokes.Exists( i => i.owner == (object)this && i.method == methodName );
-		}
 	}
 }

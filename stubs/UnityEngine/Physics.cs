@@ -65,7 +65,6 @@ namespace UnityEngine {
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public bool isGrounded { get { return false; } }
 		public CollisionFlags Move( Vector3 motion ) {
 			transform.position = transform.position + motion;
 			return CollisionFlags.None;
@@ -81,8 +80,6 @@ namespace UnityEngine {
 	public class Rigidbody : Component {
 		public Vector3 velocity = Vector3.zero;
 		public bool isKinematic;
-		public bool useGravity = true;
-		public float mass = 1f;
 	}
 
 	public class Collision {

@@ -48,7 +48,6 @@ namespace UnityEngine {
 		public int[] triangles { get; set; } = new int[0];
 
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateBounds() { }
 		// Per-vertex normals: the normalized sum of the normals of the triangles that use the vertex.
 		public void RecalculateNormals() {
 			var n = new Vector3[vertices.Length];
@@ -148,7 +147,6 @@ namespace UnityEngine {
 				return first;
 			}
 		}
-		public static Camera mainCamera => main;
 
 		Vector3 Origin => transform != null ? transform.position : Vector3.zero;
 
@@ -174,7 +172,6 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 		public bool isPlaying { get; private set; } = true;
-		public bool enableEmission { get; set; } = true;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 	}

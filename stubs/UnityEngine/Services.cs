@@ -8,7 +8,6 @@ using System.Text;
 
 namespace UnityEngine {
 	public static class Debug {
-		public static bool isDebugBuild => true;
 		public static void Log( object message ) => Write( "", message );
 		public static void Log( object message, Object context ) => Write( "", message );
 		public static void LogWarning( object message ) => Write( "Warning: ", message );
@@ -20,7 +19,6 @@ namespace UnityEngine {
 		public static void DrawLine( Vector3 start, Vector3 end ) { }
 		public static void DrawLine( Vector3 start, Vector3 end, Color color ) { }
 		public static void DrawLine( Vector3 start, Vector3 end, Color color, float duration ) { }
-		public static void Break() { }
 
 		static readonly object _lock = new object();
 		static void Write( string prefix, object message ) {
@@ -31,7 +29,6 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width => 1280;
 		public static int height => 720;
-		public static float dpi => 96;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 	}
@@ -44,8 +41,6 @@ namespace UnityEngine {
 		public static bool GetKey( KeyCode key ) => _held.Contains( key );
 		public static bool GetKeyDown( KeyCode key ) => _down.Contains( key );
 		public static bool GetKeyUp( KeyCode key ) => _up.Contains( key );
-		public static bool anyKey => _held.Count > 0;
-		public static bool anyKeyDown => _down.Count > 0;
 		// Characters typed this frame; the host may set it for one frame.
 		public static string inputString { get; set; } = "";
 		public static string[] GetJoystickNames() => new string[0];
@@ -85,16 +80,12 @@ namespace UnityEngine {
 		}
 		public static string operatingSystem => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
 		public static DeviceType deviceType => DeviceType.Desktop;
-		public static string deviceModel => "PC";
-		public static string deviceName => Environment.MachineName;
 	}
 
 	public class TouchScreenKeyboard {
 		public string text { get; set; }
 		public bool active { get; set; } = true;
 		public bool done { get; set; }
-		public bool wasCanceled { get; set; }
-		public static bool hideInput { get; set; }
 		public static bool visible => false;
 
 		public static TouchScreenKeyboard Open( string text, TouchScreenKeyboardType type = TouchScreenKeyboardType.Default,

@@ -7,7 +7,6 @@ namespace UnityEngine {
 
 		public static float deltaTime { get { return _deltaTime; } }
 		public static float time { get { return _time; } }
-		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return _realtime; } }
 		public static int frameCount { get { return _frameCount; } }
 		public static float fixedDeltaTime { get; set; } = 1f / 30f;
