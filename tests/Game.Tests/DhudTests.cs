@@ -1,11 +1,12 @@
 using System.IO;
 using JalriNor;
+using JalriNor.Global;
 using JalriNor.Global.Dhud;
 using JalriNor.Skeleton;
 using UnityEngine;
 using Xunit;
 
-// Job 16's OnGUI part: log streams sliced, parsed and filtered; Dhud menus built from paths, with locks.
+// Job 16: log streams sliced, parsed and filtered; OnGUI and NGUI Dhud menus built from paths, with locks.
 public class DhudTests {
 	class CheatsModule : ZDhudModule {
 		public static bool isUnlocked;
@@ -41,6 +42,45 @@ public class DhudTests {
 		CheatsModule.isUnlocked = true;
 		Press( "give_coins" );
 		Assert.Equal( 1, CheatsModule.coins );
+	}
+
+	// NGUI's camera sends OnClick to the item under the tap, a frame after it is shown at the earliest.
+	static void Click( GameObject dhud, string itemName ) {
+		EngineHost.Step();
+		foreach ( ZGDfiDhudItem item in dhud.GetComponentsInChildren<ZGDfiDhudItem>( true ) ) {
+			if ( item.itemName == itemName ) {
+				item.SendMessage( "OnClick" );
+				return;
+			}
+		}
+		throw new System.InvalidOperationException( "no item " + itemName );
+	}
+
+	[Fact]
+	public void DhudModulesBuildMenusFromPathsWhoseItemsEditTheClockAndTheProfile() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GameObject dhud = new GameObject( "dhud" );
+			dhud.AddComponent<ZGDfiDhudController>();
+			dhud.AddComponent<ZGDfiDhudModuleTime>();
+			dhud.AddComponent<ZGDfiDhudModuleProfile>();
+			TestWorld.Step( 1 );
+			// The password key opens both the NGUI Dhud and the OnGUI one.
+			Input.SetKey( KeyCode.Home, true );
+			EngineHost.Step();
+			Input.SetKey( KeyCode.Home, false );
+
+			Click( dhud, "Time" );
+			Click( dhud, "Dev sync" );
+			Assert.True( ZTimeManager.sharedInstance.isDevSyncEnabled );
+
+			TalmeTro.ZProfile profile = ZGDfiProfileManager.sharedInstance.curProfile;
+			int coins = profile.coinCount;
+			Press( "Profile" );
+			Press( "Coins" );
+			Press( "Add 100 coins" );
+			Assert.Equal( coins + 100, profile.coinCount );
+		}
 	}
 
 	static void Parse( ZLogParser parser ) {

@@ -8,7 +8,8 @@ using Xunit;
 // the actor's classes look up. Players and actors are then built through ZGDfiBuilderLevel as a match build does.
 static class GpScene {
 	// An action of the actor prefab's action tree: it plays a few frames, as its animation would, then ends. Shield
-	// and death actions last until the mode ends them, with the actor's state mask they hold pushed meanwhile.
+	// and death actions last until the mode ends them, with the actor's state mask they hold pushed meanwhile, and
+	// so do a smash's charge actions.
 	class PrefabAction : ZGDfiAction {
 		int _frames;
 		ZGDfiActor.StateMask _mask;
@@ -20,7 +21,7 @@ static class GpScene {
 			}
 		}
 		protected override void DoUpdate() {
-			if ( ++_frames >= 3 && _mask == null ) {
+			if ( ++_frames >= 3 && _mask == null && !name.EndsWith( "_charge" ) ) {
 				End();
 			}
 		}
@@ -43,7 +44,7 @@ static class GpScene {
 	public static ZGDfiBuilderLevel builder;
 	public static ZGDfiGpController gp;
 
-	static GameObject Child( GameObject parent, string name ) {
+	public static GameObject Child( GameObject parent, string name ) {
 		GameObject go = new GameObject( name );
 		go.transform.parent = parent.transform;
 		go.transform.localPosition = Vector3.zero;
@@ -102,7 +103,8 @@ static class GpScene {
 		go.AddComponent<ZGDfiActorAspectEnviron>();
 		go.AddComponent<ZGDfiActorAspectGun>();
 		GameObject actions = Child( go, "impacts_action" );
-		Child( actions, "smash_charge_strength_up" ).AddComponent<ZGDfiImpactMutatorActor>();
+		// a charged smash adds to the actor's strength, which the hits under the action impacts turn into damage
+		Child( actions, "smash_charge_strength_up" ).AddComponent<ZGDfiImpactMutatorActor>().statKey = ZGDfiActor.statKeyStrength;
 		Child( actions, "enrage" ).AddComponent<ZGDfiImpactStateGroup>();
 		Child( go, "impacts_state" );
 		foreach ( string n in actionNames ) {
@@ -111,7 +113,7 @@ static class GpScene {
 		Trigger<ZGDfiActorLandTrigger>( Child( go, "land_trigger" ), 0.2f ).transform.localPosition = new Vector3( 0f, -0.5f, 0f );
 		Trigger<ZGDfiDefenceTrigger>( Child( go, "defence_trigger" ), 1f );
 		// the hit of a land attack, delivered by the offence trigger while the attack's action runs
-		GameObject hit = Child( go, "offence_trigger" );
+		GameObject hit = Child( actions, "offence_trigger" );
 		Trigger<ZGDfiOffenceTrigger>( hit, 1f );
 		hit.AddComponent<ZGDfiImpactHit>().applyType = ZGDfiImpact.ApplyType.Enemies;
 		if ( addCursor != null ) {
@@ -226,6 +228,82 @@ public class GameplayTests {
 			// Back at the respawn point, (0, 5), and falling from there.
 			Assert.Equal( 0f, defender.transform.position.x );
 			Assert.InRange( defender.transform.position.y, 0f, 5f );
+		}
+	}
+
+	[Fact]
+	public void APlatformCarriesItsLandedActorToABonusWhosePickUpAppliesAndCountsIt() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GpScene.Arena();
+			ZGDfiActor actor = GpScene.Spawn( GpScene.ActorPrefab(), 0, -6f, 0, false );
+			actor.transform.position = new Vector3( -6f, 4f, 0f );
+			// The arena's parts: a platform moving 6 to the right, and at its end a bonus portal whose weights pick
+			// the rage bonus, an asset holding its impact and its pick-up action.
+			GameObject goPlatform = new GameObject( "platform" );
+			goPlatform.layer = LayerMask.NameToLayer( TalmeTro.ZConst.layerNamePlatform );
+			goPlatform.transform.position = new Vector3( -6f, 3f, 0f );
+			goPlatform.AddComponent<BoxCollider>().size = new Vector3( 4f, 1f, 4f );
+			ZGDfiPlatform platform = goPlatform.AddComponent<ZGDfiPlatform>();
+			platform.offset = new Vector3( 6f, 0f, 0f );
+			platform.waitTime = 30f;
+			GameObject prefabBonus = GpScene.Prefab( "bonus_rage" );
+			ZGDfiBonusUnit unit = prefabBonus.AddComponent<ZGDfiBonusUnit>();
+			prefabBonus.GetComponent<SphereCollider>().isTrigger = true;
+			unit.applyType = ZGDfiImpact.ApplyType.Everybody;
+			unit.innerImpact = GpScene.Child( prefabBonus, "rage" ).AddComponent<ZGDfiImpactRage>();
+			unit.innerImpact.GetStat( "DeltaRage" ).baseValue = 30f;
+			GpScene.Child( prefabBonus, "pick_up" ).AddComponent<ZGDfiAction>();
+			EngineHost.AddAsset( "bonus_rage", prefabBonus );
+			GameObject goPortal = new GameObject( "bonus_portal" );
+			goPortal.transform.position = new Vector3( 0f, 4f, 0f );
+			goPortal.AddComponent<ZGDfiDriver>();
+			ZGDfiBonusPortal portal = goPortal.AddComponent<ZGDfiBonusPortal>();
+			GpScene.Child( goPortal, portal.actionNameCreate ).AddComponent<ZGDfiAction>();
+			GpScene.Child( goPortal, portal.actionNameHighlight ).AddComponent<ZGDfiAction>();
+			portal.weightBlock.RecreateEntries( new[] { "xp", "chest", "bonus_rage" } );
+			portal.weightBlock.GetEntry( "bonus_rage" ).factor.baseValue = 1f;
+			portal.bonusInitialInterval = 0.2f;
+			portal.bonusCreateDelay = 0.2f;
+			GpScene.Layers();
+			GpScene.builder.ResetupPlatformsLocal();
+			GpScene.builder.ResetupBonusPortalsLocal( true );
+			TestWorld.Step( 2 );
+			GpScene.gp.Begin();
+
+			Assert.True( TestWorld.StepUntil( () => actor.player.bonuses == 1, 200 ) );
+			Assert.Equal( 30f, actor.aspectRage.rageCount );
+			Assert.Null( portal.curBonusUnit );
+			// Carried to the platform's end, still standing on it.
+			TestWorld.Step( 30 );
+			Assert.Equal( platform, actor.aspectEnviron.curPlatform );
+			Assert.InRange( actor.transform.position.x, -0.2f, 0.2f );
+		}
+	}
+
+	[Fact]
+	public void AHeldAttackChargesASmashWhoseHitIsStronger() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GpScene.Arena();
+			GameObject prefab = GpScene.ActorPrefab();
+			prefab.GetComponentsInChildren<ZGDfiImpactHit>( true )[0].GetStat( "Damage" ).baseValue = 10f;
+			ZGDfiActor actor = GpScene.Spawn( prefab, 0, 0f, 0, false );
+			GpScene.Layers();
+			TestWorld.Step( 2 );
+			GpScene.gp.Begin();
+			Assert.True( TestWorld.StepUntil( () => actor.isLanded, 60 ) );
+			ZSmartFloat damage = actor.GetComponentInChildren<ZGDfiImpactHit>().GetStat( "Damage" );
+			float before = damage.value;
+			int smashes = 0;
+			ZGDfiEventDispatcher.sharedInstance.eventActorAttackSmash += a => smashes++;
+
+			Input.SetKey( KeyCode.LeftShift, true );
+			TestWorld.Step( 30 );
+			Input.SetKey( KeyCode.LeftShift, false );
+			Assert.True( TestWorld.StepUntil( () => smashes == 1, 30 ) );
+			// Stronger by the part of a full charge held: a full one (1.6 s) adds 50 strength, +50% of the base damage.
+			Assert.InRange( damage.value - before, 0.5f, 4.9f );
 		}
 	}
 }
