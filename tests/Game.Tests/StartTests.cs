@@ -8,6 +8,9 @@ public class StartTests {
 	[Fact]
 	public void FirstStartGoesInAsGuestSavesTheProfileEncryptedAndTheNextStartReadsIt() {
 		using ( TestWorld world = new TestWorld() ) {
+			TextWriter console = System.Console.Out;
+			StringWriter log = new StringWriter();
+			System.Console.SetOut( log );
 			world.BootToMenu();
 			Assert.True( ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest );
 			TalmeTro.ZProfile profile = ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile;
@@ -21,7 +24,9 @@ public class StartTests {
 			Assert.DoesNotContain( "coin_count", File.ReadAllText( coreFile ) );
 
 			world.BootToMenu();
+			System.Console.SetOut( console );
 			Assert.Equal( coins + 7, ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.coinCount );
+			Assert.DoesNotContain( "Exception", log.ToString() );
 		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 // The scene's part for the tests: a fresh engine world and backends, a data folder of the test's own, and
 // the program's boot component as the first scene holds it.
@@ -22,18 +21,11 @@ public sealed class TestWorld : IDisposable {
 		EngineHost.SetPersistentDataPath( dataPath );
 	}
 
-	// Boots the program and runs frames until the menu scene is up. The prefab that the UI grid loads by name
-	// (an engine asset) is built under an inactive, persistent shelf; addAssets adds a test's own.
+	// Boots the program as the start does and runs frames until the menu scene is up; addAssets adds a test's
+	// own engine assets.
 	public void BootToMenu( Action addAssets = null ) {
 		EngineHost.Reset();
-		GameObject shelf = new GameObject( "prefabs" );
-		shelf.SetActive( false );
-		Object.DontDestroyOnLoad( shelf );
-		GameObject cursor = new GameObject( "gamepad_cursor" );
-		cursor.transform.parent = shelf.transform;
-		cursor.AddComponent<ZGDfiCursor>();
-		new GameObject( "spt_cursor" ).AddComponent<UISprite>().transform.parent = cursor.transform;
-		EngineHost.AddAsset( "gamepad_cursor", cursor );
+		Program.AddPrefabs();
 		addAssets?.Invoke();
 		new GameObject( "!glob_loader" ).AddComponent<ZGDfiGlobLoader>();
 		Assert( StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ), "the menu scene was not reached" );
