@@ -43,6 +43,9 @@ public class FacebookSNS {
 		_deviceUser = new FacebookUserInfo { id = userId, name = userName };
 	}
 
+	// For tests: the last message the game asked to post.
+	public string hostPostedMessage;
+
 	// For tests: no user, not initialised, no answer pending.
 	public static void hostReset() {
 		_instance = null;
@@ -63,9 +66,10 @@ public class FacebookSNS {
 		return _loggedIn ? "stand-in-user-token-" + _deviceUser.id : null;
 	}
 
+	// The game's open session, not the device's user: before the game's Login it reports not logged in.
 	public void DetectSSOLoginStatus() {
-		bool signedIn = _deviceUser != null;
-		Later( delegate { FacebookSNSAgent.Raise( "OnSSOLoginStatusArrived", signedIn, 0, 0, signedIn ? null : NotLoggedIn ); } );
+		bool loggedIn = _loggedIn;
+		Later( delegate { FacebookSNSAgent.Raise( "OnSSOLoginStatusArrived", loggedIn, 0, 0, loggedIn ? null : NotLoggedIn ); } );
 	}
 
 	public void Login() {
@@ -98,7 +102,10 @@ public class FacebookSNS {
 	public void GetScores() { Answer( "OnScoresDataArrived", "OnFailedToGetScoresData", new List<FacebookScoreInfo>() ); }
 	public void PostScore( int score ) { Answer( "OnScorePosted", "OnFailedToPostScore" ); }
 	public void PostAchievement( string achievementUrl ) { Answer( "OnAchievementPosted", "OnFailedToPostAchievement" ); }
-	public void PostMessage( string message, string link ) { Answer( "OnMessagePosted", "OnFailedToPostMessage" ); }
+	public void PostMessage( string message, string link ) {
+		hostPostedMessage = message;
+		Answer( "OnMessagePosted", "OnFailedToPostMessage" );
+	}
 
 	public void PostMessage( string message, string link, string linkName, string pictureUrl, string description ) {
 		Answer( "OnMessagePosted", "OnFailedToPostMessage" );

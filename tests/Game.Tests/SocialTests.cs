@@ -57,13 +57,20 @@ public class SocialTests {
 		}
 	}
 
+	// The options menu's login: it fails with no Facebook user on the device, else logs the game in; a share then posts
+	// one of the share messages.
 	[Fact]
-	public void FacebookLoginAnswersNotSignedInUntilAUserIsSignedInOnTheDevice() {
+	public void FacebookLoginFromTheMenuNeedsADeviceUserThenAShareIsPosted() {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
-			Assert.False( AccountTests.Fetched( new TalmeTro.Facebook.ZFacebookJobLogin() ).isSuccessful );
+			MenuTests.SupplyAssets();
+			ZGDfiFacebookManager facebook = ZScriptEgoist<ZGDfiFacebookManager>.sharedInstance;
+			Assert.False( AccountTests.Fetched( new ZGDfiMenuJobFbLogin() ).isSuccessful );
 			FacebookSNS.Instance().hostSignIn( "42", "Ann" );
-			Assert.True( AccountTests.Fetched( new TalmeTro.Facebook.ZFacebookJobLogin() ).isSuccessful );
+			Assert.True( AccountTests.Fetched( new ZGDfiMenuJobFbLogin() ).isSuccessful );
+			Assert.True( facebook.isConnected && facebook.currentUser.name == "Ann" && facebook.UserAccessToken != null );
+			Assert.True( AccountTests.Fetched( new ZGDfiMenuJobFacebookShare() ).ans.isSuccessful );
+			Assert.Contains( FacebookSNS.Instance().hostPostedMessage, Enumerable.Range( 0, 10 ).Select( i => TalmeTro.ZLocUtility.GetString( "facebook_message_share_" + i ) ) );
 		}
 	}
 }
