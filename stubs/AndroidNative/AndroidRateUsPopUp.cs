@@ -1,5 +1,5 @@
 // Stand-in for Stan's Android Native plug-in (not the plug-in): the rate-us pop-up and its event.
-// No dialog is shown off-device, so nothing answers unless a test calls dispatchEvent("complete", result).
+// No dialog is shown off-device: the host gives the user's answer to the pop-up that is open (hostAnswer).
 // The project declares the plug-in's delegates (DataEventHandlerFunction) and AndroidDialogResult; this
 // assembly cannot name them, so listeners are Action<CEvent>: the callers pass method groups, which convert.
 using System;
@@ -17,6 +17,7 @@ public class CEvent {
 
 /// <summary>The "rate this app" dialog.</summary>
 public class AndroidRateUsPopUp {
+	static AndroidRateUsPopUp _open;
 	readonly Dictionary<string, List<Action<CEvent>>> _listeners = new Dictionary<string, List<Action<CEvent>>>();
 
 	public string title;
@@ -24,7 +25,17 @@ public class AndroidRateUsPopUp {
 	public string url;
 
 	public static AndroidRateUsPopUp Create(string title, string message, string url) {
-		return new AndroidRateUsPopUp { title = title, message = message, url = url };
+		return _open = new AndroidRateUsPopUp { title = title, message = message, url = url };
+	}
+
+	/// <summary>The host's part: the user answers the pop-up that is open (result: an AndroidDialogResult), which
+	/// closes it and dispatches "complete" with that result. False when none is open.</summary>
+	public static bool hostAnswer(object result) {
+		AndroidRateUsPopUp popUp = _open;
+		_open = null;
+		if (popUp == null) return false;
+		popUp.dispatchEvent("complete", result);
+		return true;
 	}
 
 	public void addEventListener(string eventName, Action<CEvent> handler) {

@@ -1,12 +1,14 @@
-// Stand-in for the Unity engine (not Unity): the platform part of Application: a desktop Linux player, not the
-// editor. Level loads, persistentDataPath and Quit are in the other part (Application.Scenes.cs).
+// Stand-in for the Unity engine (not Unity): the platform part of Application: a desktop Linux player unless the host
+// says another platform (EngineHost.SetPlatform), not the editor. Level loads, persistentDataPath and Quit are in the
+// other part (Application.Scenes.cs).
 using System;
 using System.Globalization;
 using System.Text;
 
 namespace UnityEngine {
 	public static partial class Application {
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		internal static RuntimePlatform _platform = RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform => _platform;
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		public static int targetFrameRate { get; set; } = -1;

@@ -72,7 +72,7 @@ namespace UnityEngine {
 			}
 		}
 
-		// Destroys every object and resets the clock and the engine's state (for tests).
+		// Destroys every object and resets the clock and the engine's state, the platform and the Android calls (for tests).
 		public static void Reset() {
 			foreach ( GameObject g in LiveObjects() ) if ( g.transform.parent == null ) DestroyNow( g );
 			_objects.Clear();
@@ -89,9 +89,14 @@ namespace UnityEngine {
 			frameCount = 0;
 			quitRequested = false;
 			Application._loadedLevelName = "";
+			Application._platform = RuntimePlatform.LinuxPlayer;
+			AndroidJavaObject.hostCalls.Clear();
 		}
 
 		public static void SetPersistentDataPath( string path ) { Application.persistentDataPath = path; }
+
+		// The platform that Application.platform answers until the next Reset.
+		public static void SetPlatform( RuntimePlatform platform ) { Application._platform = platform; }
 
 		// An asset that the host (a test) builds in place of one of the engine's, such as a prefab: Resources.Load
 		// answers it by path until the next Reset.

@@ -21,12 +21,12 @@ public sealed class TestWorld : IDisposable {
 		EngineHost.SetPersistentDataPath( dataPath );
 	}
 
-	// Boots the program as the start does and runs frames until the menu scene is up; addAssets adds a test's
-	// own engine assets.
-	public void BootToMenu( Action addAssets = null ) {
+	// Boots the program as the start does and runs frames until the menu scene is up; setUp adds a test's
+	// own engine assets or host settings.
+	public void BootToMenu( Action setUp = null ) {
 		EngineHost.Reset();
 		Program.AddPrefabs();
-		addAssets?.Invoke();
+		setUp?.Invoke();
 		new GameObject( "!glob_loader" ).AddComponent<ZGDfiGlobLoader>();
 		Assert( StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ), "the menu scene was not reached" );
 	}
