@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics (not Unity, no rigid-body dynamics): colliders as axis-aligned volumes whose overlaps
 // give trigger and collision messages each fixed step; a rigidbody moves at its velocity; CharacterController.Move
-// translates.
+// translates up to the first non-trigger collider in the way.
 using System;
 using System.Collections.Generic;
 
@@ -65,9 +65,36 @@ namespace UnityEngine {
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
+		// Moves axis by axis and stops where its box meets an enabled non-trigger collider in the way (not one it
+		// already overlaps, nor an ignored pair); the flags tell where it was stopped. No slopes, steps or skin.
 		public CollisionFlags Move( Vector3 motion ) {
-			transform.position = transform.position + motion;
-			return CollisionFlags.None;
+			const float touch = 1e-4f;
+			var flags = CollisionFlags.None;
+			var others = new List<(Vector3 min, Vector3 max)>();
+			foreach ( Collider c in (Collider[])EngineHost.FindObjects( typeof( Collider ), false ) ) {
+				if ( c == this || c.isTrigger || !c.enabled || Physics.ignored.Contains( ( this, c ) ) ) continue;
+				c.GetBounds( out Vector3 min, out Vector3 max );
+				others.Add( ( min, max ) );
+			}
+			for ( int axis = 0; axis < 3; axis++ ) {
+				float d = motion[axis];
+				if ( d == 0 ) continue;
+				GetBounds( out Vector3 min, out Vector3 max );
+				foreach ( var o in others ) {
+					bool across = true;
+					for ( int k = 0; k < 3; k++ ) {
+						if ( k != axis ) across &= min[k] < o.max[k] - touch && o.min[k] < max[k] - touch;
+					}
+					if ( !across ) continue;
+					if ( d < 0 && o.max[axis] <= min[axis] + touch && o.max[axis] - min[axis] > d ) d = Math.Min( 0, o.max[axis] - min[axis] );
+					else if ( d > 0 && o.min[axis] >= max[axis] - touch && o.min[axis] - max[axis] < d ) d = Math.Max( 0, o.min[axis] - max[axis] );
+				}
+				if ( d != motion[axis] ) flags |= axis == 1 ? ( motion[axis] < 0 ? CollisionFlags.Below : CollisionFlags.Above ) : CollisionFlags.Sides;
+				Vector3 step = Vector3.zero;
+				step[axis] = d;
+				transform.position = transform.position + step;
+			}
+			return flags;
 		}
 		internal override void GetBounds( out Vector3 min, out Vector3 max ) {
 			float d = 2 * radius;

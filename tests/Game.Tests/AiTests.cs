@@ -47,6 +47,45 @@ public class AiTests {
 		cursor.AddComponent<RenlaVanCursor>();
 	}
 
+	// A cursor that shields while an enemy's hit is on.
+	static void ShieldCursor( GameObject actor ) {
+		GameObject cursor = new GameObject( "cursor" );
+		cursor.transform.parent = actor.transform;
+		cursor.AddComponent<SphereCollider>().isTrigger = true;
+		cursor.AddComponent<Rigidbody>();
+		RenlaVanPattern shield = Under<RenlaVanPatternSchield>( cursor, "p1_shield" );
+		typeof( RenlaVanPatternSchield ).GetField( "_duration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).SetValue( shield, 1f );
+		Under<RenlaVanConditionEnemyAlive>( shield.gameObject, "c1_alive" );
+		Under<RenlaVanConditionEnemyAttacking>( shield.gameObject, "c2_attacking" );
+		cursor.AddComponent<RenlaVanCursor>();
+	}
+
+	[Fact]
+	public void ABotShieldsWhenItsEnemyAttacksAndTakesNoDamage() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GpScene.Arena();
+			new GameObject( "conductor" ).AddComponent<RenlaVanConductor>();
+			Lane( "lane_ground", new Vector3( 0f, 0.5f, 0f ), new Vector3( 30f, 1f, 1f ) );
+			GameObject prefab = GpScene.ActorPrefab( ShieldCursor );
+			prefab.GetComponentsInChildren<ZGDfiImpactHit>( true )[0].GetStat( "Damage" ).baseValue = 10f;
+			ZGDfiActor human = GpScene.Spawn( prefab, 0, 0.3f, 0, false );
+			ZGDfiActor bot = GpScene.Spawn( prefab, 1, -0.3f, null, true );
+			GpScene.Layers();
+			LaneLayers();
+			TestWorld.Step( 2 );
+			GpScene.gp.Begin();
+			TestWorld.Step( 30 );
+			bot.aspectRage.SetRage( 50f );
+			float hp = bot.aspectHealth.curHpCount;
+
+			GameplayTests.Tap( KeyCode.LeftShift );
+			Assert.True( TestWorld.StepUntil( () => bot.headStateMask.isShielded, 30 ) );
+			TestWorld.Step( 10 );
+			Assert.Equal( hp, bot.aspectHealth.curHpCount );
+		}
+	}
+
 	[Fact]
 	public void ABotFollowsItsEnemyThenAttacksItThroughOrders() {
 		using ( TestWorld world = new TestWorld() ) {

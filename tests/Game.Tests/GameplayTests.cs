@@ -7,32 +7,6 @@ using Xunit;
 // control module with a keyboard control prefab), a ground and a respawn point, and an actor prefab holding what
 // the actor's classes look up. Players and actors are then built through ZGDfiBuilderLevel as a match build does.
 static class GpScene {
-	// An action of the actor prefab's action tree: it plays a few frames, as its animation would, then ends. Shield
-	// and death actions last until the mode ends them, with the actor's state mask they hold pushed meanwhile, and
-	// so do a smash's charge actions.
-	class PrefabAction : ZGDfiAction {
-		int _frames;
-		ZGDfiActor.StateMask _mask;
-		protected override void DoBegin() {
-			_frames = 0;
-			if ( name.StartsWith( "shield_" ) || name.StartsWith( "death_" ) ) {
-				_mask = new ZGDfiActor.StateMask { owner = this, isShielded = name.StartsWith( "shield_" ), isAlive = !name.StartsWith( "death_" ) };
-				transform.root.GetComponent<ZGDfiActor>().StateMaskPush( _mask );
-			}
-		}
-		protected override void DoUpdate() {
-			if ( ++_frames >= 3 && _mask == null && !name.EndsWith( "_charge" ) ) {
-				End();
-			}
-		}
-		protected override void DoEnd() {
-			if ( _mask != null ) {
-				transform.root.GetComponent<ZGDfiActor>().StateMaskPop( this );
-				_mask = null;
-			}
-		}
-	}
-
 	static readonly string[] actionNames = ( "air_crouch air_fall_prep air_falling air_jump_double air_jump_down air_jump_up air_landing "
 		+ "attack_air_simple_hit attack_air_simple_prep attack_air_smash_charge attack_air_smash_hit attack_air_ultimate attack_dash "
 		+ "attack_land_smash_charge attack_land_smash_hit attack_land_ultimate dash_move dash_recover death_border death_hit "
@@ -92,7 +66,7 @@ static class GpScene {
 
 	public static GameObject ActorPrefab( System.Action<GameObject> addCursor = null ) {
 		GameObject go = Prefab( "actor" );
-		go.AddComponent<CharacterController>();
+		go.AddComponent<CharacterController>().height = 1f;
 		go.AddComponent<ZGDfiActor>();
 		go.AddComponent<ZGDfiOrderPool>();
 		go.AddComponent<ZGDfiDriver>();
@@ -107,36 +81,61 @@ static class GpScene {
 		Child( actions, "smash_charge_strength_up" ).AddComponent<ZGDfiImpactMutatorActor>().statKey = ZGDfiActor.statKeyStrength;
 		Child( actions, "enrage" ).AddComponent<ZGDfiImpactStateGroup>();
 		Child( go, "impacts_state" );
-		foreach ( string n in actionNames ) {
-			Child( go, n ).AddComponent<PrefabAction>();
-		}
 		Trigger<ZGDfiActorLandTrigger>( Child( go, "land_trigger" ), 0.2f ).transform.localPosition = new Vector3( 0f, -0.5f, 0f );
 		Trigger<ZGDfiDefenceTrigger>( Child( go, "defence_trigger" ), 1f );
-		// the hit of a land attack, delivered by the offence trigger while the attack's action runs
-		GameObject hit = Child( actions, "offence_trigger" );
-		Trigger<ZGDfiOffenceTrigger>( hit, 1f );
-		hit.AddComponent<ZGDfiImpactHit>().applyType = ZGDfiImpact.ApplyType.Enemies;
+		Trigger<ZGDfiActorDeathTrigger>( Child( go, "death_trigger" ), 0.2f );
+		// the hit of the attacks, delivered by the offence trigger in the hit actions' windows
+		GameObject goHit = Child( actions, "offence_trigger" );
+		ZGDfiOffenceTrigger offence = Trigger<ZGDfiOffenceTrigger>( goHit, 1f );
+		ZGDfiImpactHit hit = goHit.AddComponent<ZGDfiImpactHit>();
+		hit.applyType = ZGDfiImpact.ApplyType.Enemies;
+		// The clips: 0.2 s each, but for the stands, rises, falls, charges, shields and deaths, which last until their mode
+		// ends them. Shields and deaths hold their state masks, a dash its own and its velocity; a hit hits in its clip's
+		// second half.
+		foreach ( string n in actionNames ) {
+			ZGDfiActionActor action = Child( go, n ).AddComponent<ZGDfiActionActor>();
+			bool isLoop = n.StartsWith( "land_" ) || n == "air_crouch" || n.StartsWith( "air_jump_" ) && n != "air_jump_down"
+				|| n == "air_falling" || n.StartsWith( "shield_" ) || n.StartsWith( "death_" ) || n.EndsWith( "_charge" );
+			action.duration = isLoop ? 0f : 0.2f;
+			action.hasStateMask = n.StartsWith( "shield_" ) || n.StartsWith( "death_" ) || n == "dash_move";
+			action.stateMask.isShielded = n.StartsWith( "shield_" );
+			action.stateMask.isAlive = !n.StartsWith( "death_" );
+			action.stateMask.isGravityEnabled = n != "dash_move";
+			action.shouldSetVelocity = n == "dash_move";
+			action.velocity = new Vector2( 12f, 0f );
+			if ( n.StartsWith( "attack_" ) && n.EndsWith( "_hit" ) ) {
+				action.offenceTrigger = offence;
+				action.impactHit = hit;
+				action.hitTimeBegin = 0.1f;
+				action.hitTimeEnd = 0.2f;
+			}
+		}
 		if ( addCursor != null ) {
 			addCursor( go );
 		}
 		return go;
 	}
 
-	// The arena's layer matrix: a defence trigger meets offence triggers only.
+	// The arena's layer matrix: a defence trigger meets offence triggers only, a death trigger the death zone only, and
+	// actors pass through each other.
 	public static void Layers() {
-		foreach ( ZGDfiDefenceTrigger defence in (ZGDfiDefenceTrigger[])Object.FindObjectsOfType( typeof( ZGDfiDefenceTrigger ) ) ) {
-			foreach ( Collider other in (Collider[])Object.FindObjectsOfType( typeof( Collider ) ) ) {
-				if ( other.GetComponent<ZGDfiOffenceTrigger>() == null ) {
-					Physics.IgnoreCollision( defence.GetComponent<Collider>(), other );
+		Collider[] colliders = (Collider[])Object.FindObjectsOfType( typeof( Collider ) );
+		foreach ( Collider a in colliders ) {
+			foreach ( Collider b in colliders ) {
+				bool meets = a.GetComponent<ZGDfiDefenceTrigger>() != null ? b.GetComponent<ZGDfiOffenceTrigger>() != null
+					: a.GetComponent<ZGDfiActorDeathTrigger>() != null ? b.name == "death_zone" : !( a is CharacterController && b is CharacterController );
+				if ( !meets ) {
+					Physics.IgnoreCollision( a, b );
 				}
 			}
 		}
 	}
 
 	// As the FFA build does for slot i: player, actor from the prefab at the given place, local setup.
-	public static ZGDfiActor Spawn( GameObject prefab, int slot, float x, int? motionBlock, bool isAi ) {
-		ZGDfiPlayer player = builder.BuildPlayerBase( slot, NorroRel.ZCharacterType.Wolf, 1000, 0, null, "p" + slot, false, 0 );
-		ZGDfiActor actor = builder.BuildActorBase( prefab, NorroRel.ZCharacterType.Wolf, player );
+	public static ZGDfiActor Spawn( GameObject prefab, int slot, float x, int? motionBlock, bool isAi,
+		NorroRel.ZCharacterType characterType = NorroRel.ZCharacterType.Wolf ) {
+		ZGDfiPlayer player = builder.BuildPlayerBase( slot, characterType, 1000, 0, null, "p" + slot, false, 0 );
+		ZGDfiActor actor = builder.BuildActorBase( prefab, characterType, player );
 		actor.transform.position = new Vector3( x, 0.5f, 0f );
 		gp.GetModule<ZGDfiGpModuleStaff>().ConnectPlayer( player );
 		builder.SetupPlayerLocal( player, NorroRel.ZGpModeType.Ffa );
@@ -147,16 +146,20 @@ static class GpScene {
 
 // Job 6: the gameplay rules on actors built as a local match builds them.
 public class GameplayTests {
+	// Keys move, jump and dash the actor; where it lands, it stays.
 	[Fact]
-	public void KeysBecomeOrdersThatMoveTheActor() {
+	public void KeysBecomeOrdersThatMoveJumpAndDashTheActorWhichStaysWhereItLands() {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
 			GpScene.Arena();
 			ZGDfiActor actor = GpScene.Spawn( GpScene.ActorPrefab(), 0, 0f, 0, false );
+			actor.transform.position = new Vector3( 0f, 3f, 0f );
 			GpScene.Layers();
 			TestWorld.Step( 2 );
 			GpScene.gp.Begin();
 			Assert.True( TestWorld.StepUntil( () => actor.isLanded, 60 ) );
+			TestWorld.Step( 10 );
+			Assert.Equal( 0.5f, actor.transform.position.y, 3 );
 
 			Input.SetKey( KeyCode.A, true );
 			TestWorld.Step( 20 );
@@ -168,63 +171,82 @@ public class GameplayTests {
 			Assert.Null( actor.orderPool.orderMove );
 
 			float y = actor.transform.position.y;
-			Input.SetKey( KeyCode.W, true );
-			TestWorld.Step( 5 );
-			Input.SetKey( KeyCode.W, false );
-			Assert.False( actor.isLanded );
+			Tap( KeyCode.W );
+			Assert.True( TestWorld.StepUntil( () => !actor.isLanded, 30 ) );
 			Assert.True( actor.transform.position.y > y );
 			// Gravity brings it down again.
 			Assert.True( TestWorld.StepUntil( () => actor.curVelocityY < 0f, 120 ) );
+			Assert.True( TestWorld.StepUntil( () => actor.isLanded, 120 ) );
+
+			// A dash spends rage and runs the actor forward, and braking stops it after.
+			actor.aspectRage.SetRage( 50f );
+			float x = actor.transform.position.x;
+			Tap( KeyCode.E );
+			Assert.Equal( 40f, actor.aspectRage.rageCount );
+			Assert.True( TestWorld.StepUntil( () => actor.curVelocityX == 0f, 60 ) );
+			Assert.True( actor.transform.position.x > x + 2f, "x " + actor.transform.position.x );
+			Assert.Equal( 0.5f, actor.transform.position.y, 3 );
 		}
 	}
 
+	internal static void Tap( KeyCode key ) {
+		Input.SetKey( key, true );
+		TestWorld.Step( 2 );
+		Input.SetKey( key, false );
+		TestWorld.Step( 4 );
+	}
+
+	// Actors start with their character's MaxHp. Three quick attack taps chain the combo's three hits, each through the
+	// defence; a shield blocks the next; a strong enough hit kills, and the dead actor comes back at a respawn point.
 	[Fact]
-	public void AHitDamagesThroughDefenceNotThroughAShieldAndAKillRespawnsAndCountsFrags() {
+	public void ComboHitsDamageThroughDefenceNotThroughAShieldAndAKillRespawnsAndCountsFrags() {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
 			GpScene.Arena();
 			GameObject prefab = GpScene.ActorPrefab();
-			ZGDfiActor attacker = GpScene.Spawn( prefab, 0, -0.3f, 0, false );
-			ZGDfiActor defender = GpScene.Spawn( prefab, 1, 0.3f, 1, false );
+			prefab.GetComponentsInChildren<ZGDfiImpactHit>( true )[0].GetStat( "Damage" ).baseValue = 10f;
+			ZGDfiActor attacker = GpScene.Spawn( prefab, 0, -0.3f, 0, false, NorroRel.ZCharacterType.Bigfoot );
+			ZGDfiActor defender = GpScene.Spawn( prefab, 1, 0.3f, 1, false, NorroRel.ZCharacterType.Grim );
 			GpScene.Layers();
 			TestWorld.Step( 2 );
 			GpScene.gp.Begin();
 			TestWorld.Step( 10 );
-			defender.GetStat( "MaxHp" ).baseValue = 100f;
-			defender.aspectHealth.SetHp( 100f );
+			Assert.Equal( 130f, attacker.aspectHealth.curHpCount );
+			Assert.Equal( 90f, defender.aspectHealth.curHpCount );
 			defender.GetStat( "Defence" ).baseValue = 40f;
+			ZGDfiEventDispatcher events = ZGDfiEventDispatcher.sharedInstance;
+			int hits = 0, combos = 0;
+			events.eventActorBeginHit += ( actor, hit ) => hits += actor == attacker ? 1 : 0;
+			events.eventActorAttackCombo += actor => combos++;
 
-			ZGDfiImpactHit hit = attacker.GetComponentInChildren<ZGDfiImpactHit>();
-			hit.ownerActor = attacker;
-			hit.GetStat( "Damage" ).baseValue = 50f;
-			ZGDfiOffenceTrigger offence = hit.GetComponent<ZGDfiOffenceTrigger>();
-			System.Action strike = () => {
-				hit.ClearHittedActors();
-				offence.Activate( hit );
-				TestWorld.Step( 1 );
-				offence.Deactivate();
-				TestWorld.Step( 1 );
-			};
-			strike();
-			Assert.Equal( 70f, defender.aspectHealth.curHpCount );
+			float damage = attacker.GetComponentInChildren<ZGDfiImpactHit>().damage;
+			Tap( KeyCode.LeftShift );
+			Tap( KeyCode.LeftShift );
+			Tap( KeyCode.LeftShift );
+			TestWorld.Step( 20 );
+			Assert.Equal( new[] { 3, 2 }, new[] { hits, combos } );
+			Assert.Equal( 90f - 3 * damage * 0.6f, defender.aspectHealth.curHpCount, 3 );
 
+			float hp = defender.aspectHealth.curHpCount;
 			defender.aspectRage.SetRage( 50f );
 			Input.SetKey( KeyCode.Keypad2, true );
 			Assert.True( TestWorld.StepUntil( () => defender.headStateMask.isShielded, 120 ) );
-			strike();
-			Assert.Equal( 70f, defender.aspectHealth.curHpCount );
+			Tap( KeyCode.LeftShift );
+			TestWorld.Step( 20 );
+			Assert.Equal( 4, hits );
+			Assert.Equal( hp, defender.aspectHealth.curHpCount );
 			Input.SetKey( KeyCode.Keypad2, false );
-			TestWorld.StepUntil( () => !defender.headStateMask.isShielded, 60 );
+			Assert.True( TestWorld.StepUntil( () => !defender.headStateMask.isShielded, 60 ) );
 
-			hit.GetStat( "Damage" ).baseValue = 500f;
-			strike();
-			TestWorld.Step( 5 );
-			Assert.False( defender.isAlive );
+			attacker.GetComponentInChildren<ZGDfiImpactHit>().GetStat( "Damage" ).baseValue = 500f;
+			Tap( KeyCode.LeftShift );
+			Assert.True( TestWorld.StepUntil( () => !defender.isAlive, 30 ) );
+			TestWorld.Step( 2 );
 			Assert.Equal( new[] { 1, 1, 0 }, new[] { attacker.player.frags, attacker.player.kills, attacker.player.deaths } );
 			Assert.Equal( new[] { 0, 0, 1 }, new[] { defender.player.frags, defender.player.kills, defender.player.deaths } );
 			Assert.True( defender.transform.position.y < -50f );
 			Assert.True( TestWorld.StepUntil( () => defender.isAlive, 400 ) );
-			Assert.Equal( 100f, defender.aspectHealth.curHpCount );
+			Assert.Equal( 90f, defender.aspectHealth.curHpCount );
 			// Back at the respawn point, (0, 5), and falling from there.
 			Assert.Equal( 0f, defender.transform.position.x );
 			Assert.InRange( defender.transform.position.y, 0f, 5f );
@@ -278,6 +300,35 @@ public class GameplayTests {
 			TestWorld.Step( 30 );
 			Assert.Equal( platform, actor.aspectEnviron.curPlatform );
 			Assert.InRange( actor.transform.position.x, -0.2f, 0.2f );
+		}
+	}
+
+	// Falling into a death zone is a death by death zone: with no hitter, the victim's own frag is taken.
+	[Fact]
+	public void ADeathZoneKillsTakesTheVictimsFragAndTheActorRespawns() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GpScene.Arena();
+			ZGDfiActor actor = GpScene.Spawn( GpScene.ActorPrefab(), 0, -15f, 0, false );
+			GameObject zone = new GameObject( "death_zone" );
+			zone.transform.position = new Vector3( -22f, -2f, 0f );
+			zone.AddComponent<BoxCollider>().isTrigger = true;
+			zone.GetComponent<BoxCollider>().size = new Vector3( 4f, 2f, 4f );
+			GpScene.Layers();
+			bool? byDeathZone = null;
+			ZGDfiEventDispatcher.sharedInstance.eventActorDie += ( victim, killer, isByDeathZone ) => byDeathZone = isByDeathZone;
+			TestWorld.Step( 2 );
+			GpScene.gp.Begin();
+			TestWorld.Step( 2 );
+
+			// Off the ground's left end, into the zone.
+			Input.SetKey( KeyCode.A, true );
+			Assert.True( TestWorld.StepUntil( () => !actor.isAlive, 120 ) );
+			Input.SetKey( KeyCode.A, false );
+			Assert.True( byDeathZone );
+			Assert.Equal( new[] { -1, 1 }, new[] { actor.player.frags, actor.player.deaths } );
+			Assert.True( TestWorld.StepUntil( () => actor.isAlive, 400 ) );
+			Assert.Equal( 0f, actor.transform.position.x );
 		}
 	}
 

@@ -8,7 +8,7 @@ namespace JalriNor.Model
 	public interface ZISmartValue<TValue>
 	{
 		/// <summary>
-		/// Raised with the value and the new result.
+		/// Raised with the value and its result before the change.
 		/// </summary>
 		event Action<ZISmartValue<TValue>, TValue> eventValueChange;
 

@@ -19,6 +19,8 @@ namespace JalriNor.Model {
 		private float _baseValue;
 		[NonSerialized]
 		private List< ZISmartModifier< float > > _modifiers = new List< ZISmartModifier< float > >();
+		[NonSerialized]
+		private float _lastValue;
 		
 		public event Action< ZISmartValue< float >, float > eventValueChange;
 		
@@ -37,8 +39,9 @@ namespace JalriNor.Model {
 		public float baseValue {
 			get { return _baseValue; }
 			set {
+				float prevValue = this.value;
 				_baseValue = value;
-				RecomputeValue();
+				RecomputeValue( prevValue );
 			}
 		}
 		
@@ -53,23 +56,32 @@ namespace JalriNor.Model {
 		}
 		
 		public void AddModifier( ZISmartModifier< float > modifier ) {
+			float prevValue = value;
 			modifier.holder = this;
 			_modifiers.Add( modifier );
-			ReSortModifiers();
+			_modifiers = _modifiers.OrderBy( x => x.priority ).ToList();
+			RecomputeValue( prevValue );
 		}
 		
 		public void RemoveModifier( ZISmartModifier< float > modifier ) {
+			float prevValue = value;
 			_modifiers.Remove( modifier );
 			modifier.holder = null;
-			RecomputeValue();
+			RecomputeValue( prevValue );
 		}
 		
 		/// <summary>
-		/// The value is computed on each read, so this only tells the listeners the new value.
+		/// The value is computed on each read, so this only tells the listeners the value before the
+		/// change: after a modifier's factor changed, the value they were last told.
 		/// </summary>
 		public void RecomputeValue() {
+			RecomputeValue( _lastValue );
+		}
+		
+		private void RecomputeValue( float prevValue ) {
+			_lastValue = value;
 			if ( eventValueChange != null ) {
-				eventValueChange( this, value );
+				eventValueChange( this, prevValue );
 			}
 		}
 		

@@ -19,8 +19,8 @@ namespace JalriNor.Model {
 			_src.eventValueChange += OnSrcValueChange;
 		}
 		
-		private void OnSrcValueChange( ZISmartValue< float > src, float value ) {
-			_modifier.factor = _dstMod.ModifyValue( value );
+		private void OnSrcValueChange( ZISmartValue< float > src, float prevValue ) {
+			_modifier.factor = _dstMod.ModifyValue( src.value );
 			_modifier.holder.RecomputeValue();
 		}
 	}
