@@ -32,7 +32,7 @@ static class GpScene {
 		return Child( assets, name );
 	}
 
-	static T Trigger<T>( GameObject go, float size ) where T : Component {
+	public static T Trigger<T>( GameObject go, float size ) where T : Component {
 		go.AddComponent<Rigidbody>();
 		go.AddComponent<BoxCollider>().size = new Vector3( size, size, size );
 		go.GetComponent<Collider>().isTrigger = true;
@@ -131,14 +131,14 @@ static class GpScene {
 		}
 	}
 
-	// As the FFA build does for slot i: player, actor from the prefab at the given place, local setup.
+	// As the FFA (or the challenge) build does for slot i: player, actor from the prefab at the given place, local setup.
 	public static ZGDfiActor Spawn( GameObject prefab, int slot, float x, int? motionBlock, bool isAi,
-		NorroRel.ZCharacterType characterType = NorroRel.ZCharacterType.Wolf ) {
+		NorroRel.ZCharacterType characterType = NorroRel.ZCharacterType.Wolf, NorroRel.ZGpModeType modeType = NorroRel.ZGpModeType.Ffa ) {
 		ZGDfiPlayer player = builder.BuildPlayerBase( slot, characterType, 1000, 0, null, "p" + slot, false, 0 );
 		ZGDfiActor actor = builder.BuildActorBase( prefab, characterType, player );
 		actor.transform.position = new Vector3( x, 0.5f, 0f );
 		gp.GetModule<ZGDfiGpModuleStaff>().ConnectPlayer( player );
-		builder.SetupPlayerLocal( player, NorroRel.ZGpModeType.Ffa );
+		builder.SetupPlayerLocal( player, modeType );
 		builder.SetupActorLocal( actor, motionBlock, isAi );
 		return actor;
 	}

@@ -141,4 +141,82 @@ public class MatchTests {
 			Assert.True( menu.IsScreenShown( ZGDfiMenuScreenType.FfaLocalResult ) );
 		}
 	}
+	static T Widget<T>( GameObject screen, string name, string labelName ) where T : Component {
+		GameObject go = GpScene.Child( screen, name );
+		GpScene.Child( go, labelName ).AddComponent<ZGDfiLabel>();
+		go.AddComponent<AudioSource>();
+		return go.AddComponent<T>();
+	}
+
+	// A local challenge built as ZGDfiBuilderLevel builds it, in an arena holding two dummies in the local actor's
+	// reach; it ends with the local actor's death, and the menu opens on the challenge's reward screen.
+	[Fact]
+	public void ChallengeDummiesKilledByTheLocalActorsHitsAreFragsAddTimeCountForTheMissionAndPayCoins() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			TalmeTro.ZProfile profile = ZGDfiProfileManager.sharedInstance.curProfile;
+			profile.GetOrSetupDailyMissionSection().SetupValue( "mission_challenge_dummy_destroy", "mission_active_id" );
+			profile.SetDailyMissionActiveData( 0, 0, false );
+			world.BootToMenu();
+			profile = ZGDfiProfileManager.sharedInstance.curProfile;
+			ZGDfiSceneManager.sharedInstance.menuLastConfig.matchType = ZGDfiMatchMaster.MatchType.ChallengeLocal;
+			GpScene.Arena();
+			ZGDfiGpController gp = GpScene.gp;
+			gp.gpConfig = new ZGpConfig { modeType = ZGpModeType.Challenge, mediumType = ZMediumType.Local, modeDef = new ZGpConfig.ChallengeDef() };
+			gp.AddModule<ZGDfiGpModuleTimer>();
+			gp.AddEgHandler( gp.AddModule<ZGDfiGpModuleLocal>() );
+			gp.SetEgContextProducer( gp.AddModule<ZGDfiGpModuleChallenge>() );
+			gp.AddEgCondition( new ZGDfiEgConditionActorDie() );
+			gp.AddEgCondition( new ZGDfiEgConditionTimer( TalmeTro.ZConst.challengeMatchDuration ) );
+			GameObject prefab = GpScene.ActorPrefab();
+			prefab.GetComponentsInChildren<ZGDfiImpactHit>( true )[0].GetStat( "Damage" ).baseValue = 10f;
+			ZGDfiActor actor = GpScene.Spawn( prefab, 0, 0f, 0, false, ZCharacterType.Wolf, ZGpModeType.Challenge );
+			gp.GetModule<ZGDfiGpModuleStaff>().localSlotIndexes = new[] { 0 };
+			for ( int i = 0; i < 2; i++ ) {
+				GameObject dummy = new GameObject( "dummy_" + i );
+				dummy.transform.position = new Vector3( 0.6f, 0.5f, 0f );
+				dummy.AddComponent<ZGDfiDummy>().hp = 20f;
+				GpScene.Trigger<ZGDfiDefenceTrigger>( GpScene.Child( dummy, "defence_trigger" ), 1f );
+			}
+			GpScene.Layers();
+			float added = 0f;
+			ZGDfiEventDispatcher.sharedInstance.eventSecondsAdded += seconds => added += seconds;
+			TestWorld.Step( 2 );
+			gp.Begin();
+			TestWorld.Step( 10 );
+
+			for ( int i = 0; i < 3; i++ ) {
+				GameplayTests.Tap( KeyCode.LeftShift );
+			}
+			TestWorld.Step( 20 );
+			Assert.Empty( Object.FindObjectsOfType( typeof( ZGDfiDummy ) ) );
+			Assert.Equal( 2, actor.player.frags );
+			Assert.Equal( 2 * TalmeTro.ZConst.challengeTimeDeltaKill, added );
+			Assert.Equal( 2, ZGDfiDailyMissionManager.sharedInstance.missionActive.missionMode.curCounter );
+
+			int coins = profile.coinCount;
+			ZGDfiEgContext egContext = null;
+			ZGDfiEventDispatcher.sharedInstance.eventMatchEnd += x => egContext = x;
+			actor.aspectHealth.HandleDamage( 1000f, null );
+			Assert.True( TestWorld.StepUntil( () => egContext != null ) );
+			Assert.True( TestWorld.StepUntil( () => Application.loadedLevelName == ZGDfiSceneManager.sceneMenu ) );
+			new GameObject( "!flying_text_3d_generator(Clone)" ).AddComponent<FlyingText3D.FlyingText>();
+			GameObject goScreen = new GameObject( ZGDfiMenuScreenType.ChallengeLocalReward.ToScreenName() );
+			goScreen.AddComponent<ZGDfiUiGridCellController>();
+			ZGDfiScreenRewardChallengeLocalController reward = goScreen.AddComponent<ZGDfiScreenRewardChallengeLocalController>();
+			reward.observers = new ZGDfiMenuScreenObserver[0];
+			reward.profileCoinCountControl = Widget<ZGDfiMenuProfileCoinControl>( goScreen, "profile_coins", "lbl_coin" );
+			reward.profileCoinCountControl.drivenActions = new List<ZGDfiAction>();
+			reward.egmCoinControl = Widget<ZGDfiMenuEgmCoinControl>( goScreen, "coins", "lbl_coin" );
+			reward.egmCoinControl.audioAddCoin = reward.egmCoinControl.GetComponent<AudioSource>();
+			reward.egmFragControl = Widget<ZGDfiMenuEgmFragControl>( goScreen, "frags", "lbl_frag" );
+			reward.egmFragControl.audioAddFrag = reward.egmFragControl.GetComponent<AudioSource>();
+			reward.fragRecord = GpScene.Child( goScreen, "frag_record" ).transform;
+			reward.lblFragBest = GpScene.Child( goScreen, "lbl_frag_best" ).AddComponent<ZGDfiLabel>();
+			CreateMenuScene();
+			Assert.True( reward.isShown );
+			Assert.Equal( coins + ZGDfiGpUtility.CalculateChallengeDeltaCoins( 2 ), profile.coinCount );
+			Assert.Equal( 2, profile.challengeLocalFragCount );
+		}
+	}
 }
