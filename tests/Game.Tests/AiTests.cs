@@ -32,49 +32,40 @@ public class AiTests {
 		return go.AddComponent<T>();
 	}
 
-	// The cursor of the actor prefab: attack when the enemy is reachable, otherwise follow it.
-	static void Cursor( GameObject actor ) {
-		GameObject cursor = new GameObject( "cursor" );
-		cursor.transform.parent = actor.transform;
-		cursor.AddComponent<SphereCollider>().isTrigger = true;
-		cursor.AddComponent<Rigidbody>();
-		RenlaVanPattern attack = Under<RenlaVanPatternAttackSimple>( cursor, "p1_attack" );
-		Under<RenlaVanConditionEnemyAlive>( attack.gameObject, "c1_alive" );
-		RenlaVanConditionEnemyReachable reach = Under<RenlaVanConditionEnemyReachable>( attack.gameObject, "c2_reach" );
-		typeof( RenlaVanConditionEnemyReachable ).GetField( "_paddingSide", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).SetValue( reach, 1.5f );
-		RenlaVanPattern follow = Under<RenlaVanPatternFollowEnemy>( cursor, "p2_follow" );
-		Under<RenlaVanConditionEnemyAlive>( follow.gameObject, "c1_alive" );
-		cursor.AddComponent<RenlaVanCursor>();
+	// The actor prefab's cursor, with its patterns; a match of a human and a bot from that prefab, on a ground lane.
+	static ZGDfiActor[] Match( System.Action<GameObject> addPatterns, float humanX, float botX ) {
+		GpScene.Arena();
+		new GameObject( "conductor" ).AddComponent<RenlaVanConductor>();
+		Lane( "lane_ground", new Vector3( 0f, 0.5f, 0f ), new Vector3( 30f, 1f, 1f ) );
+		GameObject prefab = GpScene.ActorPrefab( actor => {
+			GameObject cursor = new GameObject( "cursor" );
+			cursor.transform.parent = actor.transform;
+			cursor.AddComponent<SphereCollider>().isTrigger = true;
+			cursor.AddComponent<Rigidbody>();
+			addPatterns( cursor );
+			cursor.AddComponent<RenlaVanCursor>();
+		} );
+		prefab.GetComponentsInChildren<ZGDfiImpactHit>( true )[0].GetStat( "Damage" ).baseValue = 10f;
+		ZGDfiActor human = GpScene.Spawn( prefab, 0, humanX, 0, false );
+		ZGDfiActor bot = GpScene.Spawn( prefab, 1, botX, null, true );
+		GpScene.Layers();
+		LaneLayers();
+		TestWorld.Step( 2 );
+		GpScene.gp.Begin();
+		return new[] { human, bot };
 	}
 
-	// A cursor that shields while an enemy's hit is on.
-	static void ShieldCursor( GameObject actor ) {
-		GameObject cursor = new GameObject( "cursor" );
-		cursor.transform.parent = actor.transform;
-		cursor.AddComponent<SphereCollider>().isTrigger = true;
-		cursor.AddComponent<Rigidbody>();
-		RenlaVanPattern shield = Under<RenlaVanPatternSchield>( cursor, "p1_shield" );
-		typeof( RenlaVanPatternSchield ).GetField( "_duration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).SetValue( shield, 1f );
-		Under<RenlaVanConditionEnemyAlive>( shield.gameObject, "c1_alive" );
-		Under<RenlaVanConditionEnemyAttacking>( shield.gameObject, "c2_attacking" );
-		cursor.AddComponent<RenlaVanCursor>();
-	}
-
+	// Shield while an enemy's hit is coming.
 	[Fact]
 	public void ABotShieldsWhenItsEnemyAttacksAndTakesNoDamage() {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
-			GpScene.Arena();
-			new GameObject( "conductor" ).AddComponent<RenlaVanConductor>();
-			Lane( "lane_ground", new Vector3( 0f, 0.5f, 0f ), new Vector3( 30f, 1f, 1f ) );
-			GameObject prefab = GpScene.ActorPrefab( ShieldCursor );
-			prefab.GetComponentsInChildren<ZGDfiImpactHit>( true )[0].GetStat( "Damage" ).baseValue = 10f;
-			ZGDfiActor human = GpScene.Spawn( prefab, 0, 0.3f, 0, false );
-			ZGDfiActor bot = GpScene.Spawn( prefab, 1, -0.3f, null, true );
-			GpScene.Layers();
-			LaneLayers();
-			TestWorld.Step( 2 );
-			GpScene.gp.Begin();
+			ZGDfiActor bot = Match( cursor => {
+				RenlaVanPattern shield = Under<RenlaVanPatternSchield>( cursor, "p1_shield" );
+				typeof( RenlaVanPatternSchield ).GetField( "_duration", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).SetValue( shield, 1f );
+				Under<RenlaVanConditionEnemyAlive>( shield.gameObject, "c1_alive" );
+				Under<RenlaVanConditionEnemyAttacking>( shield.gameObject, "c2_attacking" );
+			}, 0.3f, -0.3f )[1];
 			TestWorld.Step( 30 );
 			bot.aspectRage.SetRage( 50f );
 			float hp = bot.aspectHealth.curHpCount;
@@ -86,20 +77,20 @@ public class AiTests {
 		}
 	}
 
+	// Attack when the enemy is reachable, otherwise follow it.
 	[Fact]
 	public void ABotFollowsItsEnemyThenAttacksItThroughOrders() {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
-			GpScene.Arena();
-			new GameObject( "conductor" ).AddComponent<RenlaVanConductor>();
-			Lane( "lane_ground", new Vector3( 0f, 0.5f, 0f ), new Vector3( 30f, 1f, 1f ) );
-			GameObject prefab = GpScene.ActorPrefab( Cursor );
-			ZGDfiActor human = GpScene.Spawn( prefab, 0, 6f, 0, false );
-			ZGDfiActor bot = GpScene.Spawn( prefab, 1, -4f, null, true );
-			GpScene.Layers();
-			LaneLayers();
-			TestWorld.Step( 2 );
-			GpScene.gp.Begin();
+			ZGDfiActor[] actors = Match( cursor => {
+				RenlaVanPattern attack = Under<RenlaVanPatternAttackSimple>( cursor, "p1_attack" );
+				Under<RenlaVanConditionEnemyAlive>( attack.gameObject, "c1_alive" );
+				RenlaVanConditionEnemyReachable reach = Under<RenlaVanConditionEnemyReachable>( attack.gameObject, "c2_reach" );
+				typeof( RenlaVanConditionEnemyReachable ).GetField( "_paddingSide", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).SetValue( reach, 1.5f );
+				RenlaVanPattern follow = Under<RenlaVanPatternFollowEnemy>( cursor, "p2_follow" );
+				Under<RenlaVanConditionEnemyAlive>( follow.gameObject, "c1_alive" );
+			}, 6f, -4f );
+			ZGDfiActor human = actors[0], bot = actors[1];
 
 			Assert.True( TestWorld.StepUntil( () => bot.orderPool.orderMove != null, 120 ) );
 			Assert.Equal( ZDirHoriz.Right, bot.orderPool.orderMove.contextAsMove.dirHoriz );
