@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using JalriNor;
 
 public abstract class ZGDfiActorStrategy<TEnumMode> : ZGDfiIActorStrategy where TEnumMode : struct, IComparable {
@@ -70,9 +71,8 @@ public abstract class ZGDfiActorStrategy<TEnumMode> : ZGDfiIActorStrategy where 
     }
     //--------------------------------------------------	
 	protected void OrderModesByPriority() {
-		// Sort is ascending by priority, and Reverse then puts the highest priority first.
-		_modes.Sort();
-		_modes.Reverse();
+		// Highest priority first; modes of equal priority keep the order they were added in, so the master's AttackDash comes before its Attack.
+		_modes = _modes.OrderByDescending(mode => mode.priority).ToList();
 	}
 	//--------------------------------------------------	
 	protected virtual void DoUpdate() {

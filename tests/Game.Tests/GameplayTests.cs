@@ -189,6 +189,31 @@ public class GameplayTests {
 		}
 	}
 
+	// An attack tap while the dash still moves is the dash attack, not the land combo.
+	[Fact]
+	public void AnAttackTapDuringADashsMoveIsADashAttack() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GpScene.Arena();
+			ZGDfiActor actor = GpScene.Spawn( GpScene.ActorPrefab(), 0, 0f, 0, false );
+			GpScene.Layers();
+			TestWorld.Step( 2 );
+			GpScene.gp.Begin();
+			Assert.True( TestWorld.StepUntil( () => actor.isLanded, 60 ) );
+			int dashAttacks = 0;
+			string attack = null;
+			ZGDfiEventDispatcher.sharedInstance.eventActorDashAttack += a => dashAttacks++;
+			ZGDfiEventDispatcher.sharedInstance.eventActorUseAttack += ( a, name ) => attack = name;
+
+			actor.aspectRage.SetRage( 50f );
+			Tap( KeyCode.E );
+			Tap( KeyCode.LeftShift );
+			TestWorld.Step( 30 );
+			Assert.Equal( 1, dashAttacks );
+			Assert.Equal( "DashAttack", attack );
+		}
+	}
+
 	internal static void Tap( KeyCode key ) {
 		Input.SetKey( key, true );
 		TestWorld.Step( 2 );
