@@ -97,6 +97,7 @@ namespace JalriNor.Global.Dhud
         yield return null;
 
         int bIt = _overlapSize;
+        int rescanOpenerIndex = -1;
 
         if(_notScannedSliceOpenerIndex != - 1)
         {
@@ -108,6 +109,7 @@ namespace JalriNor.Global.Dhud
           if(indexInOverlap >= 0)
           {
             bIt = indexInOverlap;
+            rescanOpenerIndex = indexInOverlap;
           }
           _notScannedSliceOpenerIndex = - 1;
         }
@@ -123,9 +125,11 @@ namespace JalriNor.Global.Dhud
             int itMarker2Index = itOpenerIndex - 7;
             int itMarker3Index = itOpenerIndex - 10;
 
-            if( _buffer[itMarker1Index] == '.' && 
+            if( itOpenerIndex == rescanOpenerIndex ||
+                (itMarker3Index >= 0 &&
+                _buffer[itMarker1Index] == '.' && 
                 _buffer[itMarker2Index] == ':' && 
-                _buffer[itMarker3Index] == ':' )
+                _buffer[itMarker3Index] == ':') )
             {
               // File position of the '[' minus the 12-character time stamp, so the slice starts at
               // the time stamp.
@@ -151,13 +155,13 @@ namespace JalriNor.Global.Dhud
                 bIt++;
               }
 
-              if (itCloserIndex == -1 || itSeparatorIndex == -1)
+              if (itCloserIndex == -1)
               {
                 // The header is unfinished in this buffer. It is remembered so the next chunk can
                 // rescan it from the overlap.
                 _notScannedSliceOpenerIndex = itOpenerIndex;
               }
-              else
+              else if (itSeparatorIndex != -1)
               {
                 int itStreamNameBegin = itSeparatorIndex + 1;
                 int itStreamNameLength = itCloserIndex - itStreamNameBegin;
