@@ -16,6 +16,13 @@ namespace JalriNor.Global
         private const string _namePrefix = "fiber_";
 
         //
+        // host
+
+        private sealed class FiberHost : MonoBehaviour
+        {
+        }
+
+        //
         // params
 
         private bool _isBegun;
@@ -47,7 +54,7 @@ namespace JalriNor.Global
             // frame.
             string name = _namePrefix + Time.frameCount;
             _gameObject = new GameObject(name);
-            _monoBehaviour = _gameObject.AddComponent<MonoBehaviour>();
+            _monoBehaviour = _gameObject.AddComponent<FiberHost>();
 
             _gameObject.transform.parent = _owner;
         }
