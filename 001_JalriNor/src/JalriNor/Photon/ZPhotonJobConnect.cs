@@ -46,6 +46,9 @@ public class ZPhotonJobConnect: ZPhotonJobWithCore<ZPhotonAns, ZPhotonJobConnect
 		}
 		
 		protected override void DoForceFetch(ZPhotonAnsCode forceAnsCode, ref ZIJob restoringJob) {
+			if (_jobSequence == null) {
+				return;
+			}
 			_jobSequence.eventFetch -= OnSequenceFetch;
 			_jobSequence.ForceFetch(forceAnsCode, ref restoringJob);
 			_jobSequence = null;
