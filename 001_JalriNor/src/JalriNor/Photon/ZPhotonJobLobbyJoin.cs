@@ -64,6 +64,9 @@ namespace JalriNor.Photon
         }
         override protected void DoForceFetch(ZPhotonAnsCode forceAnsCode, ref ZIJob restoringJob)
         {
+            if (_jobSequence == null) {
+                return;
+            }
             _jobSequence.eventFetch -= OnSequenceFetch;
             // Any rollback work from the sequence becomes this job's restoring job.
             _jobSequence.ForceFetch(forceAnsCode, ref restoringJob);
