@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using ExitGames.Client.Photon;
+using Hashtable = System.Collections.Hashtable;
 
 using JalriNor.Photon;
 using JalriNor.Skeleton;
