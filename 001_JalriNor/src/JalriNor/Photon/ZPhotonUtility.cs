@@ -238,7 +238,8 @@ namespace JalriNor.Photon
 		/// <summary>
 		/// Writes instance fields, public and non-public, keyed by field name. Only primitive,
 		/// string, enum and array fields are written; other types are left out. Each array element
-		/// becomes its own nested Hashtable.
+		/// becomes its own nested Hashtable, but a string array is written as it is and a null array
+		/// is left out.
 		/// </summary>
 		private static Hashtable LazySerializeInner(object value)
 		{
@@ -272,6 +273,15 @@ namespace JalriNor.Photon
 				else if(fieldType.IsArray)
 				{
 					Array arr = (Array) fieldValue;
+					if(arr == null)
+					{
+						continue;
+					}
+					if(fieldType.GetElementType() == typeof(string))
+					{
+						table[fieldName] = arr;
+						continue;
+					}
 					Hashtable[] ret = new Hashtable[arr.Length];
 					
 					for(int i=0; i < arr.Length; i++)
@@ -326,10 +336,20 @@ namespace JalriNor.Photon
 					Type elemType = fieldType.GetElementType();
 					
 					Array arr = (Array) fieldValue;
+					if(arr == null)
+					{
+						fieldInfo.SetValue(result, null);
+						continue;
+					}
 					Array ret = Array.CreateInstance(elemType, arr.Length);
 					
 					for(int i = 0; i < arr.Length; i++)
 					{
+						if(elemType == typeof(string))
+						{
+							ret.SetValue(arr.GetValue(i), i);
+							continue;
+						}
 						Hashtable hashtable = (Hashtable)arr.GetValue(i);
 						object lazyValue = LazyDeserializeInner(hashtable, elemType);
 						ret.SetValue(lazyValue, i);

@@ -273,8 +273,17 @@ namespace JalriNor.Photon
                 else if (fieldType.IsArray)
                 {
                     var asArray = (Array)fieldValue;
-                    // Array elements are serialized field by field, so an array of primitives
-                    // loses its values; a null array throws on Length.
+                    // Array elements are serialized field by field; a string array is written as
+                    // it is and a null array is left out.
+                    if (asArray == null)
+                    {
+                        continue;
+                    }
+                    if (fieldType.GetElementType() == typeof(string))
+                    {
+                        result[fieldName] = asArray;
+                        continue;
+                    }
                     var serializedArray = new Hashtable[asArray.Length];
                     for (var i = 0; i < asArray.Length; i++)
                     {
@@ -324,10 +333,20 @@ namespace JalriNor.Photon
                 {
                     var elementType = fieldType.GetElementType();
                     var serArr = (Array)dataValue;
+                    if (serArr == null)
+                    {
+                        it.SetValue(result, null);
+                        continue;
+                    }
 
                     var resultOfArray = Array.CreateInstance(elementType, serArr.Length);
                     for (var i = 0; i < serArr.Length; i++)
                     {
+                        if (elementType == typeof(string))
+                        {
+                            resultOfArray.SetValue(serArr.GetValue(i), i);
+                            continue;
+                        }
                         var serSubElem = (Hashtable)serArr.GetValue(i);
                         var subValue = LazyDeserializeInner(serSubElem, elementType);
                         resultOfArray.SetValue(subValue, i);
