@@ -85,7 +85,7 @@ namespace JalriNor.Security {
 		
 		public static string DecryptStrBase64( string strData, string password ) {
 			byte[] binData			= DecryptBinBase64( strData, password );
-			string strDecryptedData	= binData != null ? Encoding.UTF8.GetString( binData, 0, binData.Length ) : null;
+			string strDecryptedData	= binData != null ? Encoding.UTF8.GetString( binData, 0, binData.Length ).TrimEnd( '\0' ) : null;
 			return strDecryptedData;
 		}
 		
