@@ -20,6 +20,7 @@ public class ZGDfiHiServicePartyInvite: ZScriptGlob<ZGDfiHiServicePartyInvite> {
 	public List<ZPartyInvite> _invites = new List<ZPartyInvite>();
 	public Action _eventInvitesRecieved = () => { };
 	private ZValuePile<bool> _autocheckPile = new ZValuePile<bool>();
+	private bool _isChecking;
 
 	public event Action eventInviteRecieved {
 		add { _eventInvitesRecieved += value; }
@@ -63,7 +64,7 @@ public class ZGDfiHiServicePartyInvite: ZScriptGlob<ZGDfiHiServicePartyInvite> {
 	}
 
 	public IEnumerator CoCheckInvites() {
-		while (true) {
+		while (isAutocheckEnabled) {
 			// Guests and players without an id are skipped, but the loop keeps waiting and
 			// retrying.
 			if (!ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest && ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId != null) {
@@ -80,17 +81,19 @@ public class ZGDfiHiServicePartyInvite: ZScriptGlob<ZGDfiHiServicePartyInvite> {
 			}
 			yield return new WaitForSeconds(_checkInterval);
 		}
+		_isChecking = false;
 	}
 
 	/// <summary>
-	/// Enabling starts a new polling coroutine each time it is called while enabled; disabling
-	/// stops every coroutine on this component.
+	/// Enabling starts a polling coroutine unless one is already running; disabling lets the
+	/// running coroutine finish its current check and then end.
 	/// </summary>
 	private void CheckForEnabled() {
 		if (isAutocheckEnabled) {
-			StartCoroutine(CoCheckInvites());
-		} else {
-			StopAllCoroutines();
+			if (!_isChecking) {
+				_isChecking = true;
+				StartCoroutine(CoCheckInvites());
+			}
 		}
 	}
 }
