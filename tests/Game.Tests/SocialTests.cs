@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Threading.Tasks;
 using JalriNor.Skeleton;
+using TalmeTro.PlayerIo;
 using Xunit;
 
 // Job 12: friends on the PlayerIO stand-in.
@@ -54,6 +56,14 @@ public class SocialTests {
 			Assert.Equal( ( "ann_mail.com", "ann", TalmeTro.ZPlayerStatus.Menu ), ( friend.friendId, friend.friendName, friend.status ) );
 			Assert.Equal( new[] { "ann_mail.com", "bob_mail.com" }, AccountTests.Fetched( new ZGDfiMenuJobLeadersFriend() ).ans.dataLeaders.Select( l => l.playerId ).OrderBy( id => id ) );
 			Assert.Equal( 3, AccountTests.Fetched( new ZGDfiMenuJobGetLeadersGlobal() ).ans.dataLeaders.Count );
+
+			// With more players than the top list holds, all rated alike as they start, the one left out is placed right
+			// after the list (the estimate runs on a worker so that a hang fails the test).
+			PlayerIOClient.Client client = ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.registeredClient;
+			Task<int> lastPlace = Task.Run( () => new[] { "ann_mail.com", "bob_mail.com", "cid_mail.com" }.Max( id =>
+				AccountTests.Fetched( new ZJobLeaderBoardRequestTopPlayers( client, 2, id ) ).ans.info.Max( info => info.place ) ) );
+			Assert.True( lastPlace.Wait( 10000 ) );
+			Assert.Equal( 3, lastPlace.Result );
 		}
 	}
 

@@ -139,6 +139,12 @@ namespace TalmeTro.PlayerIo
                 ratingXPlayer = 0f;
             }
 
+            if (topUsers[0].rating == 0)
+            {
+                // As in InterpolateResultLinear, a top rating of 0 places the player right after
+                // the list.
+                return topUsers.Count + 1;
+            }
             float scoreDelta = 0.01f;
             int placeX = 0;
             float[] scorePercents = new float[topUsers.Count];
@@ -163,7 +169,7 @@ namespace TalmeTro.PlayerIo
 
             placeX = topUsers.Count;
             int ii = 1;
-            while (ratingXPlayer + scoreDelta < moneyHalf)
+            while (percentMed < 1f && ratingXPlayer + scoreDelta < moneyHalf)
             {
                 moneyHalf = scorePercents[topUsers.Count - 1] * (float)Math.Pow(percentMed, ii);
                 ii++;

@@ -149,6 +149,12 @@ namespace TalmeTro.PlayerIo
                 // projection can reach.
                 ratingXPlayer = 0;
             }
+            if (topUsers[0].rating == 0)
+            {
+                // As in InterpolateResultLinear, a top rating of 0 places the player right after
+                // the list.
+                return topUsers.Count + 1;
+            }
             float epsilon = 0.01f;
             int xRes = 0;
             float[] smoothRating = new float[topUsers.Count];
