@@ -145,7 +145,8 @@ namespace TalmeTro.PlayerIo
 			// the object.
 			if (OperationType.save == _data.operationType) 
 			{
-				obj.Save();
+				obj.Save(() => Fetch(new ZPlayerIoAns(ZPlayerIoAnsCode.Ok, null)), OnQuError);
+				return;
 			}
 
             Fetch(new ZPlayerIoAns(ZPlayerIoAnsCode.Ok, null));
