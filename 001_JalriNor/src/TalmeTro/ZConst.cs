@@ -159,7 +159,7 @@ namespace TalmeTro
 
 		public static string GetUnlockedFeatureId(int level)
 		{
-			string featureId = ZDataUtility.TryGetValue<string>(ZDataKey.constLevelReward, null, level.ToString(), ZDataKey.constLevelRewardUnlockFeatureId);
+			string featureId = ZDataUtility.TryGetValue<string>(ZDataKey.dataConst, null, ZDataKey.constLevelReward, level.ToString(), ZDataKey.constLevelRewardUnlockFeatureId);
 			return featureId;
 		}
 
