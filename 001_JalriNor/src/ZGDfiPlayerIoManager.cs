@@ -29,7 +29,7 @@ public class ZGDfiPlayerIoManager : ZScriptGlob<ZGDfiPlayerIoManager>
         // The client is initialised with a MonoBehaviour on a child object, so it lives and dies
         // with this manager.
         var go = new GameObject("player_io");
-        var comp = go.AddComponent<MonoBehaviour>();
+        var comp = go.AddComponent<ZPlayerIoHost>();
         go.transform.parent = this.transform;
 
         PlayerIOClient.PlayerIO.UnityInit(comp);
@@ -82,5 +82,9 @@ public class ZGDfiPlayerIoManager : ZScriptGlob<ZGDfiPlayerIoManager>
         // Both containers advance once per frame, the queue before the set.
         _jobsRival.TickContainer();
         _jobsParallel.TickContainer();
+    }
+
+    private sealed class ZPlayerIoHost : MonoBehaviour
+    {
     }
 }

@@ -21,7 +21,7 @@ public class SyviLiaPlayerIoManager: ZScriptGlob<SyviLiaPlayerIoManager>
 		GameObject go = new GameObject("player_io");
 		// PlayerIO needs a MonoBehaviour host for its coroutines; parenting it keeps it alive with
 		// this manager.
-		MonoBehaviour behavior = (MonoBehaviour)go.AddComponent<MonoBehaviour>();
+		MonoBehaviour behavior = (MonoBehaviour)go.AddComponent<ZPlayerIoHost>();
 		go.transform.parent = transform;
 		
 		PlayerIO.UnityInit(behavior);
@@ -60,5 +60,9 @@ public class SyviLiaPlayerIoManager: ZScriptGlob<SyviLiaPlayerIoManager>
 		// Queued jobs run one at a time in order, while parallel jobs all advance together.
 		_jobsRival.TickContainer();
 		_jobsParallel.TickContainer();
+	}
+
+	private sealed class ZPlayerIoHost : MonoBehaviour
+	{
 	}
 }
