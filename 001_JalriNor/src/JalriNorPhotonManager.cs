@@ -259,18 +259,21 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 	}
 	
 	/// <summary>
-	/// Replaces the list wholesale, so rooms absent from the new table disappear. The table keys
-	/// are room names.
+	/// Merges the received entries into the known rooms; an entry flagged as removed (251) drops
+	/// its room. The table keys are room names.
 	/// </summary>
 	private void UpdateRoomList(Hashtable roomHashtable)
 	{
-		_roomList.Clear();
 		foreach(DictionaryEntry pair in roomHashtable)
 		{
 			string roomName = (string)pair.Key;
 			Hashtable roomInfoHashtable = (Hashtable)pair.Value;
-			ZPhotonRoomInfo roomInfo = new ZPhotonRoomInfo(roomName, roomInfoHashtable);
-			_roomList.Add(roomInfo);
+			_roomList.RemoveAll(x => x.roomName == roomName);
+			if(!(roomInfoHashtable[(byte)251] is bool && (bool)roomInfoHashtable[(byte)251]))
+			{
+				ZPhotonRoomInfo roomInfo = new ZPhotonRoomInfo(roomName, roomInfoHashtable);
+				_roomList.Add(roomInfo);
+			}
 		}
 		
 		if(_eventRoomListUpdate != null)
@@ -316,7 +319,12 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 		{
 		case ZPhotonEventCode.GetRoomListRival:
 		case ZPhotonEventCode.GetRoomList:
-			// Both room list event codes carry the table under the GameList key.
+			// Both room list event codes carry the table under the GameList key; the whole list
+			// (230) replaces the known rooms, an update (229) only changes them.
+			if(eventData.Code == 230)
+			{
+				_roomList.Clear();
+			}
 			Hashtable roomHashtable = (Hashtable)eventData.Parameters[(byte)ZPhotonOpKey.GameList];
 			UpdateRoomList(roomHashtable);
 			break;

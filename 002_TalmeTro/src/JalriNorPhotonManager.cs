@@ -28,6 +28,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
     private ZJobContainerSet<ZIPhotonJobParallel> _jobsParallel = new ZJobContainerSet<ZIPhotonJobParallel>();
     private ZLocker _photonStateLocker = new ZLockerTrigger();
     private List<ZPhotonRoomInfo> _roomList = new List<ZPhotonRoomInfo>();
+    private Dictionary<string, ZPhotonRoomInfo> _roomTable = new Dictionary<string, ZPhotonRoomInfo>();
 
     public event Action<EventData> eventReceiveEvent;
     public event Action eventConnectionLost;
@@ -157,18 +158,24 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 
     private void UpdateRoomList(Hashtable roomHashtable)
     {
-        // The list is rebuilt from the whole received table each time, so rooms absent from the
-        // table vanish.
-        _roomList.Clear();
-
+        // Received entries are merged into the known rooms; entries flagged as removed drop out.
         foreach (DictionaryEntry it in roomHashtable)
         {
             var roomName = (string)it.Key;
             var roomValue = (Hashtable)it.Value;
 
+            if (roomValue.ContainsKey((byte)251) && roomValue[(byte)251] is bool && (bool)roomValue[(byte)251])
+            {
+                _roomTable.Remove(roomName);
+                continue;
+            }
+
             var roomInfo = new ZPhotonRoomInfo(roomName, roomValue);
-            _roomList.Add(roomInfo);
+            _roomTable[roomName] = roomInfo;
         }
+
+        _roomList.Clear();
+        _roomList.AddRange(_roomTable.Values);
 
         if (eventRoomListUpdate != null)
         {
@@ -210,6 +217,10 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
             case 230:
                 // Both event codes carry the room table under parameter 222, keyed by room name.
                 var rooms = (Hashtable)eventData.Parameters[222];
+                if (eventData.Code == 230)
+                {
+                    _roomTable.Clear();
+                }
                 UpdateRoomList(rooms);
                 break;
         }

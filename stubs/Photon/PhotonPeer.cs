@@ -19,6 +19,7 @@ namespace ExitGames.Client.Photon
         internal string serverAddress;
         internal string userId;
         internal bool inLobby;
+        internal List<string> listedRooms = new List<string>();
         internal PhotonStandInServer.Room room;
         internal int actorNr;
 

@@ -35,7 +35,7 @@ namespace ExitGames.Client.Photon
         /// <summary>Keys the server itself keeps in room properties and room-list entries.</summary>
         public static class RoomKey
         {
-            public const byte MaxPlayers = 255, IsVisible = 254, IsOpen = 253, PlayerCount = 252;
+            public const byte MaxPlayers = 255, IsVisible = 254, IsOpen = 253, PlayerCount = 252, Removed = 251;
         }
 
         public static class Ev
@@ -127,7 +127,9 @@ namespace ExitGames.Client.Photon
                     if (!IsMaster(p)) { Respond(p, op, Err.NotAllowedInCurrentState, null); break; }
                     p.inLobby = true;
                     Respond(p, op, Err.Ok, null);
-                    SendEvent(p, Ev.GameList, new Dictionary<byte, object> { { Param.GameList, RoomList() } });
+                    Hashtable rooms = RoomList();
+                    p.listedRooms = rooms.Keys.Cast<string>().ToList();
+                    SendEvent(p, Ev.GameList, new Dictionary<byte, object> { { Param.GameList, rooms } });
                     break;
                 case Op.LeaveLobby:
                     p.inLobby = false;
@@ -315,11 +317,19 @@ namespace ExitGames.Client.Photon
             return list;
         }
 
-        /// <summary>The whole list again (event 229) to every peer in the lobby.</summary>
+        /// <summary>The whole list again (event 229) to every peer in the lobby; a room listed to
+        /// the peer before and gone now comes as an entry holding only 251 (removed) = true.</summary>
         private static void NotifyLobby()
         {
             foreach (var p in _peers.Where(x => x.inLobby))
-                SendEvent(p, Ev.GameListUpdate, new Dictionary<byte, object> { { Param.GameList, RoomList() } });
+            {
+                Hashtable list = RoomList();
+                List<string> gone = p.listedRooms.Where(name => !list.ContainsKey(name)).ToList();
+                p.listedRooms = list.Keys.Cast<string>().ToList();
+                foreach (string name in gone)
+                    list[name] = new Hashtable { { RoomKey.Removed, true } };
+                SendEvent(p, Ev.GameListUpdate, new Dictionary<byte, object> { { Param.GameList, list } });
+            }
         }
 
         private static Hashtable ActorTable(Room room, IEnumerable actorNrs, IEnumerable keys)

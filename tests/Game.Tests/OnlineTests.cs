@@ -65,6 +65,27 @@ public class OnlineTests {
 		}
 	}
 
+	// In the lobby the room list follows the server's updates: a room that empties drops out, the others stay.
+	[Fact]
+	public void TheLobbysRoomListDropsARoomThatEmptiesAndKeepsTheOthers() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			Run( new ZPhotonJobConnect( photonManager.photonConfig.masterServer, ZPhotonServerType.Master ) );
+			Run( new ZPhotonJobLobbyJoin() );
+			var clients = new Dictionary<string, RawClient> { { "first", new RawClient() }, { "second", new RawClient() } };
+			foreach ( var pair in clients ) {
+				pair.Value.peer.Connect( PhotonStandInServer.GameServerAddress, "app" );
+				pair.Value.peer.Service();
+				pair.Value.peer.OpCustom( PhotonStandInServer.Op.CreateGame, new Dictionary<byte, object> { { PhotonStandInServer.Param.RoomName, pair.Key } }, true );
+			}
+			Assert.True( TestWorld.StepUntil( () => photonManager.roomList.Count() == 2 ) );
+
+			clients["first"].peer.OpCustom( PhotonStandInServer.Op.Leave, new Dictionary<byte, object>(), true );
+			Assert.True( TestWorld.StepUntil( () => photonManager.roomList.Count() == 1 ) );
+			Assert.Equal( "second", photonManager.roomList.Single().roomName );
+		}
+	}
+
 	[Fact]
 	public void RandomMatchMakeCreatesARoomWhenNoneIsOpenAndMatchesTheClientThatJoinsIt() {
 		using ( TestWorld world = new TestWorld() ) {
