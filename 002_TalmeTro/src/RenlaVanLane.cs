@@ -50,15 +50,17 @@ public class RenlaVanLane : MonoBehaviour
     #region collider-based events handling
     void OnTriggerEnter(Collider other)
     {
-        // Expects every collider entering the trigger to carry a cursor.
+        // Colliders entering the trigger without a cursor are ignored.
         var cursor = other.GetComponent<RenlaVanCursor>();
-        cursor.LaneEnter(this);
+        if (cursor != null)
+            cursor.LaneEnter(this);
     }
 
     void OnTriggerExit(Collider other)
     {
         var cursor = other.GetComponent<RenlaVanCursor>();
-        cursor.LaneLeave(this);
+        if (cursor != null)
+            cursor.LaneLeave(this);
     }
     #endregion
 }
