@@ -62,7 +62,7 @@ namespace SyviLia.Photon
                     joinClientNr = ZPhotonUtility.GetClientNr(eventData.Parameters);
 
                     bool b1 = _state == State.Waiting;
-                    bool b2 = _acceptedClientNrs.Count <= _maxPlayerCount;
+                    bool b2 = _acceptedClientNrs.Count < _maxPlayerCount;
 
                     if (b1 && b2)
                     {
