@@ -72,6 +72,9 @@ internal class ZGDfiAutoScrollablePanel : MonoBehaviour {
 		UpdateDtAutoScrollEnabled();
 		
 		// restore position
+		Vector3 localPosCurrent = _uiDraggablePanel.transform.localPosition;
+		UIPanel uiPanel = _uiDraggablePanel.GetComponent<UIPanel>();
+		uiPanel.clipRange = new Vector4(uiPanel.clipRange.x + (localPosCurrent.x - _localPosInitial.x), uiPanel.clipRange.y + (localPosCurrent.y - _localPosInitial.y), uiPanel.clipRange.z, uiPanel.clipRange.w);
 		_uiDraggablePanel.transform.localPosition = _localPosInitial;
 	}
 
