@@ -160,6 +160,10 @@ namespace TalmeTro.PlayerIo
             float[] smoothRating = new float[topUsers.Count];
 
             smoothRating[0] = topUsers[0].rating;
+            if (smoothRating[0] == 0)
+            {
+                smoothRating[0] = 1;
+            }
             for (int i = 1; i < topUsers.Count; ++i)
             {
                 smoothRating[i] = 0.5f * topUsers[i].rating + 0.5f * smoothRating[i - 1];
@@ -178,6 +182,12 @@ namespace TalmeTro.PlayerIo
                 c = c + smoothRating[i] / smoothRating[i - 1];
             }
             c = c / (topUsers.Count - 1);
+            if (c >= 1)
+            {
+                // A factor that does not decay never reaches the player's rating; place them
+                // right after the top list.
+                return topUsers.Count + 1;
+            }
 
             // The start value only has to exceed any real rating, so the loop runs at least once
             // and yields at least Count + 1.
