@@ -137,9 +137,10 @@ namespace TalmeTro.PlayerIo
 
             if (_data.operationType == ZPlayerIoJobClientDataRequest.OperationType.save)
             {
-                // Save is started without a callback, so the Ok answer does not confirm that the
-                // write reached the server.
-                obj.Save();
+                // Save answers Ok only once the write has reached the server.
+                obj.Save(new Callback(() => Fetch(new ZPlayerIoAns(ZPlayerIoAnsCode.Ok, null))),
+                         new Callback<PlayerIOError>(OnQuError));
+                return;
             }
 
             Fetch(new ZPlayerIoAns(ZPlayerIoAnsCode.Ok, null));
