@@ -460,7 +460,7 @@ internal class ZGDfiMissionCounterKillCharacterFullHp : ZGDfiMissionCounterGpBas
 internal class ZGDfiMissionCounterKillCharacterNoDyingSequential : ZGDfiMissionCounterGpBase 
 {
     /// <summary>
-    /// Highest value the running streak reached; Reset clears only the running streak.
+    /// Highest value the running streak reached; Reset clears it along with the running streak.
     /// </summary>
     private int _maxCharacterKillCount;
     private int _characterKillCount;
@@ -493,6 +493,7 @@ internal class ZGDfiMissionCounterKillCharacterNoDyingSequential : ZGDfiMissionC
     protected override void Reset()
     {
         _characterKillCount = 0;
+        _maxCharacterKillCount = 0;
     }
     
     protected override bool ShouldActivate(NorroRel.ZGpConfig gpConfig)
@@ -530,7 +531,7 @@ internal class ZGDfiMissionCounterKillCharacterNoDyingSequential : ZGDfiMissionC
             // if the local player was also the killer.
             if (gpModuleStaff.GetIsPlayerLocal(actorVictim.player))
             {
-                Reset();
+                _characterKillCount = 0;
             }
             else if (actorKiller != null && gpModuleStaff.GetIsPlayerLocal(actorKiller.player))
             {
