@@ -35,7 +35,7 @@ class ZGDfiActionMove : ZGDfiActionSimple
         _startPos.x = _distance * Mathf.Cos(angle);
         _startPos.y = _distance * Mathf.Sin(angle);
 
-        _offset = _targetPos - _startPos;
+        _offset = _startPos - _targetPos;
     }
 
     #endregion
