@@ -301,9 +301,9 @@ public class ZGDfiActorModeMasterAttack : ZGDfiActorModeMaster<ZGDfiActorModeMas
 
                 if (isNextSmash)
                 {
-                    // This air check uses the land ultimate mask flag, so air ultimates follow the
-                    // land rule.
-                    var should = strategy.actor.aspectRage.isEnrage && owner.actor.movementMask.couldAttackUltimateLand == true;
+                    // This air check uses the air ultimate mask flag, so air ultimates follow the
+                    // air rule.
+                    var should = strategy.actor.aspectRage.isEnrage && owner.actor.movementMask.couldAttackUltimateAir == true;
                     if (should)
                     {
                         strategy.actor.aspectRage.UseEnrage();
