@@ -59,11 +59,16 @@ public abstract class ZGDfiActorStrategy<TEnumMode> : ZGDfiIActorStrategy where 
     }
     //--------------------------------------------------	
     public void DeactivateMode (ZGDfiIActorMode<TEnumMode> mode) {
-        // Ignores the argument and deactivates whatever mode is active. If no mode is waiting, the
-        // next Activate is called on null and throws.
+        // Deactivates the given mode only if it is the active one, then activates the highest
+        // priority waiting mode, if any.
+        if (_activeMode == null || _activeMode != mode) {
+            return;
+        }
         _activeMode.Deactivate();
         _activeMode = FindHighestPriorityWaitingMode();
-        _activeMode.Activate();
+        if (_activeMode != null) {
+            _activeMode.Activate();
+        }
     }
     //--------------------------------------------------	
     protected void AddMode (ZGDfiIActorMode<TEnumMode> mode) {
