@@ -240,7 +240,7 @@ public class ZGDfiAppVariablesManager : JalriNor.Skeleton.ZScriptGlob<ZGDfiAppVa
 	public void SetFbFriendInviteTime(string friendId, System.DateTime time)
 	{
 		_dataSectionCurrent.SetupValue(time.ToString(), DataKey.fbFriendInvites, friendId);
-		_dataSectionCurrent.Save(dataFilePath);
+		SaveData(_dataSectionCurrent, dataFilePath);
 	}
 
 	private string dataFilePath
@@ -283,7 +283,7 @@ public class ZGDfiAppVariablesManager : JalriNor.Skeleton.ZScriptGlob<ZGDfiAppVa
 		{
 			result = _dataSectionDefault.GetValue<TValue>(key);
 			_dataSectionCurrent.SetupValue<TValue>(result, key);
-			_dataSectionCurrent.Save(dataFilePath);
+			SaveData(_dataSectionCurrent, dataFilePath);
 		}
 		else
 		{
