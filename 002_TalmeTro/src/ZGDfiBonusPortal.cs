@@ -76,6 +76,7 @@ public class ZGDfiBonusPortal : MonoBehaviour
 	{
 		// Also cancels a creation still in its delay, so no bonus appears after it was destroyed.
 		StopAllCoroutines();
+		_isGenerating = false;
 		Destroy(_curBonusUnit.gameObject);
         _curBonusUnit = null;
         _actionHighLight.End();
