@@ -22,6 +22,7 @@ abstract class ZGDfiControl : MonoBehaviour
     #endregion
 
     IDictionary<ZGDfiControlContext.ContextType, ZGDfiControlContext> _dictContext = new Dictionary<ZGDfiControlContext.ContextType, ZGDfiControlContext>();
+    IDictionary<ZGDfiControlContext.ContextType, int> _dictLockCount = new Dictionary<ZGDfiControlContext.ContextType, int>();
 
     #region Ctor & Dtor
     protected ZGDfiControl()
@@ -68,6 +69,9 @@ abstract class ZGDfiControl : MonoBehaviour
         {
         }
         _dictContext[contextType].Lock();
+        int count;
+        _dictLockCount.TryGetValue(contextType, out count);
+        _dictLockCount[contextType] = count + 1;
     }
     public void UnlockContext(ZGDfiControlContext.ContextType contextType)
     {
@@ -75,18 +79,29 @@ abstract class ZGDfiControl : MonoBehaviour
         {
         }
         _dictContext[contextType].Unlock();
+        int count;
+        _dictLockCount.TryGetValue(contextType, out count);
+        _dictLockCount[contextType] = count - 1;
     }
     /// <summary>
-    /// Replacing the contexts drops any locks they held, and callers keeping old references from
-    /// GetContext will not see the new ones.
+    /// Replacing the contexts carries over the locks taken through LockContext, and callers keeping
+    /// old references from GetContext will not see the new ones.
     /// </summary>
     protected void ResetupContexts(bool isShowIgmInGameplay)
     {
+        foreach (var kv in _dictLockCount)
+        {
+            for (int i = 0; i < kv.Value; i++) _dictContext[kv.Key].Unlock();
+        }
         foreach (ZGDfiControlContext.ContextType ct in Enum.GetValues(typeof(ZGDfiControlContext.ContextType)))
         {
             _dictContext[ct] = new ZGDfiControlContext(ct);
         }
         SetupContexts(isShowIgmInGameplay);
+        foreach (var kv in _dictLockCount)
+        {
+            for (int i = 0; i < kv.Value; i++) _dictContext[kv.Key].Lock();
+        }
     }
     protected void SetupContexts(bool isShowIgmInGameplay)
     {
