@@ -101,7 +101,7 @@ internal class ZGDfiDhudItemTrackFloat : ZGDfiDhudItemTrack<float> {
 		}
 
 		// Left-pads to maxLenghtValue so the numbers line up on the right.
-		str = new string(cDelimiter, maxLenghtValue - str.Length) + str;
+		str = new string(cDelimiter, Mathf.Max(0, maxLenghtValue - str.Length)) + str;
 		return str;
 	}
 }
