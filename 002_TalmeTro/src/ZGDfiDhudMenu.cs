@@ -62,8 +62,8 @@ internal class ZGDfiDhudMenu : MonoBehaviour {
 
 		button.action = OnButtonForSubmenuClicked;
 		AddItem(button);
-		// A second submenu under the same item name replaces the first.
-		_submenus[button.itemName] = submenu;
+		// A second submenu under the same menu name replaces the first.
+		_submenus[submenu.menuName] = submenu;
 	}
 
 	public virtual ZGDfiDhudMenu TryGetSubmenu(string submenuName) {
