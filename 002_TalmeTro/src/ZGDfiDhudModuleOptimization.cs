@@ -73,9 +73,9 @@ class ZGDfiDhudModuleOptimization : ZDhudModule {
         if(isDisabled) {
             var particleSystems = FindObjectsOfType(typeof(ParticleSystem));
             foreach(ParticleSystem xParticleSystem in particleSystems) {
-                // The saved value is activeInHierarchy, not activeSelf. A system under an inactive
-                // parent is therefore restored as deactivated itself.
-                _originalParticlesState[xParticleSystem] = xParticleSystem.gameObject.activeInHierarchy;
+                // The saved value is activeSelf, not activeInHierarchy. A system under an inactive
+                // parent therefore keeps its own state on restore.
+                _originalParticlesState[xParticleSystem] = xParticleSystem.gameObject.activeSelf;
                 xParticleSystem.gameObject.SetActive(false);
             }
         } else {
@@ -153,7 +153,7 @@ class ZGDfiDhudModuleOptimization : ZDhudModule {
             for(int i = 0; i < objCount; i++) {
                 var obj = GameObject.CreatePrimitive(PrimitiveType.Quad);
                 // The collider is disabled so the quads add only render cost, not physics cost.
-                obj.GetComponent<BoxCollider>().enabled = false;
+                obj.GetComponent<Collider>().enabled = false;
                 obj.transform.position = pos;
                 objs[i] = obj;
             }
