@@ -27,6 +27,10 @@ class ZGDfiDhudPasswordListener : MonoBehaviour, JalriNor.Skeleton.ZIAttachable
 
     public ZGDfiDhudPasswordListener()
     {
+    }
+
+    void Awake()
+    {
         // The tap zones only cover the left half of the screen, since the width is halved here.
         var rectScreen = new Rect(0, 0, Screen.width/2f, Screen.height);
 
