@@ -22,9 +22,11 @@ internal class ZGDfiDmActorStatusMaster : ZGDfiDmActor
         actor.eventStatusSet -= OnStatusSet;
         actor.eventStatusUnset -= OnStatusUnset;
         
-        _senderSet.Dispose();
+        if (_senderSet != null)
+            _senderSet.Dispose();
         _senderSet = null;
-        _senderUnset.Dispose();
+        if (_senderUnset != null)
+            _senderUnset.Dispose();
         _senderUnset = null;
     }
 
