@@ -823,7 +823,7 @@ internal class ZGDfiFlurryManager : ZScriptGlob<ZGDfiFlurryManager>
 
 			// Negative spans, such as from a clock moving backwards, are clamped to 0. This value
 			// then falls below the first bucket, 1, on arrScale.
-			Int32 sessionLengthMinutes = (Int32)Math.Max(0, (nowUtc - sessionStartTime).TotalMinutes);
+			Int32 sessionLengthMinutes = (Int32)Math.Max(0, (sessionUpdateTime - sessionStartTime).TotalMinutes);
 
 			ZScriptEgoist<ZGDfiEventDispatcher>.sharedInstance.eventFlurrySessionStart();
 
