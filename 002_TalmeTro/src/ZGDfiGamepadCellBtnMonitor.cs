@@ -14,6 +14,7 @@ class ZGDfiGamepadCellBtnMonitor : MonoBehaviour {
     public void Start() {
         _btn = GetComponent<ZGDfiButton>();
         _camera = ZGDfiMenuTools.GetAncestor<Camera>(transform);
+        _btn.isLocked = !_isVisible;
     }
     public void Update() {
         var vis = ZGDfiMenuTools.IsGoVisible(_camera, gameObject);
