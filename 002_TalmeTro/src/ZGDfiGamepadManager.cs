@@ -342,7 +342,7 @@ public class ZGDfiGamepadManager : JalriNor.Skeleton.ZScriptGlob<ZGDfiGamepadMan
 
 		// Devices that are gone are reported before their entry is removed, because GetPlayerIndex
 		// needs the mapping.
-		List<int> list = _deviceIdsToPlayerIndeces.Keys.Where(item => !_devicesIds.Contains(item)).ToList();
+		List<int> list = _deviceIdsToPlayerIndeces.Keys.Where(item => _devicesIds == null || !_devicesIds.Contains(item)).ToList();
 		foreach(int devId in list)
 		{
 			ZGDfiGamepadManager.sharedInstance.eventGamepadRemove(GetPlayerIndex(devId));
@@ -387,7 +387,7 @@ public class ZGDfiGamepadManager : JalriNor.Skeleton.ZScriptGlob<ZGDfiGamepadMan
 	public bool GetButtonState(int playerId, int buttonCode)
 	{
 		bool res = false;
-		if(HasDeviceId(playerId))
+		if(HasDeviceId(playerId) && _playersDict.ContainsKey(GetDeviceId(playerId)))
 		{
 			int deviceId = GetDeviceId(playerId);
 			// buttonCode must be in 0..16.
@@ -400,7 +400,7 @@ public class ZGDfiGamepadManager : JalriNor.Skeleton.ZScriptGlob<ZGDfiGamepadMan
 	public float GetAxisValue(int playerId, int axisCode)
 	{
 		float res = 0f;
-		if(HasDeviceId(playerId))
+		if(HasDeviceId(playerId) && _playersDict.ContainsKey(GetDeviceId(playerId)))
 		{
 			int deviceId = GetDeviceId(playerId);
 			// axisCode must be in 0..7.
@@ -418,7 +418,7 @@ public class ZGDfiGamepadManager : JalriNor.Skeleton.ZScriptGlob<ZGDfiGamepadMan
 	{
 		int deviceId = -1;
 
-		if(HasDeviceId(playerId))
+		if(HasDeviceId(playerId) && _playersDict.ContainsKey(GetDeviceId(playerId)))
 			deviceId = GetDeviceId(playerId);
 		else
 			return false;
