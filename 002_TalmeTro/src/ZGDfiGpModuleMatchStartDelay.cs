@@ -17,7 +17,7 @@ internal class ZGDfiGpModuleMatchStartDelay : ZGDfiGpModule {
 	/// Real time is used so the countdown keeps running when Time.timeScale is 0, e.g. while
 	/// paused.
 	/// </summary>
-	float _prevUnityTime = Time.realtimeSinceStartup;
+	float _prevUnityTime;
 
 	List<RenlaVanCursor> _pausedAiCursors = new List<RenlaVanCursor>();
 
@@ -28,6 +28,10 @@ internal class ZGDfiGpModuleMatchStartDelay : ZGDfiGpModule {
 
 	//--------------------------------------------------------------------------
 	#region CALLBACKS
+
+	void Awake() {
+		_prevUnityTime = Time.realtimeSinceStartup;
+	}
 
 	void Update() {
 		int ip0 = (int)_elapsed;
@@ -70,6 +74,7 @@ internal class ZGDfiGpModuleMatchStartDelay : ZGDfiGpModule {
 	/// </summary>
 	protected override void DoBegin() {
 		_elapsed = 0.0f;
+		_prevUnityTime = Time.realtimeSinceStartup;
 		TryEnableMatchDelay();
 	}
 
