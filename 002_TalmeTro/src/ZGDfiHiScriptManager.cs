@@ -136,7 +136,10 @@ class ZGDfiHiScriptManager :
     /// </summary>
     private void OnScriptEnd (ZGDfiHiScript script)
     {
-        _nameToScript.Remove (script.name);
+        ZGDfiHiScript current;
+        if (_nameToScript.TryGetValue (script.name, out current) && current == script) {
+            _nameToScript.Remove (script.name);
+        }
         Destroy (script.gameObject);
     }
 }
