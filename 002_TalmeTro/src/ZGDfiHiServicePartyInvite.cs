@@ -83,7 +83,7 @@ public class ZGDfiHiServicePartyInvite :
     
     public IEnumerator CoCheckInvites ()
     {
-        while (true) {
+        while (isAutocheckEnabled) {
             // Guests and players with no id are skipped but the loop keeps waiting and retrying.
             if (!ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.isGuest && ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId != null) {
                 var job = new ZPartyInviteJobCheck (ZScriptEgoist<ZGDfiLoginManager>.sharedInstance.playerId);
@@ -101,16 +101,17 @@ public class ZGDfiHiServicePartyInvite :
             
             yield return new WaitForSeconds (_checkInterval);
         }
+        _checkCoroutine = null;
     }
+    
+    Coroutine _checkCoroutine;
     
     private void CheckForEnabled ()
     {
-        if (isAutocheckEnabled) {
-            // Each enable starts another polling loop; StopAllCoroutines on disable stops every
-            // one of them.
-            StartCoroutine (CoCheckInvites());
-        } else {
-            StopAllCoroutines ();
+        // Only one polling loop runs at a time. Disabling lets it finish its current check, so
+        // invites already taken from the database are kept, and then it ends.
+        if (isAutocheckEnabled && _checkCoroutine == null) {
+            _checkCoroutine = StartCoroutine (CoCheckInvites());
         }
     }
 }

@@ -46,6 +46,21 @@ public class PartyTests {
 			Assert.Equal( invite.sendTime, polled.sendTime );
 			Assert.Empty( BigDB.hostObjects( "MatchInvite" ) );
 			service.PopAutocheck( this );
+			TestWorld.Step( 200 );
+
+			// Two owners' pushes run one poll, and pops while its check is under way keep what it took from the table.
+			send = new ZPartyInviteJobSend( invite );
+			send.Begin();
+			Assert.True( TestWorld.StepUntil( () => send.isFetched ) );
+			service.PushAutocheck( true, this );
+			service.PushAutocheck( true, world );
+			TestWorld.Step( 1 );
+			service.PopAutocheck( world );
+			service.PopAutocheck( this );
+			TestWorld.Step( 200 );
+			Assert.Equal( 2, received );
+			Assert.Equal( 2, service.invitesCount );
+			Assert.Empty( BigDB.hostObjects( "MatchInvite" ) );
 		}
 	}
 
