@@ -18,9 +18,8 @@ internal class ZGDfiHumanOpAttackSmash : ZGDfiHumanOp {
             break;
         
         case State.PreDetect:
-            // An order that left Used but has wasUsed set keeps being timed, so only a prep order
-            // that never got used sends the state back to Idle.
-            if (_orderAttackPrep.state != ZGDfiOrder.State.Used && !_orderAttackPrep.wasUsed) {
+            // A prep order that leaves Used before the tap limit sends the state back to Idle.
+            if (_orderAttackPrep.state != ZGDfiOrder.State.Used) {
                 _orderAttackPrep = null;
                 _state = State.Idle;
             } else {
