@@ -19,8 +19,13 @@ public class ZGDfiImpactMultByActorStat : ZGDfiImpactBridgeSimpleSimple {
 		_isVisited = true;
 		ZSmartFloat stat = otherActor.GetStat(statKey);
 
-		innerImpact.MultiplyEffectBy(stat.value);
+		float factor = stat.value;
+		innerImpact.MultiplyEffectBy(factor);
 		innerImpact.Visit(other);
+		// The factor is taken back after the visit, so it does not build up over later targets.
+		if (factor != 0f) {
+			innerImpact.MultiplyEffectBy(1f / factor);
+		}
 	}
 
 	public bool isVisited {
