@@ -45,6 +45,8 @@ public class ZGDfiImpactStateGroup : ZGDfiImpactState, ZGDfiIImpactStateKeeper {
 		ZGDfiImpactState[] arr = _attachedImpacts.ToArray();
 		foreach (ZGDfiImpactState imp in arr) {
 			imp.ForceDetach();
+			// Keeps the child under the group so it can be re-attached and is destroyed with it.
+			imp.transform.parent = transform;
 		}
 	}
 
