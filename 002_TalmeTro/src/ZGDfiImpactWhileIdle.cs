@@ -33,6 +33,10 @@ internal class ZGDfiImpactWhileIdle : ZGDfiImpactBridgeStateState
 	protected override void DoDetach()
 	{
 		TryUnsubscribe();
+		if (_isActivated)
+		{
+			Deactivate();
+		}
 	}
 
 	private void Subscribe()
