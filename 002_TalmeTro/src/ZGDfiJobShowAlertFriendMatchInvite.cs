@@ -47,12 +47,15 @@ class ZGDfiJobShowAlertFriendMatchInvite : ZJobSimple<ZGDfiJobShowAlert.Ans>
     }
 
     /// <summary>
-    /// Assumes the dialog was created. If the job is force-fetched before friends arrive,
+    /// Destroys the dialog if it was created. If the job is force-fetched before friends arrive,
     /// _alertView is still null here.
     /// </summary>
     protected override void DoForceFetch(ZGDfiJobShowAlert.Ans ans, ref ZIJob restoringJob)
     {
-        _alertView.HideAndDestroy();
+        if (_alertView != null)
+        {
+            _alertView.HideAndDestroy();
+        }
         _alertView = null;
     }
 
@@ -75,6 +78,11 @@ class ZGDfiJobShowAlertFriendMatchInvite : ZJobSimple<ZGDfiJobShowAlert.Ans>
             yield return null;
         }
 
+        if (isFetched)
+        {
+            yield break;
+        }
+
         if (jobGetFriends.isSuccessful)
         {
             List<ZGDfiMenuJobGetFriends.DataFriend> dataFriends = jobGetFriends.ans.dataFriends;
@@ -84,6 +92,10 @@ class ZGDfiJobShowAlertFriendMatchInvite : ZJobSimple<ZGDfiJobShowAlert.Ans>
             // Waits one frame after creating the view so its start runs first. Otherwise DoStart's
             // empty reload would overwrite the data set next.
             yield return null;
+            if (isFetched)
+            {
+                yield break;
+            }
             _alertView.friendInviteDelegate = _friendInviteDelegate;
             _alertView.ReloadData(friendCellData);
         }
