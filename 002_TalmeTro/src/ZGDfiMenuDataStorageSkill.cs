@@ -22,8 +22,11 @@ internal class ZGDfiMenuDataStorageSkill : MonoBehaviour
         List<ZGDfiDataSkill> resultData = new List<ZGDfiDataSkill>();
         string characterTypeId = characterType.ToEnumId();
         ZSection dataSkills = ZDataUtility.GetData(ZDataKey.dataSkills);
-        // Unlike GetSkillsUpgraded, there is no HasKey check here before reading the character's
-        // section.
+        // As in GetSkillsUpgraded, a character with no section gives an empty list.
+        if (!dataSkills.HasKey(characterTypeId))
+        {
+            return resultData;
+        }
         ZSection dataSkillsCharacter = dataSkills.GetValue<ZSection>(characterTypeId);
 
         // Get all skills ids.
