@@ -61,13 +61,13 @@ class ZGDfiMenuJobShowHelp
     private IEnumerator CoShowHelp(object param) {
         // Each panel is shown in turn, and the next one appears only after the wait loop ends.
         _alertView = ZGDfiAlertView.CreateAndShowHelp(null, ZGDfiHelpType.Movement, 0);
-        while (_alertView != null || _alertView.isShown) yield return null;
+        while (_alertView != null && _alertView.isShown) yield return null;
 
         _alertView = ZGDfiAlertView.CreateAndShowHelp(null, ZGDfiHelpType.Attack, 0);
-        while (_alertView != null || _alertView.isShown) yield return null;
+        while (_alertView != null && _alertView.isShown) yield return null;
 
         _alertView = ZGDfiAlertView.CreateAndShowHelp(null, ZGDfiHelpType.Defence, 0);
-        while (_alertView != null || _alertView.isShown) yield return null;
+        while (_alertView != null && _alertView.isShown) yield return null;
 
         if (_funcShowHelpComplete != null) {
             _funcShowHelpComplete();
