@@ -24,8 +24,8 @@ internal class ZGDfiMenuJobTryShowAlertLevelUp : JalriNor.ZJobSimple<ZGDfiJobSho
 
   protected override void DoForceFetch(ZGDfiJobShowAlert.Ans ans, ref JalriNor.ZIJob restoringJob)
   {
-    // A forced fetch before the alert exists would leave _alertView null here. _alertView is never
-    // assigned inside this class.
+    // A forced fetch before the alert exists would leave _alertView null here. _alertView is
+    // assigned when the level-up alert is created.
     _alertView.HideAndDestroy();
     _alertView = null;
   }
@@ -99,7 +99,7 @@ internal class ZGDfiMenuJobTryShowAlertLevelUp : JalriNor.ZJobSimple<ZGDfiJobSho
           "alert_view_message_level_up_unlocked_feature", new object[] {levelUpUnlockedFeature.text});
       }
 
-      ZGDfiAlertView.CreateAndShowLevelUpgrade(
+      _alertView = ZGDfiAlertView.CreateAndShowLevelUpgrade(
         levelUpTitle,
         levelUpMessage,
         levelUpPremium,
