@@ -166,10 +166,9 @@ internal class ZGDfiMenuPanelPlayerSelect
                     break;
 
                 case ZGDfiMenuPanelPlayerSelectCell.MenuPlayerCellType.InviteFailed:
-                    // This case stores its cell in a separate local, so __cellImprint stays null
-                    // when the cell is replaced below.
-                    var __cellInvite = bulderCell.GetCellInviteFailed(this, __playerType);
-                    var __cellInviteFailed = __cellInvite as ZGDfiMenuPanelPlayerSelectCellInviteAcceptTimeout;
+                    // This case stores its cell in __cellImprint, which replaces the slot below.
+                    __cellImprint = bulderCell.GetCellInviteFailed(this, __playerType);
+                    var __cellInviteFailed = __cellImprint as ZGDfiMenuPanelPlayerSelectCellInviteAcceptTimeout;
                     __cellInviteFailed.SetData(__playerCellData.dataPlayer);
                     break;
 
