@@ -116,7 +116,7 @@ internal class ZGDfiMenuPanelResultCell : ZGDfiTableViewCell, ZGDfiIButtonDelega
 						break;
 					// Only players who are not friends get an active invite button.
 					case ZGDfiScreenControllerMatchResults.PlayerType.PlayerNotFriend:
-						_lblPlayerType.SetLocalizedText(ZLocUtility.String("menu_result_friend")); 
+						_lblPlayerType.text = string.Empty;
 						ChangeBtnState(true);
 						break;
 				}
@@ -141,7 +141,7 @@ internal class ZGDfiMenuPanelResultCell : ZGDfiTableViewCell, ZGDfiIButtonDelega
 
 	/// <summary>
 	/// Only the child whose name matches iconName stays active. The container itself is among the
-	/// results, so its name must not match.
+	/// results and stays active too.
 	/// </summary>
 	private void SetPlayerIcon(string iconName)
 	{
@@ -152,7 +152,7 @@ internal class ZGDfiMenuPanelResultCell : ZGDfiTableViewCell, ZGDfiIButtonDelega
 		for (int i = 0; i < iconsInContainer.Length; i++)
 		{
 			GameObject icon = iconsInContainer[i].gameObject;
-			icon.SetActive(icon.name.Equals(iconName));
+			icon.SetActive(icon == goIconContainer || icon.name.Equals(iconName));
 		}
 
 	}
