@@ -65,7 +65,10 @@ internal static class ZGDfiMenuPlayerTypeExtensions
     {
         ZGDfiMenuPlayerType result = ZGDfiMenuPlayerType.PlayerUnknown;
         // An index with no entry, such as 4, yields PlayerUnknown.
-        _dictionary.TryGetLeft(slotIndex, out result);
+        if (!_dictionary.TryGetLeft(slotIndex, out result))
+        {
+            result = ZGDfiMenuPlayerType.PlayerUnknown;
+        }
         return result;
     }
     
