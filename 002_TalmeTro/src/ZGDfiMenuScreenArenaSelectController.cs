@@ -85,12 +85,12 @@ internal class ZGDfiMenuScreenArenaSelectController : ZGDfiMenuScreenBaseControl
             strTitleStringId = "menu_arena_title_select";
         }
         _lblTitle.SetLocalizedText(TalmeTro.ZLocUtility.String(strTitleStringId));
-        // The rules test the ratio |y/x| of a move vector. Up and Down accept ratios under 2.1 and
-        // Left and Right only under 0.1. For example, (1, 1) has ratio 1, so it passes Up and Down
+        // The rules test ratios of a move vector. Up and Down accept |x/y| under 2.1, Left and
+        // Right |y/x| only under 0.1. For example, (1, 1) has ratio 1, so it passes Up and Down
         // but not Left and Right.
-        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.AddMoveRule(ZDirQuad.Up, k => Mathf.Abs(k.y / k.x) < 2.1f);
+        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.AddMoveRule(ZDirQuad.Up, k => Mathf.Abs(k.x / k.y) < 2.1f);
         ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.AddMoveRule(ZDirQuad.Right, k => Mathf.Abs(k.y / k.x) < 0.1f);
-        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.AddMoveRule(ZDirQuad.Down, k => Mathf.Abs(k.y / k.x) < 2.1f);
+        ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.AddMoveRule(ZDirQuad.Down, k => Mathf.Abs(k.x / k.y) < 2.1f);
         ZScriptEgoist<ZGDfiUiGridManager>.sharedInstance.AddMoveRule(ZDirQuad.Left, k => Mathf.Abs(k.y / k.x) < 0.1f);
     }
 
