@@ -31,13 +31,13 @@ class ZGDfiMissionCounterWinGoldMedalCustomAction : ZGDfiMissionCounterGpBase {
 	: base(missionMode, mediumTypes) {
 		// 0 grade, Step 9
 		_completeConditions.Add(0, () => {
-			// Grade 0 fails only on an ultimate attack; smash and combo are not checked here.
-			return (_attackUltimateCount == 0);
+			// Grade 0 fails on any smash, combo or ultimate attack by the local player.
+			return (_attackSmashCount == 0 && _attackComboCount == 0 && _attackUltimateCount == 0);
 			});
 		// 1 grade, Step 17
 		_completeConditions.Add(1, () => {
-			// Grade 1 fails on any smash, combo or ultimate attack by the local player.
-			return (_attackSmashCount == 0 && _attackComboCount == 0 && _attackUltimateCount == 0);
+			// Grade 1 fails on any smash attack by the local player; combo and ultimate are allowed.
+			return (_attackSmashCount == 0);
 			});
 		// 2 grade, Step 18: No jumps
 		_completeConditions.Add(2, () => {
