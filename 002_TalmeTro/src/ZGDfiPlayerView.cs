@@ -24,14 +24,20 @@ class ZGDfiPlayerView : MonoBehaviour
       if (ZScriptSingleton<ZGDfiEventDispatcher>.hasInstance) {
           ZScriptSingleton<ZGDfiEventDispatcher>.sharedInstance.eventLocalPlayerChanged   -= this.OnLocalPlayerChanged;
       }
+      if (_player != null) {
+          _player.eventParamChange -= this.OnPlayerParamChange;
+      }
       _player = null;
     }
 
 	public void SetupWithPlayer(ZGDfiPlayer player, bool isLocalPlayer)
 	{
+	    if (_player != null) {
+	        _player.eventParamChange -= this.OnPlayerParamChange;
+	    }
 	    _player = player;
-	    // This class never removes the subscription, so the player keeps a reference to this
-	    // view's handler.
+	    // The player keeps a reference to this view's handler until the view is set up again
+	    // or destroyed.
 	    _player.eventParamChange += this.OnPlayerParamChange;
 
 	    iconPlayer.spriteName = ZGDfiHudUtility.GetIconNameForPlayer(_player);
