@@ -89,8 +89,10 @@ internal class ZGDfiRadioGroup : MonoBehaviour, ZGDfiITriggerViewDelegate {
 
     // Отменить выбор всех
     public void DeselectAll() {
-        // Throws when nothing is selected, because there is no null check.
-        selectedTriggerView.Deselect();
+        // When nothing is selected, there is nothing to deselect.
+        if (selectedTriggerView != null) {
+            selectedTriggerView.Deselect();
+        }
 
         selectedTriggerView = null;
 
