@@ -93,14 +93,14 @@ class ZGDfiUiGamepadState
 
 		if (_cursor.focusedCell == cell)
 		{
-			if (_unlockedCells.Count == 0)
+			if (_unlockedCells.Count == 0 || !hasGamepads)
 			{
 				_cursor.SetFocus(null);
 			}
 			else if (hasGamepads)
 			{
-				// With cells left and a gamepad active, focus moves on; with cells left and no
-				// gamepad, the cursor keeps the removed cell.
+				// With cells left and a gamepad active, focus moves on; with no gamepad, focus is
+				// cleared and set again when a gamepad is added.
 				_cursor.Setup(_unlockedCells);
 			}
 		}
