@@ -120,9 +120,9 @@ internal class ZGDfiUiGridState {
         var cursors = GetCursorsActive();
         foreach(var cursor in cursors) {
             if(cursor.focusedCell == cell) {
-                // If the focused cell leaves and no unlocked cells remain, focus is cleared;
-                // otherwise the cursor is set up again on the cells that are left.
-                if(_unlockedCells.Count == 0) {
+                // If the focused cell leaves and no unlocked cells or no gamepads remain, focus is
+                // cleared; otherwise the cursor is set up again on the cells that are left.
+                if(_unlockedCells.Count == 0 || !this.hasGamepads) {
                     cursor.SetFocus(null);
                 } else if(this.hasGamepads) {
                     cursor.Setup(_unlockedCells);
@@ -270,7 +270,7 @@ internal class ZGDfiUiGridState {
     private void OnGamepadKeyDown(int gamepadId, int gamepadKeyCode) {
         var cursor = GetCursorActiveForId(gamepadId);
 
-        if(!isLocked && cursor.focusedCell != null) {
+        if(!isLocked && cursor != null && cursor.focusedCell != null) {
             if(ZGDfiGamepadKeyUtility.IsDirQuadKey(gamepadKeyCode)) {
                 var dirQuad = ZGDfiGamepadKeyUtility.ToDirQuad(gamepadKeyCode);
 
