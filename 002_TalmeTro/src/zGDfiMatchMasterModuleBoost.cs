@@ -42,6 +42,7 @@ internal class ZGDfiMatchMasterModuleBoost : ZGDfiMatchMasterModule
 		// Refunds the full price of the selected boost; with none selected the change is zero.
 		int boostPrice = (this.dataBoost == null) ? 0 : this.dataBoost.GetValue<int>(ZDataKey.boostPrice);
 		ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile.ChangeCoins(boostPrice);
+		this.dataBoost = null;
 		ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.Save();
 	}
 
