@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-// The engine's part of the start: the first scene's objects, then the frame loop (../shared/DESIGN.md, "The start").
+// The engine's part of the start: the first scene's objects, then the frame loop.
 public static class Program {
 	public static int Main( string[] args ) {
 		// The profile writes and reads its times in the current culture: one fixed culture for every run.

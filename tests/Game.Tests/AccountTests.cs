@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Job 2: accounts on the PlayerIO stand-in, through the login jobs under the login popups and the profile sync,
+// Accounts on the PlayerIO stand-in, through the login jobs under the login popups and the profile sync,
 // and guest to account through the register job and its sign-up popup.
 public class AccountTests {
 	internal static T Fetched<T>( T job ) where T : ZIJob {
@@ -123,7 +123,7 @@ public class AccountTests {
 		}
 	}
 
-	// Issue 6: the PlayerIO jobs; and the app-version gate reading the App table.
+	// The PlayerIO jobs; and the app-version gate reading the App table.
 	[Fact]
 	public void PlayerIoJobsRegisterConnectSaveAndLoadAndTheAppVersionGate() {
 		using ( TestWorld world = new TestWorld() ) {

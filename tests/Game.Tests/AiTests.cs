@@ -2,7 +2,7 @@ using JalriNor.Model;
 using UnityEngine;
 using Xunit;
 
-// Job 7: a bot built as a pseudo-network or training match builds it (SetupActorLocal with isAi) picks the first
+// A bot built as a pseudo-network or training match builds it (SetupActorLocal with isAi) picks the first
 // pattern, by name, whose conditions hold, and acts through orders in its actor's order pool.
 public class AiTests {
 	static void Lane( string name, Vector3 position, Vector3 size ) {

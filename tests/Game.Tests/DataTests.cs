@@ -4,7 +4,7 @@ using JalriNor.Security;
 using UnityEngine;
 using Xunit;
 
-// Sections and the app variables (job 3's app-variables part), saved encrypted under the data folder.
+// Sections and the app variables, saved encrypted under the data folder.
 public class DataTests {
 	[Fact]
 	public void SectionWithNestedPathsAndArraysSurvivesEncryptionAndItsPadding() {

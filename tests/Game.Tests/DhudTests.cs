@@ -6,7 +6,7 @@ using JalriNor.Skeleton;
 using UnityEngine;
 using Xunit;
 
-// Job 16: log streams sliced, parsed and filtered; OnGUI and NGUI Dhud menus built from paths, with locks.
+// Log streams sliced, parsed and filtered; OnGUI and NGUI Dhud menus built from paths, with locks.
 public class DhudTests {
 	class CheatsModule : ZDhudModule {
 		public static bool isUnlocked;

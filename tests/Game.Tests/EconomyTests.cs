@@ -7,7 +7,7 @@ using TalmeTro;
 using UnityEngine;
 using Xunit;
 
-// Job 10: energy, the daily reward and purchases, on the guest profile the start makes. The menu scene's
+// Energy, the daily reward and purchases, on the guest profile the start makes. The menu scene's
 // part (the "!context" object with the purchase factory and the data storages, the popup camera) is made here.
 public class EconomyTests {
 	static ZProfile profile { get { return ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile; } }

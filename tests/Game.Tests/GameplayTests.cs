@@ -144,7 +144,7 @@ static class GpScene {
 	}
 }
 
-// Job 6: the gameplay rules on actors built as a local match builds them.
+// The gameplay rules on actors built as a local match builds them.
 public class GameplayTests {
 	// Keys move, jump and dash the actor; where it lands, it stays.
 	[Fact]

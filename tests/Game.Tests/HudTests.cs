@@ -2,7 +2,7 @@ using NorroRel;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the in-game HUD's controllers and views, driven by dispatcher events.
+// The in-game HUD's controllers and views, driven by dispatcher events.
 public class HudTests {
 	static T AddChild<T>( GameObject parent, string name ) where T : Component {
 		GameObject go = new GameObject( name );

@@ -7,7 +7,7 @@ using TalmeTro;
 using UnityEngine;
 using Xunit;
 
-// Job 4: strings by the system language through the data and localization globs, loaded as the boot loads them.
+// Strings by the system language through the data and localization globs, loaded as the boot loads them.
 public class LocalizationTests {
 	[Fact]
 	public void StringsComeInTheSystemLanguageOrTheDefaultAndAMissingIdAnswersItsIdWithAWarning() {

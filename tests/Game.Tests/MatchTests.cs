@@ -7,7 +7,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Job 5: a local match, from the match master's setup screens to the level build, and from an end condition
+// A local match, from the match master's setup screens to the level build, and from an end condition
 // through the end-game context to the results. The menu scene's and the gameplay scene's objects are engine
 // assets, so the tests create what the flow needs.
 public class MatchTests {

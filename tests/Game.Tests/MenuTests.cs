@@ -6,7 +6,7 @@ using TalmeTro;
 using UnityEngine;
 using Xunit;
 
-// Job 13 (menus: screen stack, panels, alerts, activity, grid cursor) and the NGUI Dhud's password gate (job 16).
+// Menus (screen stack, panels, alerts, activity, grid cursor) and the NGUI Dhud's password gate.
 public class MenuTests {
 	class TestScreen : ZGDfiMenuScreenBaseController {
 		public ZGDfiMenuScreenType type;

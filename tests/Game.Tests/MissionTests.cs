@@ -7,7 +7,7 @@ using NorroRel;
 using TalmeTro;
 using Xunit;
 
-// Job 11: daily missions, achievements and leagues, run by their globs from the profile the start makes.
+// Daily missions, achievements and leagues, run by their globs from the profile the start makes.
 public class MissionTests {
 	static ZProfile profile { get { return ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile; } }
 

@@ -12,7 +12,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Hashtable = System.Collections.Hashtable;
 
-// Job 8: the online match through the Photon jobs on the JalriNorPhotonManager glob and the in-process server.
+// The online match through the Photon jobs on the JalriNorPhotonManager glob and the in-process server.
 public class OnlineTests {
 	// A second client beside the program's one: a plain peer of the Photon client.
 	class RawClient : IPhotonPeerListener {
@@ -114,7 +114,7 @@ public class OnlineTests {
 		}
 	}
 
-	// Job 8 through the match master: the quick online FFA makes a random match on the Photon server, and with
+	// The online match through the match master: the quick online FFA makes a random match on the Photon server, and with
 	// nobody to meet falls back to a pseudo-network match against bots once the player says yes.
 	[Fact]
 	public void QuickOnlineFfaMatchMakesOnTheServerAndAloneGoesOnToAPseudoNetworkMatchAgainstBots() {

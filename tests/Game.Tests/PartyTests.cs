@@ -12,7 +12,7 @@ using Xunit;
 using Hashtable = System.Collections.Hashtable;
 using Object = UnityEngine.Object;
 
-// Job 9: party invites as BigDB objects of the PlayerIO stand-in, sent by the creator's job and polled by the invite service.
+// Party invites as BigDB objects of the PlayerIO stand-in, sent by the creator's job and polled by the invite service.
 public class PartyTests {
 	[Fact]
 	public void AnInviteSentToAPlayerIsPolledOnceByTheInviteServiceOfThatPlayer() {

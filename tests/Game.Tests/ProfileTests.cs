@@ -5,7 +5,7 @@ using TalmeTro;
 using UnityEngine;
 using Xunit;
 
-// Job 3's profile part: the profile the start makes from the templates, its timed processes and its end.
+// The profile the start makes from the templates, its timed processes and its end.
 public class ProfileTests {
 	static ZGDfiProfileManager profiles { get { return ZScriptEgoist<ZGDfiProfileManager>.sharedInstance; } }
 

@@ -7,7 +7,7 @@ using TalmeTro;
 using UnityEngine;
 using Xunit;
 
-// Job 17 (ads, rate-us, notifications, analytics) and job 18 (Ouya) through the booted program; no ad network, store,
+// Ads, rate-us, notifications, analytics and Ouya through the booted program; no ad network, store,
 // console or device is there.
 public class ServiceTests {
 	static ZProfile Profile() { return ZScriptEgoist<ZGDfiProfileManager>.sharedInstance.curProfile; }

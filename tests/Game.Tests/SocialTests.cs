@@ -4,7 +4,7 @@ using JalriNor.Skeleton;
 using TalmeTro.PlayerIo;
 using Xunit;
 
-// Job 12: friends on the PlayerIO stand-in.
+// Friends on the PlayerIO stand-in.
 public class SocialTests {
 	static void LogInAs( string email ) {
 		ZScriptEgoist<ZGDfiPlayerIoManager>.sharedInstance.registeredClient = null;

@@ -3,7 +3,7 @@ using JalriNor.Skeleton;
 using UnityEngine;
 using Xunit;
 
-// Job 1: the start, through the boot component the first scene holds.
+// The start, through the boot component the first scene holds.
 public class StartTests {
 	[Fact]
 	public void FirstStartGoesInAsGuestSavesTheProfileEncryptedAndTheNextStartReadsIt() {

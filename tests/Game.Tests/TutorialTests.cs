@@ -5,7 +5,7 @@ using JalriNor.Skeleton;
 using UnityEngine;
 using Xunit;
 
-// Job 15: the tutorial scripts the profile lists, run by ZGDfiHiScriptManager.
+// The tutorial scripts the profile lists, run by ZGDfiHiScriptManager.
 // The manager runs a script only by its Resources name, and script prefabs are engine assets that are
 // not written. So the test builds the prefab's object tree as the asset would hold it, and puts it where
 // Resources.Load finds a loaded asset (the stand-in's cache of loaded assets, by reflection).
