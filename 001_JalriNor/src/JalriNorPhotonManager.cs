@@ -259,7 +259,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 	}
 	
 	/// <summary>
-	/// Merges the received entries into the known rooms; an entry flagged as removed (251) drops
+	/// Merges the received entries into the known rooms; an entry flagged as removed drops
 	/// its room. The table keys are room names.
 	/// </summary>
 	private void UpdateRoomList(Hashtable roomHashtable)
@@ -269,7 +269,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 			string roomName = (string)pair.Key;
 			Hashtable roomInfoHashtable = (Hashtable)pair.Value;
 			_roomList.RemoveAll(x => x.roomName == roomName);
-			if(!(roomInfoHashtable[(byte)251] is bool && (bool)roomInfoHashtable[(byte)251]))
+			if(!ZPhotonUtility.TryGetDataField(roomInfoHashtable, ZPhotonRoomKey.IsRemoved, false))
 			{
 				ZPhotonRoomInfo roomInfo = new ZPhotonRoomInfo(roomName, roomInfoHashtable);
 				_roomList.Add(roomInfo);
@@ -321,7 +321,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 		case ZPhotonEventCode.GetRoomList:
 			// Both room list event codes carry the table under the GameList key; the whole list
 			// (230) replaces the known rooms, an update (229) only changes them.
-			if(eventData.Code == 230)
+			if(eventData.Code == ZPhotonEventCode.RoomList)
 			{
 				_roomList.Clear();
 			}

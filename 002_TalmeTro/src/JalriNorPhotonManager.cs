@@ -164,7 +164,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
             var roomName = (string)it.Key;
             var roomValue = (Hashtable)it.Value;
 
-            if (roomValue.ContainsKey((byte)251) && roomValue[(byte)251] is bool && (bool)roomValue[(byte)251])
+            if (ZPhotonUtility.TryGetDataField(roomValue, ZPhotonRoomKey.IsRemoved, false))
             {
                 _roomTable.Remove(roomName);
                 continue;
@@ -213,11 +213,11 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 
         switch (eventData.Code)
         {
-            case 229:
-            case 230:
-                // Both event codes carry the room table under parameter 222, keyed by room name.
-                var rooms = (Hashtable)eventData.Parameters[222];
-                if (eventData.Code == 230)
+            case ZPhotonEventCode.RoomListUpdate:
+            case ZPhotonEventCode.RoomList:
+                // Both event codes carry the room table under the GameList key, keyed by room name.
+                var rooms = (Hashtable)eventData.Parameters[ZPhotonOpKey.GameList];
+                if (eventData.Code == ZPhotonEventCode.RoomList)
                 {
                     _roomTable.Clear();
                 }
