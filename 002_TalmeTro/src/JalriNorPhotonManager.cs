@@ -179,7 +179,7 @@ public class JalriNorPhotonManager : ZScriptGlob<JalriNorPhotonManager>, IPhoton
 
         if (eventRoomListUpdate != null)
         {
-            eventRoomListUpdate((IEnumerable<ZPhotonRoomInfo>)_roomList);
+            eventRoomListUpdate(_roomList);
         }
     }
 

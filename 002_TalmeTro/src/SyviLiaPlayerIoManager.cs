@@ -21,7 +21,7 @@ public class SyviLiaPlayerIoManager: ZScriptGlob<SyviLiaPlayerIoManager>
 		GameObject go = new GameObject("player_io");
 		// PlayerIO needs a MonoBehaviour host for its coroutines; parenting it keeps it alive with
 		// this manager.
-		MonoBehaviour behavior = (MonoBehaviour)go.AddComponent<ZPlayerIoHost>();
+		MonoBehaviour behavior = go.AddComponent<ZPlayerIoHost>();
 		go.transform.parent = transform;
 		
 		PlayerIO.UnityInit(behavior);
