@@ -160,10 +160,6 @@ namespace TalmeTro.PlayerIo
             float[] smoothRating = new float[topUsers.Count];
 
             smoothRating[0] = topUsers[0].rating;
-            if (smoothRating[0] == 0)
-            {
-                smoothRating[0] = 1;
-            }
             for (int i = 1; i < topUsers.Count; ++i)
             {
                 smoothRating[i] = 0.5f * topUsers[i].rating + 0.5f * smoothRating[i - 1];
