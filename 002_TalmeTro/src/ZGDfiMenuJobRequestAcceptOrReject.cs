@@ -81,20 +81,18 @@ class ZGDfiMenuJobRequestAcceptOrReject : JalriNor.ZJob<ZAnsSimple>
 				
 				isSuccess=jobInviteDelete.isSuccessful;
 			}
+		}
 
-			// The loading activity is dismissed only when client registration succeeds. If
-			// registration fails, neither it nor an alert is handled here.
-			jobShowActivity0.ForceFetch(false);
+		jobShowActivity0.ForceFetch(false);
 
-			if (!isSuccess)
+		if (!isSuccess)
+		{
+			ZGDfiJobShowAlert jobShowAlert=new ZGDfiJobShowAlert(ZLocUtility.String("alert_view_title_error"), ZLocUtility.String("alert_view_message_error_internet_connection"), -1, true, new ZGDfiLocalizedString[]{ZLocUtility.String("alert_view_btn_ok")});
+			jobShowAlert.Begin();
+			
+			while (!jobShowAlert.isFetched)
 			{
-				ZGDfiJobShowAlert jobShowAlert=new ZGDfiJobShowAlert(ZLocUtility.String("alert_view_title_error"), ZLocUtility.String("alert_view_message_error_internet_connection"), -1, true, new ZGDfiLocalizedString[]{ZLocUtility.String("alert_view_btn_ok")});
-				jobShowAlert.Begin();
-				
-				while (!jobShowAlert.isFetched)
-				{
-					yield return null;
-				}
+				yield return null;
 			}
 		}
 		

@@ -44,7 +44,7 @@ public class EconomyTests {
 	}
 
 	// Answers the alert on show with its button of that index.
-	static void Answer( int btnIndex ) {
+	internal static void Answer( int btnIndex ) {
 		ZGDfiAlertView alert = null;
 		Assert.True( TestWorld.StepUntil( () => ( alert = Object.FindObjectsOfType( typeof( ZGDfiAlertView ) ).Cast<ZGDfiAlertView>().FirstOrDefault( a => a.isShown ) ) != null ) );
 		alert.OnClick( ZGDfiPopupViewBtn.BtnType.Submit, btnIndex );

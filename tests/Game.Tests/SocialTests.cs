@@ -38,6 +38,13 @@ public class SocialTests {
 		using ( TestWorld world = new TestWorld() ) {
 			world.BootToMenu();
 			MenuTests.SupplyAssets();
+			// A guest has no client to register: the answer fails behind an error alert, and the loading overlay goes.
+			ZGDfiMenuJobRequestAcceptOrReject guest = new ZGDfiMenuJobRequestAcceptOrReject( "ann_mail.com", ZGDfiMenuJobRequestAcceptOrReject.Status.Accepted );
+			guest.Begin();
+			EconomyTests.Answer( 0 );
+			Assert.True( TestWorld.StepUntil( () => guest.isFetched ) );
+			Assert.False( guest.isSuccessful );
+			Assert.Empty( UnityEngine.Object.FindObjectsOfType( typeof( ZGDfiActivityView ) ) );
 			AccountTests.SignUp( "bob@mail.com", "secret", "b" );
 			AccountTests.SignUp( "ann@mail.com", "secret", "a" );
 			AccountTests.SignUp( "cid@mail.com", "secret", "c" );
