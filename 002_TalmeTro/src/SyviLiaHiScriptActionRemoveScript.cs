@@ -8,7 +8,8 @@ internal class SyviLiaHiScriptActionRemoveScript : ZGDfiActionSimple
 
   protected override void DoBegin()
   {
-    // End is never called here, so the action does not finish by itself.
+    // Removing the script that holds this action has already ended it.
     ZScriptEgoist<ZGDfiHiScriptManager>.sharedInstance.RemoveScript(_scriptName);
+    TryEnd();
   }
 }

@@ -12,6 +12,7 @@ using Xunit;
 public class TutorialTests {
 	const string scriptName = "ftue_test";
 	const string outerName = "ftue_outer";
+	const string removerName = "ftue_remover";
 
 	static void AddStep<T>( Transform parent, string name, System.Action<T> setup = null ) where T : Component {
 		GameObject go = new GameObject( name );
@@ -33,7 +34,8 @@ public class TutorialTests {
 	}
 
 	// The tutorial: wait for the menu scene, then for the arena screen, tell the step passed and take
-	// the script off the profile. The outer script runs it as a step and tells when it is over.
+	// the script off the profile. The outer script runs it as a step and tells when it is over; the
+	// remover takes it off and tells so.
 	static void AddScriptAssets() {
 		AddScriptAsset( scriptName, steps => {
 			AddStep<ZGDfiHiScriptActionWaitMenuScene>( steps, "wait_menu" );
@@ -45,6 +47,11 @@ public class TutorialTests {
 		AddScriptAsset( outerName, steps => {
 			AddStep<SyviLiaHiScriptActionRunScript>( steps, "run", s => s.scriptName = scriptName );
 			AddStep<SyviLiaHiScriptActionEventFtueStep>( steps, "passed", s => s.stepName = "outer" );
+		} );
+		AddScriptAsset( removerName, steps => {
+			AddStep<SyviLiaHiScriptActionRemoveScript>( steps, "remove", s => typeof( SyviLiaHiScriptActionRemoveScript )
+				.GetField( "_scriptName", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( s, scriptName ) );
+			AddStep<SyviLiaHiScriptActionEventFtueStep>( steps, "passed", s => s.stepName = "removed" );
 		} );
 	}
 
@@ -97,6 +104,12 @@ public class TutorialTests {
 			ZGDfiHiScript inner = manager.TryFindScript( scriptName );
 			manager.RemoveScript( outerName );
 			Assert.False( inner.isBegun );
+			Assert.Null( manager.TryFindScript( scriptName ) );
+
+			// A step that removes another script goes on to the next step.
+			manager.RunScript( scriptName );
+			manager.RunScript( removerName );
+			Assert.Equal( new[] { "arena", "outer", "removed" }, passed );
 			Assert.Null( manager.TryFindScript( scriptName ) );
 		}
 	}
