@@ -86,6 +86,8 @@ public class SocialTests {
 			FacebookSNS.Instance().hostSignIn( "42", "Ann" );
 			Assert.True( AccountTests.Fetched( new ZGDfiMenuJobFbLogin() ).isSuccessful );
 			Assert.True( facebook.isConnected && facebook.currentUser.name == "Ann" && facebook.UserAccessToken != null );
+			// A profile picture is answered with its download, which the stand-in player cannot make.
+			Assert.False( AccountTests.Fetched( new TalmeTro.Facebook.ZFacebookJobGetUserProfilePicture( "42" ) ).isSuccessful );
 			Assert.True( AccountTests.Fetched( new ZGDfiMenuJobFacebookShare() ).ans.isSuccessful );
 			Assert.Contains( FacebookSNS.Instance().hostPostedMessage, Enumerable.Range( 0, 10 ).Select( i => TalmeTro.ZLocUtility.GetString( "facebook_message_share_" + i ) ) );
 		}

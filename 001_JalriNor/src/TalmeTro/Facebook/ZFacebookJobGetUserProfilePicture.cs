@@ -42,11 +42,7 @@ namespace TalmeTro.Facebook
             // ids are ignored here.
             if (_userId == userId)
             {
-                // This fetch fires before the download is even queued, with a null texture, so the
-                // later texture can only reach listeners of the download manager event, not this
-                // job's answer.
-                Fetch(new Ans(userId, null, ZFacebookAnsCode.Ok, "Successful"));
-
+                // The answer comes with the downloaded texture, in OnPictureDownloaded.
                 JalriNor.Skeleton.ZScriptEgoist<SyviLiaFacebookImageDownloadManager>.sharedInstance.AddRequestToQueue(userId, pictureUrl);
             }
         }
@@ -148,8 +144,8 @@ namespace TalmeTro.Facebook
         private string GetCacheFilenameForUser(string userId, int width, int height)
         {
             string filename = JalriNor.Data.ZDataAux.mutableDataPath + "/FacebookPictures/";
-            // The leading "/" doubles the separator after "FacebookPictures/"; the directory
-            // itself is never created here.
+            // The leading "/" doubles the separator after "FacebookPictures/"; SaveTextureToFile
+            // creates the directory.
             filename += "/userpic_" + userId + "_" + width.ToString() + "_" + height.ToString() + ".png";
 
             return filename;
@@ -158,6 +154,7 @@ namespace TalmeTro.Facebook
         private void SaveTextureToFile(string fileName, Texture2D texture)
         {
             byte[] data = texture.EncodeToPNG();
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
 
             // FileMode.Create overwrites an earlier cached picture for the same user and size.
             FileStream fs = File.Open(fileName, FileMode.Create);
