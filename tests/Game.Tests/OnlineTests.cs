@@ -65,7 +65,8 @@ public class OnlineTests {
 		}
 	}
 
-	// In the lobby the room list follows the server's updates: a room that empties drops out, the others stay.
+	// In the lobby the room list follows the server's updates: a room that empties drops out, the others stay. Leaving
+	// the lobby goes back to the master server.
 	[Fact]
 	public void TheLobbysRoomListDropsARoomThatEmptiesAndKeepsTheOthers() {
 		using ( TestWorld world = new TestWorld() ) {
@@ -83,6 +84,9 @@ public class OnlineTests {
 			clients["first"].peer.OpCustom( PhotonStandInServer.Op.Leave, new Dictionary<byte, object>(), true );
 			Assert.True( TestWorld.StepUntil( () => photonManager.roomList.Count() == 1 ) );
 			Assert.Equal( "second", photonManager.roomList.Single().roomName );
+
+			Run( new ZPhotonJobLobbyLeave() );
+			Assert.Equal( ZPhotonState.MasterServer, photonManager.photonState );
 		}
 	}
 

@@ -49,6 +49,7 @@ namespace JalriNor.Photon
             // Only the lobby leave response is handled; other operation responses are ignored.
             case OPERATION_CODE_LOBBY_LEAVE:
                 if (operationResponse.ReturnCode == 0) {
+                    photonManager.ChangePhotonState(ZPhotonState.MasterServer, this);
                     TryFetch(new ZPhotonAns(ZPhotonAnsCode.Ok));
                 }
                 else {
