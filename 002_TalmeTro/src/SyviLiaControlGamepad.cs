@@ -121,6 +121,13 @@ class SyviLiaControlGamepad : ZGDfiControl {
 		ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.eventGamepadRemove	+= OnGamepadRemove;
 	}
 
+	void OnDestroy() {
+		if (ZScriptEgoist<ZGDfiGamepadManager>.hasInstance) {
+			ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.eventGamepadAdd		-= OnGamepadAdd;
+			ZScriptEgoist<ZGDfiGamepadManager>.sharedInstance.eventGamepadRemove	-= OnGamepadRemove;
+		}
+	}
+
 	void Update () {
 		if (_playerCounter != 0) {
 			foreach (IControlItem item in _controlItems) {

@@ -382,4 +382,22 @@ public class GameplayTests {
 			Assert.InRange( damage.value - before, 0.5f, 4.9f );
 		}
 	}
+
+	// A gamepad control stops hearing the gamepad manager, which outlives scenes, once its object goes.
+	[Fact]
+	public void ADestroyedGamepadControlLeavesTheGamepadManager() {
+		using ( TestWorld world = new TestWorld() ) {
+			world.BootToMenu();
+			GameObject go = new GameObject( "control_gamepad" );
+			go.AddComponent<SyviLiaControlGamepad>();
+			TestWorld.Step( 1 );
+			ZGDfiGamepadManager pads = ZGDfiGamepadManager.sharedInstance;
+			System.Func<bool> listens = () => System.Array.Exists( System.Delegate.Combine( pads.eventGamepadAdd, pads.eventGamepadRemove ).GetInvocationList(),
+				d => d.Target is SyviLiaControlGamepad );
+			Assert.True( listens() );
+			Object.Destroy( go );
+			TestWorld.Step( 1 );
+			Assert.False( listens() );
+		}
+	}
 }
