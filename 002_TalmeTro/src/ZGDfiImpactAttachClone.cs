@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class ZGDfiImpactAttachClone : ZGDfiImpactBridgeSimpleState {
 	protected override void DoVisit(GameObject other) {
-		ZGDfiImpactState ownImpact = (ZGDfiImpactState)innerImpact.SmartClone();
 		ZGDfiActorAspectImpact otherImpact = other.GetComponent<ZGDfiActorAspectImpact>();
 		if (otherImpact != null) {
+			ZGDfiImpactState ownImpact = (ZGDfiImpactState)innerImpact.SmartClone();
 			ownImpact.Attach(otherImpact);
 		}
 	}

@@ -325,6 +325,17 @@ public class GameplayTests {
 			TestWorld.Step( 30 );
 			Assert.Equal( platform, actor.aspectEnviron.curPlatform );
 			Assert.InRange( actor.transform.position.x, -0.2f, 0.2f );
+
+			// An impact that attaches a clone of its state impact to each object it visits clones nothing for one with
+			// no impact aspect.
+			ZGDfiImpactAttachClone attach = GpScene.Child( prefabBonus, "attach" ).AddComponent<ZGDfiImpactAttachClone>();
+			attach.innerImpact = GpScene.Child( attach.gameObject, "state" ).AddComponent<ZGDfiImpactStateGroup>();
+			System.Func<int> states = () => Object.FindObjectsOfType( typeof( ZGDfiImpactStateGroup ) ).Length;
+			int before = states();
+			attach.Visit( goPlatform );
+			Assert.Equal( before, states() );
+			attach.Visit( actor.gameObject );
+			Assert.Equal( before + 1, states() );
 		}
 	}
 
