@@ -21,6 +21,12 @@ public class TutorialTests {
 		setup?.Invoke( step );
 	}
 
+	// The step that takes the tutorial script off (its name is a serialized private field).
+	static void AddRemoveStep( Transform steps ) {
+		AddStep<SyviLiaHiScriptActionRemoveScript>( steps, "remove", s => typeof( SyviLiaHiScriptActionRemoveScript )
+			.GetField( "_scriptName", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( s, scriptName ) );
+	}
+
 	// A script asset as its prefab holds it: the script, and its steps on the children of "steps".
 	static void AddScriptAsset( string name, System.Action<Transform> addSteps ) {
 		GameObject root = new GameObject( name );
@@ -41,16 +47,14 @@ public class TutorialTests {
 			AddStep<ZGDfiHiScriptActionWaitMenuScene>( steps, "wait_menu" );
 			AddStep<ZGDfiHiScriptActionWaitScreenOpen>( steps, "wait_arena", s => s.screenType = ZGDfiMenuScreenType.ArenaSelect );
 			AddStep<SyviLiaHiScriptActionEventFtueStep>( steps, "passed", s => s.stepName = "arena" );
-			AddStep<SyviLiaHiScriptActionRemoveScript>( steps, "remove", s => typeof( SyviLiaHiScriptActionRemoveScript )
-				.GetField( "_scriptName", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( s, scriptName ) );
+			AddRemoveStep( steps );
 		} );
 		AddScriptAsset( outerName, steps => {
 			AddStep<SyviLiaHiScriptActionRunScript>( steps, "run", s => s.scriptName = scriptName );
 			AddStep<SyviLiaHiScriptActionEventFtueStep>( steps, "passed", s => s.stepName = "outer" );
 		} );
 		AddScriptAsset( removerName, steps => {
-			AddStep<SyviLiaHiScriptActionRemoveScript>( steps, "remove", s => typeof( SyviLiaHiScriptActionRemoveScript )
-				.GetField( "_scriptName", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( s, scriptName ) );
+			AddRemoveStep( steps );
 			AddStep<SyviLiaHiScriptActionEventFtueStep>( steps, "passed", s => s.stepName = "removed" );
 		} );
 	}
